@@ -88,11 +88,9 @@ namespace Strong
 		int HaveBuyAnyWeapon()
 		{
 			curPlayerI = Data.self.curPlayerI;
-			// The loop variable is not used in the check, so this returns 3 when the current
-			// weapon is owned and 0 otherwise.
 			for (int i = 3; i > 0; i--)
 			{
-				if (Data.self._savePlayers[curPlayerI].saveWeapons[(int)Data.self._savePlayers[curPlayerI].weaponI].isHave)
+				if (Data.self._savePlayers[curPlayerI].saveWeapons[i].isHave)
 				{
 					return i;
 				}
