@@ -1,0 +1,30 @@
+// Stand-in for Unity's AnimationCurve: keys joined by straight lines, clamped at both ends.
+namespace UnityEngine
+{
+	public struct Keyframe
+	{
+		public float time, value;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+	}
+
+	[System.Serializable]
+	public class AnimationCurve
+	{
+		public Keyframe[] keys = new Keyframe[0];
+		public AnimationCurve() { }
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+		public float Evaluate(float time)
+		{
+			if (keys == null || keys.Length == 0) return 0;
+			if (time <= keys[0].time) return keys[0].value;
+			for (int i = 1; i < keys.Length; i++)
+				if (time < keys[i].time)
+				{
+					Keyframe a = keys[i - 1], b = keys[i];
+					return a.value + (b.value - a.value) * (time - a.time) / (b.time - a.time);
+				}
+			return keys[keys.Length - 1].value;
+		}
+	}
+}
