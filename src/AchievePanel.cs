@@ -193,7 +193,7 @@ public class AchievePanel : MonoBehaviour {
 			if (Data.self._savePlayers [2].level <= 0) {
 				Data.self._savePlayers [2].level = 1;
 			}
-			Data.self.curReviveNum++;
+			Data.self.curVipReviveNum++;
 			Data.self.saveCoin += 20000;
 			Data.self.saveDiamond += 200;
 			Data.self.saveIsVip3 = true;
@@ -220,7 +220,7 @@ public class AchievePanel : MonoBehaviour {
 			showSendAchieve (achieveType.Player, 1, 1);
 			break;
 		case "8":
-			Data.self.curReviveNum += int.Parse (data[2]);
+			Data.self.curVipReviveNum += int.Parse (data[2]);
 			// The popup always shows 1 whatever amount was added.
 			showSendAchieve (achieveType.Resurgence, 1);
 			break;

@@ -18,6 +18,7 @@ public class Boss0 : Enemy
 		Up,
 	}
 	private static string stateI_Str="StateI";
+	private static string Forward_Str="Forward",AttackI_Str="AttackI";
 	[System.Serializable]
 	public class AttackClass
 	{

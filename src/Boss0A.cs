@@ -16,6 +16,7 @@ public class Boss0A : Enemy
 		Skill=4,
 	}
 	private static string stateI_Str="StateI";
+	private static string Forward_Str="Forward",AttackI_Str="AttackI",SkillI_Str="SkillI";
 	[System.Serializable]
 	public class AttackClass
 	{

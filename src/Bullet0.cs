@@ -228,7 +228,7 @@ public class Bullet0 : Bullet
 					{
 						// The hurt type always comes from the player's current weapon, even when
 						// an enemy or pet fires the bullet.
-						other.GetComponent<Biont>().SetReceiveAttack(Tool.GetAddRandom(attack), GetForceV3(), debuff: debuff,_hurtType : Player.self.weapons[Data.self._savePlayers[Data.self.curPlayerI].weaponI].hurtType);
+						other.GetComponent<Biont>().SetReceiveAttack(Tool.GetAddRandom(attack), GetForceV3(), false, deBuff: debuff,hurtType : Player.self.weapons[Data.self._savePlayers[Data.self.curPlayerI].weaponI].hurtType);
 						if (hitAC != null)
 						{
 							Data.self.SetPlayEffectAC(hitAC);
@@ -285,7 +285,7 @@ public class Bullet0 : Bullet
 					if(!curIsStopAttack)
 					{
 						curAttackCdTime = attackCd + Tool.time;
-						other.GetComponent<Biont>().SetReceiveAttack(Tool.GetAddRandom(attack), GetForceV3(), debuff: debuff,_hurtType : Player.self.weapons[Data.self._savePlayers[Data.self.curPlayerI].weaponI].hurtType);
+						other.GetComponent<Biont>().SetReceiveAttack(Tool.GetAddRandom(attack), GetForceV3(), false, deBuff: debuff,hurtType : Player.self.weapons[Data.self._savePlayers[Data.self.curPlayerI].weaponI].hurtType);
 						if (hitAC != null)
 						{
 							Data.self.SetPlayEffectAC(hitAC);

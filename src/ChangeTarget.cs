@@ -103,6 +103,7 @@ public class ChangeTarget : MonoBehaviour
 		CurMoveI = 0;
 		CurRotateInterval = 0;
 		CurRotateI = 0;
+		isMoved = isRotated = false;
         for (int i = 0; i < _Active.Length; i++)
         {
             _Active[i].CurActiveI = 0;

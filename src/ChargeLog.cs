@@ -39,7 +39,7 @@ public class ChargeLog
     /// </summary>
     /// <param name="SdkId"></param>
     /// <param name="level"></param>
-    public ChargeLog(int SdkId,int level)
+    public ChargeLog(int SdkId,int level = 0)
     {
         int petLevel = (int)Data.self.savePetI >= 0 ? Data.self.savePetLevels[(int)Data.self.savePetI] : 0;
         chargeCnt = ReadData.self.DicData[SdkId].Price;

@@ -1,4 +1,3 @@
-using OrangeCore;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -702,7 +701,7 @@ public class Data : MonoBehaviour
         // no pet is chosen.
         _de.heroProperty = UiMgr.Self.roleSelectPanel.PlayerItemId[curPlayerI].ToString() + "_" +
             _savePlayers[curPlayerI].level.ToString() + "_" + (savePetI < 0 ? 0 : ReadData.self.DicData[UiMgr.Self.petSelectPanel.PetSdkId[savePetI]].ItemId).ToString() + "_" +
-            (savePetI < 0 ? 0 : savePetLevels[savePetI]).ToString() + "_" + UiMgr.Self.weaponSelectPanel.weaponItemIds[curPlayerI].ItemId[self._savePlayers[curPlayerI].weaponI].ToString() + "_" +
+            (savePetI < 0 ? 0 : (int)savePetLevels[savePetI]).ToString() + "_" + UiMgr.Self.weaponSelectPanel.weaponItemIds[curPlayerI].ItemId[self._savePlayers[curPlayerI].weaponI].ToString() + "_" +
             _savePlayers[curPlayerI].saveWeapons[self._savePlayers[curPlayerI].weaponI].weaponLevel.ToString() + "_0_0_1";
         Logment.self.setDeathLog(_de);
     }

@@ -50,6 +50,8 @@ public class FlyModeEnemy : Enemy
         isDead = false;
         Tool.SetCoroutine(this, () =>
         {
+            Data.self.curAttackModeEnemyNum--;
+            Data.self.curAttackModeEnemyBionts.Remove(this);
             gameObject.SetActive(false);
         }, destroyTime);
 

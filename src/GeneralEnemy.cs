@@ -145,8 +145,7 @@ public class GeneralEnemy : Enemy
         // Random first skill delay up to SkillCd plus 5 seconds keeps a group spawned together
         // from all casting on the same frame.
         this.curSkillCd = UnityEngine.Random.Range(0f, this.SkillCd+ 5f);
-        // Registered on every enable; the matching removal is not done here, so pooled re-enables
-        // rely on it happening elsewhere.
+        // Registered on every enable; setDead takes it out again.
         Data.self.curAttackModeEnemyNum++;
         Data.self.curAttackModeEnemyBionts.Add(this);
     }
@@ -713,7 +712,7 @@ public class GeneralEnemy : Enemy
         }
         this.curHp -= attack;
 
-        if (isBoss && this.CurStateEnum != StateEnum.Skill && !isBoss)
+        if (this.CurStateEnum != StateEnum.Skill && !isBoss)
         {
             myRigidbody.AddForce(force, ForceMode.Impulse);
         }
@@ -766,6 +765,8 @@ public class GeneralEnemy : Enemy
 
     void setDead() {
         isDead = true;
+        Data.self.curAttackModeEnemyNum--;
+        Data.self.curAttackModeEnemyBionts.Remove(this);
         isWaitDead = true;
         if (_Dead.speakACs.Length > 0)
         {

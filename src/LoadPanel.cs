@@ -38,7 +38,7 @@ public class LoadPanel : MonoBehaviour {
         yield return new WaitForEndOfFrame ();
         AsyncOperation SceneAsyncOperation = new AsyncOperation ();
         SceneAsyncOperation = Application.LoadLevelAsync (sceneI);
-        while (SceneAsyncOperation.isDone)//这里可以得到当前加载的进度 
+        while (!SceneAsyncOperation.isDone)//这里可以得到当前加载的进度 
         {
             ToProgress = SceneAsyncOperation.progress;
             while (DisplayProgress < ToProgress)
@@ -48,6 +48,7 @@ public class LoadPanel : MonoBehaviour {
                 ProgressText.text = ((int)(progaressIma.fillAmount * 100)).ToString() + "%";
                 yield return null;
             }
+            yield return null;
         }
         // Forces the target to 1 so the bar always reaches 100% before the panel closes.
         ToProgress = 1;
@@ -73,7 +74,7 @@ public class LoadPanel : MonoBehaviour {
         yield return new WaitForEndOfFrame ();
         AsyncOperation SceneAsyncOperation = new AsyncOperation ();
         SceneAsyncOperation = Application.LoadLevelAsync (sceneStr);
-        while (SceneAsyncOperation.isDone)//这里可以得到当前加载的进度 
+        while (!SceneAsyncOperation.isDone)//这里可以得到当前加载的进度 
         {
             ToProgress = SceneAsyncOperation.progress;
             while (DisplayProgress < ToProgress)
@@ -83,6 +84,7 @@ public class LoadPanel : MonoBehaviour {
                 ProgressText.text = ((int)(progaressIma.fillAmount * 100)).ToString() + "%";
                 yield return null;
             }
+            yield return null;
         }
         ToProgress = 1;
         while (DisplayProgress < ToProgress)

@@ -1,6 +1,4 @@
-using ZentenexUitity.Pack;
 using CodeStage.AntiCheat.ObscuredTypes;
-using ShadowUitity.Pack;
 using UnityEngine;
 
 public class MaoPanel : MonoBehaviour

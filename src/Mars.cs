@@ -1,5 +1,3 @@
-using ShadowUitity;
-using ShadowUitity.Pack;
 using UnityEngine;
 using KV;
 

@@ -1,6 +1,4 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using ZentenexUitity.Pack;
-using ShadowUitity.Pack;
 using UnityEngine;
 
 public class PetBagPanel : MonoBehaviour

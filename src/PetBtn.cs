@@ -1,5 +1,4 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using ShadowUitity.Pack;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -641,9 +641,7 @@ public class Player : Biont
 
                 if (isAttackFire)
                 {
-                    // The timing uses runAttacks[0].FireWithAima while the damage comes from
-                    // onRopeAttacks, so both arrays need at least one entry.
-                    if (curAnimatorStateInfo.normalizedTime >= runAttacks[0].FireWithAima && curAnimatorStateInfo.IsName("OnRopeAttack"))
+                    if (curAnimatorStateInfo.normalizedTime >= onRopeAttacks[curAttackI].FireWithAima && curAnimatorStateInfo.IsName("OnRopeAttack"))
                     {
                         isAttackFire = false;
                         SetAttackToEnemy(onRopeAttacks);
@@ -1026,7 +1024,7 @@ public class Player : Biont
                 if (isShowWeapen)
                 {
 
-                    SetShowCurWeapon(true);
+                    SetShowCurWeapon(false);
 
                 }
             }
@@ -1675,17 +1673,16 @@ public class Player : Biont
     /// </summary>
     void SetAttackToEnemy(AttackClass[] attacks)
     {
-        // The attack index is always curNewAttackI, even for the run and rope arrays, so those
-        // arrays need at least as many entries as normalAttacks can index.
-        thisRigidbody.AddForce(myTF.forward * attacks[curNewAttackI].selfForceForward, ForceMode.VelocityChange);
-        thisRigidbody.AddForce(myTF.up * attacks[curNewAttackI].selfForceUp, ForceMode.VelocityChange);
+        int attackI = attacks == normalAttacks ? curNewAttackI : curAttackI;
+        thisRigidbody.AddForce(myTF.forward * attacks[attackI].selfForceForward, ForceMode.VelocityChange);
+        thisRigidbody.AddForce(myTF.up * attacks[attackI].selfForceUp, ForceMode.VelocityChange);
 
-        for (int i = 0; i < attacks[curNewAttackI].KnifeLightTFs.Length; i++)
+        for (int i = 0; i < attacks[attackI].KnifeLightTFs.Length; i++)
         {
-            attacks[curNewAttackI].KnifeLightTFs[i].gameObject.SetActive(true);
+            attacks[attackI].KnifeLightTFs[i].gameObject.SetActive(true);
         }
 
-        for (int i = 0; i < attacks[curNewAttackI].SelfEffectObjs.Length; i++)
+        for (int i = 0; i < attacks[attackI].SelfEffectObjs.Length; i++)
         {
             RaycastHit hitGround;
             Vector3 effectV3 = myTF.position;
@@ -1694,17 +1691,17 @@ public class Player : Biont
                 effectV3 = hitGround.point;
             }
             
-            Data.self.objectPool.SetSpawn(attacks[curNewAttackI].SelfEffectObjs[i], effectV3, myTF.rotation, null, true);
+            Data.self.objectPool.SetSpawn(attacks[attackI].SelfEffectObjs[i], effectV3, myTF.rotation, null, true);
         }
         
 
-        if (attacks[curNewAttackI].Distance > 0)
+        if (attacks[attackI].Distance > 0)
         {
             // The hit sphere is centered 0.2 units behind the body, and only enemies less than 90°
             // from the facing direction are hit, so enemies straight behind are skipped.
             RevisedAttackPoint = isLookRight ? myTF.position - new Vector3(0, 0, 0.2f) : myTF.position + new Vector3(0, 0, 0.2f);
 
-            Collider[] enemys = Physics.OverlapSphere(RevisedAttackPoint, bodyRadius + attacks[curNewAttackI].Distance, Data.self.enemyLayerMask);
+            Collider[] enemys = Physics.OverlapSphere(RevisedAttackPoint, bodyRadius + attacks[attackI].Distance, Data.self.enemyLayerMask);
             bool isAttackEnemy = false;
             for (int i = 0; i < enemys.Length; i++)
             {
@@ -1715,12 +1712,12 @@ public class Player : Biont
                     float distance = attEnemy.myTF.position.z - myTF.position.z;
                     // The horizontal knockback moves from maxForceZ for close targets to minForceZ
                     // at the full attack Distance, and points away from the player.
-                    Vector3 v = new Vector3(0, attacks[curNewAttackI].ForceY, Mathf.Sign(distance) * Mathf.Lerp(attacks[curNewAttackI].maxForceZ, attacks[curNewAttackI].minForceZ, distance / attacks[curNewAttackI].Distance));
+                    Vector3 v = new Vector3(0, attacks[attackI].ForceY, Mathf.Sign(distance) * Mathf.Lerp(attacks[attackI].maxForceZ, attacks[attackI].minForceZ, Mathf.Abs(distance) / attacks[attackI].Distance));
 
                     if (Data.self.curGameMode == GameMode.Attack)
                     {
                         bool isCrit = GetIsCrit(attEnemy.curDebuffType == DeBuff.Arp);
-                        attEnemy.SetReceiveAttack(Tool.GetAddRandom(getRealAttack((int)((curWeaponAttack + curAttackAttach) * attacks[curNewAttackI].attackMultiple * (isCrit ? curCritDamageMultiple : 1f)))), v, isCrit, weapons[curWeaponI].hurtType);
+                        attEnemy.SetReceiveAttack(Tool.GetAddRandom(getRealAttack((int)((curWeaponAttack + curAttackAttach) * attacks[attackI].attackMultiple * (isCrit ? curCritDamageMultiple : 1f)))), v, isCrit, weapons[curWeaponI].hurtType);
                     }
                     else
                     {
@@ -1731,9 +1728,9 @@ public class Player : Biont
                         Data.self.objectPool.SetSpawn(attackEnemyEffectObjs[j], attEnemy.myTF.position, Quaternion.identity, null, true);
                     }
                     isAttackEnemy = true;
-                    if (attacks[curNewAttackI].hitAC != null)
+                    if (attacks[attackI].hitAC != null)
                     {
-                        Data.self.SetPlayEffectAC(attacks[curNewAttackI].hitAC);
+                        Data.self.SetPlayEffectAC(attacks[attackI].hitAC);
                     }
                 }
             }
@@ -2122,11 +2119,12 @@ public class Player : Biont
                             ReducingIntervalTm = thisDebuffEffects[i].intervalTm;
                             FireReducingValue = Random.Range(thisDebuffEffects[i].reducingNumMin, thisDebuffEffects[i].reducingNumMax);
 
-                            // Getting Firing while frozen removes the frozen visuals, but
-                            // IsDisControl stays as it was.
+                            // Getting Firing while frozen removes the frozen visuals and
+                            // gives control back.
                             if (curDebuffType == DeBuff.Forzen)
                             {
                                 RelieveFrozen();
+                                IsDisControl = false;
                             }
 
                             break;

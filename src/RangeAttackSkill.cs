@@ -119,7 +119,7 @@ public class RangeAttackSkill : MonoBehaviour
 			float offsetZ = hitColliders[i].GetComponent<Biont>().myTF.position.z - biont.myTF.position.z;
 			// Closer targets are pushed harder: offset 0 gets maxForceZ and offset Distance gets
 			// minForceZ, pointing away along z.
-			Vector3 reboundForceV3 = new Vector3(0, ForceY, Mathf.Sign(offsetZ) * Mathf.Lerp(maxForceZ, minForceZ, offsetZ / Distance));
+			Vector3 reboundForceV3 = new Vector3(0, ForceY, Mathf.Sign(offsetZ) * Mathf.Lerp(maxForceZ, minForceZ, Mathf.Abs(offsetZ) / Distance));
 
 			if (attackType == AttackType.Front)
 			{ 

@@ -171,7 +171,7 @@ public partial class SceneEnemy : Enemy
     /// <summary>
     /// 设置接受攻击
     /// </summary>
-    public override void SetReceiveAttack(int attack, Vector3 force, bool isCrit = false, hurtEffectType hurtType = hurtEffectType.none, DeBuff deBuff = null)
+    public override void SetReceiveAttack(int attack, Vector3 force, bool isCrit = false, hurtEffectType hurtType = hurtEffectType.none, DeBuff deBuff = DeBuff.Null)
     {
         // Hits on a dead enemy are ignored, so combo and effects are not counted twice.
         if (_stateEnum == StateEnum.Dead)

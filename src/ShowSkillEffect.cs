@@ -84,12 +84,10 @@ public class ShowSkillEffect : MonoBehaviour
 		else
 			spawnPoint = getTargetPosition();
 
-		// The ground ray always starts from the character, even when the spawn point is the
-		// target, so the target's x and z are replaced by the point under the character.
 		if (spawns[index].isOnGround)
 		{
 			RaycastHit hit;
-			if (Physics.Raycast(biont.myTF.position, -Vector3.up, out hit, 100, Data.self.sceneLayerMask))
+			if (Physics.Raycast(spawnPoint, -Vector3.up, out hit, 100, Data.self.sceneLayerMask))
 				spawnPoint = hit.point;
 		}
 

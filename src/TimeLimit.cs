@@ -1,4 +1,3 @@
-using ShadowUitity.Pack;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -100,6 +99,7 @@ public class TimeLimit : MonoBehaviour
     {
         if (Data.self.SetUseDiamond(DiamondNum))//根据实际拥有钻石判断是否购买
         {
+            Data.self._savePlayers[curPlayerI].weaponI = curWeaponI = 2;
             Data.self._savePlayers[curPlayerI].saveWeapons[curWeaponI].isHave = true;
             if (Data.self._savePlayers[curPlayerI].saveWeapons[curWeaponI].isTempUse)
             {
@@ -217,7 +217,7 @@ public class TimeLimit : MonoBehaviour
 
     private void ShowSuccess(int WeaponI)
     {
-        UiMgr.Self.achievePanel.showSendAchieve(achieveType.Weapon, Data.self.curPlayerI, WeaponI - 1);
+        UiMgr.Self.achievePanel.showSendAchieve(achieveType.Weapon, 1, Data.self.curPlayerI, WeaponI - 1);
         UiMgr.Self.achievePanel.hideAchieve();
     }
 }

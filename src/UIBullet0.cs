@@ -1,6 +1,4 @@
 using UnityEngine;
-using ShadowUitity.Pack;
-using UIEffect;
 using KV;
 
 [RequireComponent(typeof(BoxCollider))]
@@ -128,7 +126,7 @@ public class UIBullet0 : MonoBehaviour
                     #region   自动销毁
                     GameObject destroyEffect = Data.self.uiPool.SetSpawn(destroyEffectObj, thisTF.position);
                     UiDepth.self.SetChangeRendersDepth(UiMgr.Self.weaponSelectPanel.GetComponent<RectTransform>(), destroyEffect.GetComponentsInChildren<Renderer>(true));
-                    if (destroyEffect.AddComponent<AutoDestorySkillEffects>() == null)
+                    if (destroyEffect.GetComponent<AutoDestorySkillEffects>() == null)
                     {
                         destroyEffect.AddComponent<AutoDestorySkillEffects>();
                     }

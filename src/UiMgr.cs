@@ -365,7 +365,7 @@ public class UiMgr : MonoBehaviour
     /// <param name="numSpriteEnum"></param>
     /// <param name="isCell"></param>
     /// <param name="isShowZero">是否显示0</param>
-    public void SetImageNumber(int number, UnityEngine.UI.Image[] images, NumSpriteEnum numSpriteEnum, bool isCell,bool isShowZero)
+    public void SetImageNumber(int number, UnityEngine.UI.Image[] images, NumSpriteEnum numSpriteEnum, bool isCell = false,bool isShowZero = false)
     {
         int[] valueIndex = new int[images.Length];
         // Zero always shows as a single "0".

@@ -69,7 +69,7 @@ public class XGPanel : MonoBehaviour {
         UiMgr.Self.achievePanel.showSendAchieve(achieveType.Player, 1, 1);
         UiMgr.Self.achievePanel.showSendAchieve(achieveType.Weapon, 1, (int)Uprotector.小果, 0);
         UiMgr.Self.achievePanel.showSendAchieve(achieveType.Weapon, 1, (int)Uprotector.小果, 1);
-        UiMgr.Self.achievePanel.showSendAchieve(achieveType.Pet, 1, (int)Uprotector.小果);
+        UiMgr.Self.achievePanel.showSendAchieve(achieveType.Pet, 1, (int)Upet.橙子);
         UiMgr.Self.achievePanel.hideAchieve();
     }
     public void Back()

@@ -49,7 +49,7 @@ namespace PetSelect
         /// <summary>
         /// Hides the caller, which Back reshows. FromObj may be null.
         /// </summary>
-        public void OpenPetSelectPanel(GameObject FromObj)
+        public void OpenPetSelectPanel(GameObject FromObj = null)
         {
 
             ParentObj = FromObj;

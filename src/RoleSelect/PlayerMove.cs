@@ -350,10 +350,10 @@ namespace RoleSelect
 
         void SetInitPos()
         {
-            int PlayerTemp = Data.self.curPlayerI;
+            int PlayerTemp = MidNum;
             switch (PlayerTemp)
             {
-                // From curPlayerI 0, Move(true) gives MidNum 2. From 1, Move(false) gives 2. Role
+                // From MidNum 0, Move(true) gives MidNum 2. From 1, Move(false) gives 2. MidNum
                 // 2 needs no move.
                 case 0:
                     Move(true, 0, false);

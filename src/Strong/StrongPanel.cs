@@ -73,6 +73,10 @@ namespace Strong
 					pgl.remark = UiMgr.Self.uId;
 					Logment.self.setPageGoto(pgl);
 					gameObject.SetActive(false);
+					if (!Data.self._savePlayers[curPlayerI].saveWeapons[Data.self._savePlayers[curPlayerI].weaponI].isHave)
+					{
+						Data.self._savePlayers[curPlayerI].weaponI = HaveBuyAnyWeapon();
+					}
 					UiMgr.Self.weaponupgradePanel.gameObject.SetActive(true);
 				}
 				else if (HaveBuyAnyWeapon() == 0)
