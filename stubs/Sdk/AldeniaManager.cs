@@ -37,7 +37,10 @@ public class AldeniaManager : MonoBehaviour
 			cdKeys = JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "cdkeys.json")));
 		string[] reward;
 		if (code != null && cdKeys.TryGetValue(code, out reward))
+		{
 			UiMgr.Self.achievePanel.ShowKeyAchieve(new string[] { code, reward[0], reward[1] });
+			UiMgr.Self.achievePanel.hideAchieve();
+		}
 	}
 
 	public void setActivityUI(int type, int dayPayRmb, int allPayRmb, int chapterNum, string heroInfo)
