@@ -13,8 +13,10 @@ using Object = UnityEngine.Object;
 /// <summary>
 /// Scene data: Settings/&lt;script's full name&gt;.json holds one script's serialized fields (numbers, strings, bools,
 /// arrays, nested objects). A reference field takes a path ("a/b" below the script's object, "." the object itself,
-/// "/" from the roots), an object {"path", "active", "add": [scripts], fields…}, or for arrays a length. "onClick":
-/// {path: method} wires a Button to the script's method. Other references get blank placeholders named after the field
+/// "/" from the roots), an object {"path", "active", "layer", "position", "add": [scripts] (their fields under their names), fields…}, or for arrays a length. "onClick":
+/// {path: method} wires a Button to the script's method ("Method(1)" passes an int); "onPointer": {path: {"PointerDown": [methods], …}} adds EventTrigger entries; "objects": {path: {"active", "add", …}} makes scene objects that
+/// no field refers to (e.g. a button whose script wires itself); "children" nests such objects, with counts (see Make).
+/// Other references get blank placeholders named after the field
 /// (scripts inactive, prefabs under the hidden "Prefabs" root); a script already in the scene is linked instead.
 /// </summary>
 public static class Host
@@ -44,6 +46,7 @@ public static class Host
 		Engine.RegisterScene("Movie", () => new GameObject("MovieData").AddComponent<MovieData>());
 		Engine.RegisterScene("Init", BuildInit);
 		Engine.RegisterScene("Clear", () => { });
+		for (int i = 0; i < 24; i++) Engine.RegisterScene("Chapter" + i, BuildChapter); // the chapters' scenes, indices 3…26
 		new GameObject("MovieData").AddComponent<MovieData>();
 		while (!UiMgr.Self) Engine.Step();
 		Engine.Step();
@@ -63,6 +66,26 @@ public static class Host
 		}
 		while (todo.Count > 0) { var (c, j) = todo.Dequeue(); Fill(c, j); }
 		foreach (GameObject go in roots) go.SetActive(true);
+	}
+
+	/// <summary>A script on an object the caller lays out (a level's object): filled from its settings, then woken.</summary>
+	public static T Build<T>(GameObject go) where T : Component
+	{
+		bool active = go.activeSelf;
+		go.SetActive(false);
+		Component c = Add(go, typeof(T), null);
+		while (todo.Count > 0) { var (x, j) = todo.Dequeue(); Fill(x, j); }
+		go.SetActive(active);
+		return (T)c;
+	}
+
+	/// <summary>A chapter scene (art, not in the project): the plain stand-in Settings/ChapterScene.json lays out as {path: object} under "Chapter".</summary>
+	static void BuildChapter()
+	{
+		Transform root = new GameObject("Chapter").transform;
+		foreach (var (path, o) in JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Settings", "ChapterScene.json"))).AsObject())
+			Value(typeof(GameObject), null, o, root, path);
+		while (todo.Count > 0) { var (c, j) = todo.Dequeue(); Fill(c, j); }
 	}
 
 	static GameObject Root(string name)
@@ -104,13 +127,52 @@ public static class Host
 		foreach (FieldInfo f in Fields(c.GetType()))
 			if (IsGame(c.GetType()) || j?[f.Name] != null)
 				f.SetValue(c, Value(f.FieldType, f.GetValue(c), j?[f.Name], owner, f.Name));
+		foreach (var (path, o) in j?["objects"]?.AsObject() ?? new JsonObject())
+			Value(typeof(GameObject), null, o, owner, path);
 		foreach (var (path, m) in j?["onClick"]?.AsObject() ?? new JsonObject())
 		{
-			MethodInfo method = c.GetType().GetMethod((string)m, Type.EmptyTypes);
 			GameObject go = At(owner, path);
-			(go.GetComponent<Button>() ?? go.AddComponent<Button>()).onClick.AddListener(() => method.Invoke(c, null));
+			(go.GetComponent<Button>() ?? go.AddComponent<Button>()).onClick.AddListener(new UnityEngine.Events.UnityAction(Handler(c, (string)m)));
 		}
+		foreach (var (path, events) in j?["onPointer"]?.AsObject() ?? new JsonObject())
+		{
+			GameObject go = At(owner, path);
+			EventTrigger et = go.GetComponent<EventTrigger>() ?? go.AddComponent<EventTrigger>();
+			foreach (var (id, ms) in events.AsObject())
+			{
+				var e = new EventTrigger.Entry { eventID = Enum.Parse<EventTriggerType>(id) };
+				foreach (JsonNode m in ms.AsArray()) { Action call = Handler(c, (string)m); e.callback.AddListener(_ => call()); }
+				et.triggers.Add(e);
+			}
+		}
+		Make(owner, j?["children"]);
 	}
+
+	/// <summary>A scene-wired handler: "Method" or "Method(int)", as the inspector gives a public method and its argument.</summary>
+	static Action Handler(object c, string m)
+	{
+		string[] w = m.Split('(', ')');
+		MethodInfo method = c.GetType().GetMethod(w[0], w.Length > 1 ? new[] { typeof(int) } : Type.EmptyTypes);
+		object[] args = w.Length > 1 ? new object[] { int.Parse(w[1]) } : null;
+		return () => method.Invoke(c, args);
+	}
+
+	/// <summary>Hierarchy that only code reads (childCount, GetChild, Find): {name: {"count": n (name0…), "active", "add", "off": [scripts added disabled], "children"}}, in this order even where a path made one first.</summary>
+	static void Make(Transform under, JsonNode tree)
+	{
+		foreach (var (name, o) in tree?.AsObject() ?? new JsonObject())
+			for (int i = 0, n = (int?)o["count"] ?? 1; i < n; i++)
+			{
+				GameObject go = At(under, o["count"] == null ? name : name + i);
+				go.transform.SetAsLastSibling();
+				if (o["active"] != null) go.SetActive((bool)o["active"]);
+				foreach (JsonNode add in o["add"]?.AsArray() ?? new JsonArray()) Add(go, TypeOf((string)add), o[(string)add] as JsonObject);
+				foreach (JsonNode off in o["off"]?.AsArray() ?? new JsonArray()) ((Behaviour)go.GetComponent(TypeOf((string)off))).enabled = false;
+				Make(go.transform, o["children"]);
+			}
+	}
+
+	static Type TypeOf(string name) { return new[] { GameCode, typeof(Object).Assembly }.SelectMany(a => a.GetTypes()).First(x => x.FullName == name || x.Name == name); }
 
 	static IEnumerable<FieldInfo> Fields(Type t)
 	{
@@ -126,7 +188,7 @@ public static class Host
 		if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]);
 		return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
 			|| IsGame(t) && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && (t.IsValueType || t.IsDefined(typeof(SerializableAttribute)))
-			|| t.Namespace == "UnityEngine" && t.IsValueType || t.Namespace?.StartsWith("CodeStage") == true;
+			|| t.Namespace == "UnityEngine" && (t.IsValueType || t.IsDefined(typeof(SerializableAttribute))) || t.Namespace?.StartsWith("CodeStage") == true;
 	}
 
 	/// <summary>A field's value: the settings' value if given, else what it holds, else a blank placeholder.</summary>
@@ -150,15 +212,17 @@ public static class Host
 				return v == null ? Blank(t, name) : cur;
 			if (t.IsAbstract) return cur;
 			if (v == null && IsGame(t) && made.TryGetValue(t, out Component m)) return m;
-			bool prefab = name.Contains("Pre") || name.Contains("pref") || char.IsDigit(name[^1]) && (t == typeof(GameObject) || IsGame(t));
+			bool prefab = v?["path"] == null && (name.Contains("Pre") || name.Contains("pref") || char.IsDigit(name[^1]) && (t == typeof(GameObject) || IsGame(t)));
 			Transform under = prefab ? prefabs : owner;
 			string path = (string)v?["path"] ?? (prefab ? owner.name + "." + name : name);
 			bool fresh = under.Find(path) == null;
 			GameObject go = At(under, path);
 			if (v?["active"] != null) go.SetActive((bool)v["active"]);
 			else if (fresh && !prefab && (t == typeof(GameObject) || IsGame(t))) go.SetActive(false);
+			if (v?["layer"] != null) go.layer = LayerMask.NameToLayer((string)v["layer"]);
+			if (v?["position"] != null) go.transform.localPosition = (Vector3)Value(typeof(Vector3), null, v["position"], owner, name);
 			foreach (JsonNode add in v?["add"]?.AsArray() ?? new JsonArray())
-				Add(go, new[] { GameCode, typeof(Object).Assembly }.SelectMany(a => a.GetTypes()).First(x => x.FullName == (string)add || x.Name == (string)add), null);
+				Add(go, TypeOf((string)add), v[(string)add] as JsonObject);
 			return Ref(go, t, v as JsonObject);
 		}
 		if (v is JsonValue)

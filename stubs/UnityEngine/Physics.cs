@@ -105,7 +105,7 @@ namespace UnityEngine
 					if (v != Vector3.zero) t.position += v * dt;
 					foreach (Item own in items)
 						if (!own.c.isTrigger && ReferenceEquals(own.body, body))
-							foreach (Item s in statics) PushOut(body, own.c, s, t.position - body.lastPosition);
+							foreach (Item s in statics) PushOut(body, own.c, s, t.position - body.lastPosition, dt);
 				}
 				body.addVelocity = body.addAcceleration = Vector3.zero;
 				body.lastPosition = t.position;
@@ -130,7 +130,8 @@ namespace UnityEngine
 		}
 
 		// Moves the body out of a static box along one axis: one it came in by if it can tell, else the shortest.
-		static void PushOut(Rigidbody body, Collider own, Item s, Vector3 moved)
+		// Resting on a box's top, its sliding slows as with the default material's friction (0.6 g).
+		static void PushOut(Rigidbody body, Collider own, Item s, Vector3 moved, float dt)
 		{
 			Vector3 min, max;
 			own.Box(out min, out max);
@@ -149,7 +150,10 @@ namespace UnityEngine
 			Vector3 p = body.transform.position, v = body.velocity;
 			p[axis] += push;
 			body.transform.position = p;
-			if (v[axis] * push < 0) { v[axis] = 0; body.velocity = v; }
+			if (v[axis] * push < 0) v[axis] = 0;
+			float slide = (float)System.Math.Sqrt(v.x * v.x + v.z * v.z);
+			if (axis == 1 && push > 0 && slide > 0) { float k = System.Math.Max(0, slide - 0.6f * 9.81f * dt) / slide; v.x *= k; v.z *= k; }
+			body.velocity = v;
 		}
 
 		static bool Overlap(Vector3 amin, Vector3 amax, Vector3 bmin, Vector3 bmax, float inset)

@@ -1,0 +1,245 @@
+// Jobs 21-24 in a small room laid out in the chapter scene with the game's own components and Settings/SceneModePoint.json
+// (one wave of one enemy, then a boss wave), played through the game panel's buttons; then the rules they rest on.
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class LevelRoomTests : IDisposable
+{
+	readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+	readonly Action<Exception> logError = Engine.Error;
+
+	public LevelRoomTests()
+	{
+		Environment.SetEnvironmentVariable("PLAYERPREFS", prefs);
+		Engine.Error = e => throw e;
+		Host.Boot();
+	}
+
+	public void Dispose() { Payment.answerPaid = false; Engine.Error = logError; File.Delete(prefs); }
+
+	static string Run(params string[] lines) { return string.Concat(lines.Select(Host.Run)); }
+
+	static void Until(Func<bool> done, float limit = 30)
+	{
+		for (float t = 0; !done(); t += Engine.FrameTime) { Assert.True(t < limit, "timed out"); Engine.Step(); }
+	}
+
+	/// <summary>Presses attack, as a player does, until done.</summary>
+	static void Fight(Func<bool> done)
+	{
+		for (int i = 0; !done(); i++) { Assert.True(i < 150, "fight timed out"); Run("click Attack", "wait 0.2"); }
+	}
+
+	/// <summary>
+	/// Enters a chapter from the start (a new player goes from role select straight into chapter 0, a returning one picks
+	/// it on the map); where the role lands in the plain chapter scene, lays out the room ahead of it: a camera, the room
+	/// trigger with two doors and a spawn point. Returns once the role has run in and the room has started.
+	/// </summary>
+	static SceneModePoint EnterRoom(params string[] menu)
+	{
+		Run(new[] { "wait 2.5", "click StartBtn", "click Next" }.Concat(menu).ToArray());
+		Until(() => Player.self != null);
+		GameObject cam = new GameObject("Main Camera");
+		cam.AddComponent<Camera>();
+		Host.Build<CameraMgr>(cam);
+		GameObject room = new GameObject("Room");
+		room.layer = LayerMask.NameToLayer("Trigger");
+		room.transform.position = Player.self.transform.position + new Vector3(0, 0, 6);
+		room.AddComponent<BoxCollider>().isTrigger = true;
+		Child(room, "Door0", new Vector3(0, 3, -2));
+		Child(room, "Door1", new Vector3(0, 3, 8));
+		Child(Child(room, "SpawnPoints", Vector3.zero), "P0", new Vector3(2, 0, 4)).AddComponent<SpawnPoint>();
+		SceneModePoint point = Host.Build<SceneModePoint>(room);
+		Until(() => Data.self.curGameMode == GameMode.Attack);
+		return point;
+	}
+
+	static GameObject Child(GameObject parent, string name, Vector3 local)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		go.transform.localPosition = local;
+		return go;
+	}
+
+	static NormalEnemy[] Alive() { return Engine.All<NormalEnemy>().Where(e => e.gameObject.activeInHierarchy).ToArray(); }
+
+	/// <summary>The boss's HP as its bar shows it (level 0: 150).</summary>
+	static int BossHp() { return (int)Math.Round(UiMgr.Self.gamePanel.bossHpIma[0].fillAmount * 150); }
+
+	/// <summary>Past the attack tutorial (its first press), the wave's enemy beaten; returns once the boss is in.</summary>
+	static NormalEnemy ToTheBoss()
+	{
+		Run("wait 1.1", "click Attack");
+		Fight(() => Data.self.curAttackModeEnemyNum == 0);
+		Until(() => Data.self.curAttackModeBossEnemyNum == 1);
+		return Alive().Single(e => e.isBoss);
+	}
+
+	/// <summary>Drops the role to 1 hp and lets the room's enemies finish it.</summary>
+	static void Die()
+	{
+		Player.self.curHp = 1;
+		Until(() => UiMgr.Self.DeadPanelTF.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void Job21_TheRoomLocksItsDoorsAndSpawnsTheWave_TheEnemyFightsIsBeatenAndDropsCoinsThePlayerPicksUp()
+	{
+		SceneModePoint room = EnterRoom();
+		NormalEnemy enemy = Alive().Single();
+		Assert.Equal(room.SpawnPointParentTF.GetChild(0).position, enemy.transform.position);
+		Assert.Equal(1, Data.self.curAttackModeEnemyNum);
+		Assert.Contains(enemy, Data.self.curAttackModeEnemyBionts);
+		Assert.True(UiMgr.Self.gamePanel.AttackTF.gameObject.activeSelf);
+		Run("wait 1.1");
+		Assert.Equal(0f, room.DoorTFs[0].localPosition.y, 3);
+		Assert.Contains("UiMgr/teachPanel/Explain/Text: 点击攻击", Run("show"));
+		Run("click Attack");
+
+		// It walks into the role's lane, then comes on and strikes; before the first pass the role loses no hp.
+		Until(() => enemy.transform.position.x == Player.self.transform.position.x);
+		Assert.True((enemy.thisRigidbody.constraints & RigidbodyConstraints.FreezePositionX) != 0);
+		Until(() => Player.self.curStateType == Player.StateEnum.Hurt);
+		Assert.Equal(Player.self.maxHp, Player.self.curHp);
+
+		Fight(() => Data.self.curComboNum > 0);
+		Assert.Equal(NormalEnemy.StateEnum.Hurt, enemy.curStateEnum);
+		Engine.Step();
+		Assert.True(enemy.thisRigidbody.velocity.z > 0);
+		Assert.True(UiMgr.Self.gamePanel.ComboObj.activeSelf);
+		Fight(() => enemy.isDead);
+		Assert.Equal(0, Data.self.curAttackModeEnemyNum);
+		Assert.DoesNotContain(enemy, Data.self.curAttackModeEnemyBionts);
+		Until(() => Engine.All<Coin>().Any(c => c.gameObject.activeInHierarchy));
+		Until(() => !enemy.gameObject.activeSelf && !Engine.All<Coin>().Any(c => c.gameObject.activeInHierarchy));
+		Assert.InRange(Data.self.curCoinGetNum, 2, 25);
+		Assert.Equal(1000 + Data.self.curCoinGetNum, (int)Data.self.saveCoin);
+		Assert.Contains("UiMgr/gamePanel/TopBar/Gold: " + (1000 + Data.self.curCoinGetNum) + "\n", Run("show"));
+	}
+
+	[Fact]
+	public void Job22_TheBossWaveShowsItsBarAttacksAndFalls_TheClearedRoomGivesTheRewardBoxAndTheRunGoesOn()
+	{
+		SceneModePoint room = EnterRoom();
+		Run("wait 1.1", "click Attack");
+		Fight(() => Data.self.curAttackModeEnemyNum == 0);
+		Until(() => UiMgr.Self.gamePanel.BossComeTF.gameObject.activeSelf);
+		Assert.Equal(0, Data.self.curAttackModeBossEnemyNum);
+		Until(() => Data.self.curAttackModeBossEnemyNum == 1);
+		NormalEnemy boss = Alive().Single(e => e.isBoss);
+		Assert.True(UiMgr.Self.gamePanel.BossHP[0].gameObject.activeSelf);
+		Assert.Equal(150, BossHp());
+
+		// Its smash hurts and sets the role on fire, which burns even before the first pass.
+		Until(() => Player.self.curDebuffType == DeBuff.Firing);
+		Until(() => Player.self.curHp < Player.self.maxHp);
+		Fight(() => BossHp() < 150);
+		Assert.False(boss.isDead);
+		Fight(() => boss.isDead);
+		Assert.Equal(0, Data.self.curAttackModeBossEnemyNum);
+		Until(() => !boss.gameObject.activeSelf);
+		Assert.False(UiMgr.Self.gamePanel.BossHP[0].gameObject.activeSelf);
+		Assert.False(boss.isBoss);
+
+		// Cleared: the reward box credits its gold at once, then the doors open and the role runs on.
+		Until(() => UiMgr.Self.gamePanel.BoxAward.gameObject.activeSelf);
+		Assert.True(Player.self.IsDisControl);
+		int gold = int.Parse(UiMgr.Self.gamePanel.BoxAwardText.text);
+		Assert.InRange(gold, 50, 149);
+		Assert.Contains("UiMgr/gamePanel/BoxAward/Num: " + gold + "\n", Run("show"));
+		Assert.Equal(1000 + Data.self.curCoinGetNum + gold, (int)Data.self.saveCoin);
+		Until(() => Data.self.curGameMode == GameMode.Run);
+		Assert.False(Player.self.IsDisControl);
+		float z = Player.self.transform.position.z;
+		Run("wait 1");
+		Assert.True(Player.self.transform.position.z > z + 3);
+		Assert.Equal(3f, room.DoorTFs[1].localPosition.y, 3);
+		Assert.True(UiMgr.Self.gamePanel.RunTF.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void Job23_TheEndRoomWinsTheLevel_TheWinPanelGrantsTheRewardsRecordsThePassAndStarsAndTheMapShowsTheNextChapter()
+	{
+		SceneModePoint room = EnterRoom();
+		room.isEndAttackRoom = true;
+		NormalEnemy boss = ToTheBoss();
+		Fight(() => boss.isDead);
+		Until(() => Data.self.isGameWin);
+		Assert.NotEqual(GameMode.Run, Data.self.curGameMode);
+		Until(() => Player.self.curStateType == Player.StateEnum.Win);
+		int coin = 0;
+		Until(() => { if (UiMgr.Self.GameWinPanelTF.gameObject.activeSelf) return true; coin = Data.self.saveCoin; return false; });
+		Assert.False(UiMgr.Self.gamePanel.gameObject.activeSelf);
+
+		// First pass, no revive and no rage: three stars, and the map will reveal chapter 1; the box and the drops roll
+		// the chapter's rewards (coins 50-99 always, diamonds sometimes).
+		Assert.Equal(0, (int)Data.self.savePassChapterI);
+		Assert.Equal(3, (int)Data.self.saveMissions[0]);
+		Assert.True(Data.self.saveIsShowNewChapter);
+		string view = Run("show");
+		int box = int.Parse(UiMgr.Self.GameWinPanelTF.box.getCoinText.text), drop = int.Parse(Host.Find<UnityEngine.UI.Text>("DropedThings/Thing0/Num").text);
+		Assert.InRange(box, 50, 99);
+		Assert.InRange(drop, 50, 99);
+		Assert.Contains("UiMgr/GameWinPanelTF/box/Coin/Num: " + box + "\n", view);
+		Assert.Contains("UiMgr/GameWinPanelTF/DropedThings/Thing0/Num: " + drop + "\n", view);
+		Assert.DoesNotContain("PetFood", view);
+		Assert.Equal(coin + box + drop, (int)Data.self.saveCoin);
+		Assert.Equal(new[] { 0, 3, coin + box + drop }, new[] { PlayerPrefs.GetInt("PassChapterI"), PlayerPrefs.GetInt("Missions0"), PlayerPrefs.GetInt("Coin") });
+
+		Run("click BackBtn");
+		Until(() => UiMgr.Self.CapterPanelTF.gameObject.activeSelf);
+		Assert.Contains("UiMgr/CapterPanelTF/capterRTF/Chapter1/capBtn [button]", Run("show"));
+		Assert.False(UiMgr.Self.GameWinPanelTF.gameObject.activeSelf);
+		Assert.True(Data.self.isGameOver);
+	}
+
+	[Fact]
+	public void Job24_DeathShowsTheDeadPanel_ReviveFreeThenForDiamonds_ThenTheOffer_BecomeStrongerAndGiveUp()
+	{
+		Data.self.savePassChapterI = 0;
+		Data.self.SetSaveData();
+		EnterRoom("click Chapter0/capBtn");
+		Run("wait 1.1", "click Attack");
+		Die();
+		Assert.True(Player.self.isDead);
+		Assert.True(TimeScale.GetCurIsPause());
+		Assert.False(Data.self.bgAS.isPlaying);
+		string view = Run("show");
+		foreach (string b in new[] { "Relive", "Close", "VIPBtn" })
+			Assert.Contains("UiMgr/DeadPanelTF/" + b + " [button]", view);
+
+		// The first revive is free.
+		Run("click Relive");
+		Assert.False(UiMgr.Self.DeadPanelTF.gameObject.activeSelf);
+		Assert.False(TimeScale.GetCurIsPause());
+		Assert.True(Data.self.saveIsFirstDead);
+		Assert.Equal(new[] { 1, 20, Player.self.maxHp }, new[] { Data.self.curReviveNum, (int)Data.self.saveDiamond, Player.self.curHp });
+		Assert.Equal(Player.StateEnum.Revive, Player.self.curStateType);
+		Assert.True(Player.self.curShieldBuffTime > 0);
+
+		// Then each costs 20 diamonds; short of them, the diamond offer, which the unpaid billing leaves unanswered.
+		Run("wait 9");
+		Die();
+		Run("click Relive");
+		Assert.Equal(new[] { 2, 0 }, new[] { Data.self.curReviveNum, (int)Data.self.saveDiamond });
+		Run("wait 9");
+		Die();
+		Run("click Relive");
+		Assert.True(UiMgr.Self.secondSurePanel.gameObject.activeSelf);
+		Run("click Sure");
+		Assert.True(UiMgr.Self.DeadPanelTF.gameObject.activeSelf);
+		Assert.Equal(new[] { 2, 0 }, new[] { Data.self.curReviveNum, (int)Data.self.saveDiamond });
+
+		Run("click BecomeStrong");
+		Assert.True(UiMgr.Self.roleSelectPanel.gameObject.activeSelf);
+		Run("click roleSelectPanel/Back");
+		Run("click DeadPanelTF/Close");
+		Assert.False(UiMgr.Self.gamePanel.gameObject.activeSelf);
+		Until(() => !UiMgr.Self.DeadPanelTF.gameObject.activeSelf);
+		Assert.True(Data.self.isGameOver);
+		Assert.True(UiMgr.Self.roleSelectPanel.gameObject.activeSelf);
+		Assert.True(Player.self == null);
+	}
+}
