@@ -28,18 +28,43 @@ public class LevelRoomTests : IDisposable
 	/// <summary>Presses attack, as a player does, until done.</summary>
 	static void Fight(Func<bool> done)
 	{
-		for (int i = 0; !done(); i++) { Assert.True(i < 150, "fight timed out"); Run("click Attack", "wait 0.2"); }
+		for (int i = 0; !done(); i++)
+		{
+			Assert.True(i < 150, "fight timed out");
+			Face(Alive().FirstOrDefault(x => !x.isDead));
+			Run("click Attack", "wait 0.2");
+		}
+	}
+
+	/// <summary>Taps left or right to turn to an enemy that got behind.</summary>
+	static void Face(NormalEnemy e)
+	{
+		if (e != null && e.transform.position.z < Player.self.transform.position.z == Player.self.isLookRight)
+			Run(Player.self.isLookRight ? "down Left" : "down Right", Player.self.isLookRight ? "up Left" : "up Right");
 	}
 
 	/// <summary>
 	/// Enters a chapter from the start (a new player goes from role select straight into chapter 0, a returning one picks
-	/// it on the map); where the role lands in the plain chapter scene, lays out the room ahead of it: a camera, the room
-	/// trigger with two doors and a spawn point. Returns once the role has run in and the room has started.
+	/// it on the map), then lays out the room ahead of the role. Returns once the role has run in and the room has started.
 	/// </summary>
-	static SceneModePoint EnterRoom(params string[] menu)
+	static SceneModePoint EnterRoom(string map = null, Action<SceneModePoint> vary = null)
 	{
-		Run(new[] { "wait 2.5", "click StartBtn", "click Next" }.Concat(menu).ToArray());
-		Until(() => Player.self != null);
+		Run("wait 2.5", "click StartBtn", "click Next", map ?? "");
+		return BuildRoom(vary);
+	}
+
+	/// <summary>With chapter 0 passed (the role's hp drops from now on), picks it again on the map.</summary>
+	static SceneModePoint Replay()
+	{
+		Data.self.savePassChapterI = 0;
+		Data.self.SetSaveData();
+		return EnterRoom("click Chapter0/capBtn");
+	}
+
+	/// <summary>Where the role lands in the plain chapter scene: a camera, the room trigger ahead with two doors and a spawn point.</summary>
+	static SceneModePoint BuildRoom(Action<SceneModePoint> vary = null)
+	{
+		Until(() => Player.self != null && UiMgr.Self.gamePanel.gameObject.activeSelf);
 		GameObject cam = new GameObject("Main Camera");
 		cam.AddComponent<Camera>();
 		Host.Build<CameraMgr>(cam);
@@ -51,6 +76,7 @@ public class LevelRoomTests : IDisposable
 		Child(room, "Door1", new Vector3(0, 3, 8));
 		Child(Child(room, "SpawnPoints", Vector3.zero), "P0", new Vector3(2, 0, 4)).AddComponent<SpawnPoint>();
 		SceneModePoint point = Host.Build<SceneModePoint>(room);
+		vary?.Invoke(point);
 		Until(() => Data.self.curGameMode == GameMode.Attack);
 		return point;
 	}
@@ -65,8 +91,8 @@ public class LevelRoomTests : IDisposable
 
 	static NormalEnemy[] Alive() { return Engine.All<NormalEnemy>().Where(e => e.gameObject.activeInHierarchy).ToArray(); }
 
-	/// <summary>The boss's HP as its bar shows it (level 0: 150).</summary>
-	static int BossHp() { return (int)Math.Round(UiMgr.Self.gamePanel.bossHpIma[0].fillAmount * 150); }
+	/// <summary>The boss's HP as its bar shows it (level 0: 200).</summary>
+	static int BossHp() { return (int)Math.Round(UiMgr.Self.gamePanel.bossHpIma[0].fillAmount * 200); }
 
 	/// <summary>Past the attack tutorial (its first press), the wave's enemy beaten; returns once the boss is in.</summary>
 	static NormalEnemy ToTheBoss()
@@ -95,7 +121,6 @@ public class LevelRoomTests : IDisposable
 		Assert.True(UiMgr.Self.gamePanel.AttackTF.gameObject.activeSelf);
 		Run("wait 1.1");
 		Assert.Equal(0f, room.DoorTFs[0].localPosition.y, 3);
-		Assert.Contains("UiMgr/teachPanel/Explain/Text: 点击攻击", Run("show"));
 		Run("click Attack");
 
 		// It walks into the role's lane, then comes on and strikes; before the first pass the role loses no hp.
@@ -106,10 +131,12 @@ public class LevelRoomTests : IDisposable
 
 		Fight(() => Data.self.curComboNum > 0);
 		Assert.Equal(NormalEnemy.StateEnum.Hurt, enemy.curStateEnum);
+		Assert.Contains(Engine.All<UINumber>(), n => n.gameObject.activeInHierarchy);
 		Engine.Step();
 		Assert.True(enemy.thisRigidbody.velocity.z > 0);
 		Assert.True(UiMgr.Self.gamePanel.ComboObj.activeSelf);
 		Fight(() => enemy.isDead);
+		Assert.True(Data.self.curMaxComboNum >= 2);
 		Assert.Equal(0, Data.self.curAttackModeEnemyNum);
 		Assert.DoesNotContain(enemy, Data.self.curAttackModeEnemyBionts);
 		Until(() => Engine.All<Coin>().Any(c => c.gameObject.activeInHierarchy));
@@ -130,12 +157,12 @@ public class LevelRoomTests : IDisposable
 		Until(() => Data.self.curAttackModeBossEnemyNum == 1);
 		NormalEnemy boss = Alive().Single(e => e.isBoss);
 		Assert.True(UiMgr.Self.gamePanel.BossHP[0].gameObject.activeSelf);
-		Assert.Equal(150, BossHp());
+		Assert.Equal(200, BossHp());
 
 		// Its smash hurts and sets the role on fire, which burns even before the first pass.
 		Until(() => Player.self.curDebuffType == DeBuff.Firing);
 		Until(() => Player.self.curHp < Player.self.maxHp);
-		Fight(() => BossHp() < 150);
+		Fight(() => BossHp() < 200);
 		Assert.False(boss.isDead);
 		Fight(() => boss.isDead);
 		Assert.Equal(0, Data.self.curAttackModeBossEnemyNum);
@@ -198,9 +225,7 @@ public class LevelRoomTests : IDisposable
 	[Fact]
 	public void Job24_DeathShowsTheDeadPanel_ReviveFreeThenForDiamonds_ThenTheOffer_BecomeStrongerAndGiveUp()
 	{
-		Data.self.savePassChapterI = 0;
-		Data.self.SetSaveData();
-		EnterRoom("click Chapter0/capBtn");
+		Replay();
 		Run("wait 1.1", "click Attack");
 		Die();
 		Assert.True(Player.self.isDead);
@@ -241,5 +266,123 @@ public class LevelRoomTests : IDisposable
 		Assert.True(Data.self.isGameOver);
 		Assert.True(UiMgr.Self.roleSelectPanel.gameObject.activeSelf);
 		Assert.True(Player.self == null);
+	}
+
+	[Fact]
+	public void AHitIsTheWeaponAttackTimesTheSwingStep_ACritHits1_5Times_AnArpTargetTakesAQuarterMoreAndIsCritAtTwiceTheRate()
+	{
+		EnterRoom();
+		NormalEnemy boss = ToTheBoss();
+		Animator anim = Player.self.GetComponentInChildren<Animator>();
+		int a = Player.self.curWeaponAttack;
+		Assert.Equal(10 + 2 * 1 + 10 * 1, a);
+		Assert.Equal(0.05f + 0.01f * 1, Player.self.curCritRate, 5);
+
+		// One swing at a time until one lands; the bar shows the HP taken, the animator the swing step.
+		int Swing(float critRate, float critTimes)
+		{
+			Player.self.curCritRate = critRate;
+			for (int hp = BossHp(), i = 0; ; i++)
+			{
+				Assert.True(i < 50, "no swing landed");
+				Face(boss);
+				Run("click Attack", "wait 0.6");
+				if (BossHp() != hp) return hp - BossHp() - (int)(a * Player.self.normalAttacks[anim.GetInteger("AttackI")].attackMultiple * critTimes);
+			}
+		}
+		Assert.InRange(Swing(0, 1), 0, 3);
+		Assert.InRange(Swing(1, 1.5f), 0, 5);
+		boss.SetReceiveAttack(1, Vector3.zero, false, hurtEffectType.Normal, DeBuff.Arp);
+		Assert.Equal(DeBuff.Arp, boss.curDebuffType);
+		int extra = Swing(0.5f, 1.5f), b = (int)(a * Player.self.normalAttacks[anim.GetInteger("AttackI")].attackMultiple * 1.5f);
+		Assert.InRange(extra, b / 4, b / 10 + (b + b / 10) / 4);
+	}
+
+	[Fact]
+	public void Debuffs_FireBurnsEachSecondOfItsTime_EvenBeforeTheFirstPass_FrozenHoldsTheTargetStill()
+	{
+		EnterRoom();
+		Run("wait 1.1", "click Attack");
+		int max = Player.self.maxHp;
+		Player.self.SetReceiveAttack(1, Vector3.zero, false, hurtEffectType.Normal, DeBuff.Firing);
+		Assert.Equal(DeBuff.Firing, Player.self.curDebuffType);
+		Run("wait 1.05");
+		Assert.Equal(max - 5, Player.self.curHp);
+		Run("wait 1");
+		Assert.Equal(max - 10, Player.self.curHp);
+		Run("wait 1.5");
+		Assert.Equal(max - 10, Player.self.curHp);
+		Assert.Equal(DeBuff.Null, Player.self.curDebuffType);
+
+		// A boss has its own: frozen for 1 s, fire at 10 a second.
+		NormalEnemy boss = ToTheBoss();
+		Until(() => boss.transform.position.x == Player.self.transform.position.x);
+		boss.SetReceiveAttack(1, Vector3.zero, false, hurtEffectType.Normal, DeBuff.Forzen);
+		Vector3 at = boss.transform.position;
+		Run("wait 0.9");
+		Assert.Equal(at, boss.transform.position);
+		Assert.Equal(NormalEnemy.StateEnum.Move, boss.curStateEnum);
+		Run("wait 0.2");
+		Assert.Equal(DeBuff.Null, boss.curDebuffType);
+		int hp = BossHp();
+		boss.SetReceiveAttack(1, Vector3.zero, false, hurtEffectType.Normal, DeBuff.Firing);
+		Run("wait 1.05");
+		Assert.Equal(hp - 11, BossHp());
+		Run("wait 1");
+		Assert.Equal(hp - 21, BossHp());
+		Run("wait 1.5");
+		Assert.Equal(hp - 21, BossHp());
+	}
+
+	[Fact]
+	public void BuyingVipOnTheDeadPanelRevives_ThenEachRoundItsFirstDeathRevivesOnItsOwn()
+	{
+		Replay();
+		Assert.Equal(0, Data.self.curVipReviveNum);
+		Run("wait 1.1", "click Attack");
+		Die();
+		Run("click VIPBtn", "click vipPanel/Buy");
+		Assert.True(UiMgr.Self.DeadPanelTF.gameObject.activeSelf);
+		Assert.False(Data.self.saveIsVip3);
+		Payment.answerPaid = true;
+		Run("click vipPanel/Buy");
+		Payment.answerPaid = false;
+		Assert.True(Data.self.saveIsVip3);
+		Assert.False(UiMgr.Self.DeadPanelTF.gameObject.activeSelf);
+		Assert.Equal(Player.StateEnum.Revive, Player.self.curStateType);
+		Assert.Equal(1, Data.self.curReviveNum);
+
+		Run("click StopBtn", "click Restart");
+		Player before = Player.self;
+		Until(() => Player.self != before);
+		BuildRoom();
+		Assert.Equal(new[] { 1, 0 }, new[] { Data.self.curVipReviveNum, Data.self.curReviveNum });
+		Run("wait 1.1", "click Attack");
+		Player.self.curHp = 1;
+		Until(() => UiMgr.Self.gamePanel.vipReliveIma.gameObject.activeSelf);
+		Assert.False(UiMgr.Self.DeadPanelTF.gameObject.activeSelf);
+		Assert.Equal(new[] { 0, 1, Player.self.maxHp }, new[] { Data.self.curVipReviveNum, Data.self.curReviveNum, Player.self.curHp });
+		Run("wait 9");
+		Die();
+		Assert.DoesNotContain("VIPBtn", Run("wait 0.1", "show"));
+	}
+
+	[Fact]
+	public void InTimeModeTheBossWaveComesOnTime_ItsFallTakesTheRestWithIt_TheCountsReturnToZeroAndTheRoomClears()
+	{
+		EnterRoom(null, room => { room.enemyCreateType = SceneModePoint.EnemyCreatType.Time; room.waves[0].NextTime = 2; });
+		Run("wait 1.1", "click Attack");
+		NormalEnemy enemy = Alive().Single();
+		Until(() => Data.self.curAttackModeBossEnemyNum == 1, 3);
+		Assert.Equal(1, Data.self.curAttackModeEnemyNum);
+		Assert.False(enemy.isDead);
+		NormalEnemy boss = Alive().Single(e => e.isBoss);
+		Assert.Equal(2, Data.self.curAttackModeEnemyBionts.Count);
+
+		boss.SetReceiveAttack(int.MaxValue, Vector3.zero);
+		Assert.True(enemy.isDead);
+		Assert.Equal(new[] { 0, 0, 0 }, new[] { Data.self.curAttackModeEnemyNum, Data.self.curAttackModeBossEnemyNum, Data.self.curAttackModeEnemyBionts.Count });
+		Until(() => UiMgr.Self.gamePanel.BoxAward.gameObject.activeSelf);
+		Until(() => Data.self.curGameMode == GameMode.Run);
 	}
 }

@@ -26,6 +26,7 @@ public class SlipTests : IDisposable
 	public void StrongHub_WeaponUpOpensTheUpgradeOnTheOwnedWeaponWhenTheEquippedOneIsNot()
 	{
 		Data.self._savePlayers[0].saveWeapons[2].isHave = true;
+		// Opened as the chapter map's beStrong opens it.
 		UiMgr.Self.strongPanel.gameObject.SetActive(true);
 		Run("click strongPanel/WeaponUp");
 		Assert.False(UiMgr.Self.strongPanel.gameObject.activeSelf);
@@ -94,6 +95,7 @@ public class SlipTests : IDisposable
 			Assert.Equal(1f, lp.progaressIma.fillAmount, 1);
 			Assert.Equal("100%", lp.ProgressText.text);
 		}
+		Engine.RegisterScene("Clear", () => { });
 	}
 
 	[Fact] // 15
@@ -145,14 +147,13 @@ public class SlipTests : IDisposable
 	/// <summary>A role that stands still (no Update) as the level's Player.self.</summary>
 	static Player StillRole(Vector3 pos)
 	{
-		Player p = Make<Player>("Player", x =>
+		return Make<Player>("Player", x =>
 		{
 			x.gameObject.AddComponent<CapsuleCollider>();
 			x.enabled = false;
 			x.transform.position = pos;
 			x.weapons = new[] { new Player.WeaponClass() };
 		});
-		return p;
 	}
 
 	static Player.AttackClass Attack(float fire, float distance) { return new Player.AttackClass { FireWithAima = fire, Distance = distance, maxForceZ = 10, minForceZ = 4, KnifeLightTFs = new Transform[0], SelfEffectObjs = new GameObject[0], attackAnimSpeed = new AnimationCurve() }; }
