@@ -4,22 +4,8 @@ using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class LevelRoomTests : IDisposable
+public class LevelRoomTests : SceneTests
 {
-	readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
-	readonly Action<Exception> logError = Engine.Error;
-
-	public LevelRoomTests()
-	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS", prefs);
-		Engine.Error = e => throw e;
-		Host.Boot();
-	}
-
-	public void Dispose() { Payment.answerPaid = false; Engine.Error = logError; File.Delete(prefs); }
-
-	static string Run(params string[] lines) { return string.Concat(lines.Select(Host.Run)); }
-
 	static void Until(Func<bool> done, float limit = 30)
 	{
 		for (float t = 0; !done(); t += Engine.FrameTime) { Assert.True(t < limit, "timed out"); Engine.Step(); }

@@ -3,22 +3,8 @@ using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class LevelStartTests : IDisposable
+public class LevelStartTests : SceneTests
 {
-	readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
-	readonly Action<Exception> logError = Engine.Error;
-
-	public LevelStartTests()
-	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS", prefs);
-		Engine.Error = e => System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e).Throw();
-		Host.Boot();
-	}
-
-	public void Dispose() { Payment.answerPaid = false; Engine.Error = logError; File.Delete(prefs); }
-
-	static string Run(params string[] lines) { return string.Concat(lines.Select(Host.Run)); }
-
 	static void Until(Func<bool> done) { for (int i = 0; i < 3000 && !done(); i++) Engine.Step(); Assert.True(done()); }
 
 	static Player P { get { return Player.self; } }

@@ -3,22 +3,8 @@ using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class MenuChapterTests : IDisposable
+public class MenuChapterTests : SceneTests
 {
-	readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
-	readonly Action<Exception> logError = Engine.Error;
-
-	public MenuChapterTests()
-	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS", prefs);
-		Engine.Error = e => throw e;
-		Host.Boot();
-	}
-
-	public void Dispose() { Engine.Error = logError; File.Delete(prefs); }
-
-	static string Run(params string[] lines) { return string.Concat(lines.Select(Host.Run)); }
-
 	/// <summary>A restart; with saved values given, from a fresh save holding only those.</summary>
 	static void Restart(params (string key, int value)[] saved)
 	{

@@ -3,22 +3,8 @@ using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class MenuRoleWeaponTests : IDisposable
+public class MenuRoleWeaponTests : SceneTests
 {
-	readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
-	readonly Action<Exception> logError = Engine.Error;
-
-	public MenuRoleWeaponTests()
-	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS", prefs);
-		Engine.Error = e => throw e;
-		Host.Boot();
-	}
-
-	public void Dispose() { Engine.Error = logError; Payment.answerPaid = false; File.Delete(prefs); }
-
-	static string Run(params string[] lines) { return string.Concat(lines.Select(Host.Run)); }
-
 	/// <summary>A restart on a save that has passed chapter `pass`, then the start screen's Start.</summary>
 	static void StartAfterPass(int pass)
 	{

@@ -3,24 +3,8 @@ using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class MenuShopTests : IDisposable
+public class MenuShopTests : SceneTests
 {
-	readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
-	readonly Action<Exception> logError = Engine.Error;
-
-	public MenuShopTests()
-	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS", prefs);
-		Engine.Error = e => throw e;
-		Host.Boot();
-	}
-
-	public void Dispose() { Payment.answerPaid = false; Engine.FrameTime = 1f / 30; Engine.Error = logError; File.Delete(prefs); }
-
-	static string Run(params string[] lines) { return string.Concat(lines.Select(Host.Run)); }
-
-	static void Restart() { Run("quit"); Host.Boot(); }
-
 	static int[] Wallet() { return new int[] { Data.self.saveCoin, Data.self.saveDiamond, Data.self.saveStrength, Data.self.savePetFood }; }
 
 	// Role select is where the player meets the top bar, the pet button and the pack openers.

@@ -4,22 +4,8 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 [Collection("engine")]
-public class SlipTests : IDisposable
+public class SlipTests : SceneTests
 {
-	readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
-	readonly Action<Exception> logError = Engine.Error;
-
-	public SlipTests()
-	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS", prefs);
-		Engine.Error = e => throw e;
-		Host.Boot();
-	}
-
-	public void Dispose() { Engine.Error = logError; Payment.answerPaid = false; File.Delete(prefs); }
-
-	static string Run(params string[] lines) { return string.Concat(lines.Select(Host.Run)); }
-
 	// ---- menus, through the start's scene ----
 
 	[Fact] // 1

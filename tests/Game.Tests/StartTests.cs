@@ -3,24 +3,8 @@ using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class StartTests : IDisposable
+public class StartTests : SceneTests
 {
-	readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
-	readonly Action<Exception> logError = Engine.Error;
-
-	public StartTests()
-	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS", prefs);
-		Engine.Error = e => throw e;
-		Host.Boot();
-	}
-
-	public void Dispose() { Engine.Error = logError; File.Delete(prefs); }
-
-	static string Run(params string[] lines) { return string.Concat(lines.Select(Host.Run)); }
-
-	static void Restart() { Run("quit"); Host.Boot(); }
-
 	[Fact]
 	public void Job1_BootShowsTheStartScreenWithTheIdThenItsButtonsAfter2_5Seconds()
 	{
