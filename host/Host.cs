@@ -64,7 +64,7 @@ public static class Host
 			roots.Add(go);
 			Add(go, t, null);
 		}
-		while (todo.Count > 0) { var (c, j) = todo.Dequeue(); Fill(c, j); }
+		FillAll();
 		foreach (GameObject go in roots) go.SetActive(true);
 	}
 
@@ -74,7 +74,7 @@ public static class Host
 		bool active = go.activeSelf;
 		go.SetActive(false);
 		Component c = Add(go, typeof(T), null);
-		while (todo.Count > 0) { var (x, j) = todo.Dequeue(); Fill(x, j); }
+		FillAll();
 		go.SetActive(active);
 		return (T)c;
 	}
@@ -85,6 +85,12 @@ public static class Host
 		Transform root = new GameObject("Chapter").transform;
 		foreach (var (path, o) in JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Settings", "ChapterScene.json"))).AsObject())
 			Value(typeof(GameObject), null, o, root, path);
+		FillAll();
+	}
+
+	/// <summary>Lets the pending components take their settings, the ones those settings add included.</summary>
+	static void FillAll()
+	{
 		while (todo.Count > 0) { var (c, j) = todo.Dequeue(); Fill(c, j); }
 	}
 
