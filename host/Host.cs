@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// Scene data: Settings/&lt;script's full name&gt;.json holds one script's serialized fields (numbers, strings, bools,
-/// arrays, nested objects). A reference field takes a path ("a/b" below the script's object, "." the object itself,
+/// arrays, nested objects). A reference field takes null (left empty), a path ("a/b" below the script's object, "." the object itself,
 /// "/" from the roots), an object {"path", "active", "layer", "position", "add": [scripts] (their fields under their names), fields…}, or for arrays a length. "onClick":
 /// {path: method} wires a Button to the script's method ("Method(1)" passes an int); "onPointer": {path: {"PointerDown": [methods], …}} adds EventTrigger entries; "objects": {path: {"active", "add", …}} makes scene objects that
 /// no field refers to (e.g. a button whose script wires itself); "children" nests such objects, with counts (see Make).
@@ -82,10 +82,15 @@ public static class Host
 	/// <summary>A chapter scene (art, not in the project): the plain stand-in Settings/ChapterScene.json lays out as {path: object} under "Chapter".</summary>
 	static void BuildChapter()
 	{
-		Transform root = new GameObject("Chapter").transform;
+		GameObject root = new GameObject("Chapter");
+		root.SetActive(false);
 		foreach (var (path, o) in JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Settings", "ChapterScene.json"))).AsObject())
-			Value(typeof(GameObject), null, o, root, path);
+		{
+			o["path"] ??= path; // the scene's own objects, never prefabs
+			Value(typeof(GameObject), null, o, root.transform, path);
+		}
 		FillAll();
+		root.SetActive(true);
 	}
 
 	/// <summary>Lets the pending components take their settings, the ones those settings add included.</summary>
@@ -132,7 +137,7 @@ public static class Host
 		Transform owner = ((Component)c).transform;
 		foreach (FieldInfo f in Fields(c.GetType()))
 			if (IsGame(c.GetType()) || j?[f.Name] != null)
-				f.SetValue(c, Value(f.FieldType, f.GetValue(c), j?[f.Name], owner, f.Name));
+				f.SetValue(c, j?.ContainsKey(f.Name) == true && j[f.Name] == null ? null : Value(f.FieldType, f.GetValue(c), j?[f.Name], owner, f.Name));
 		foreach (var (path, o) in j?["objects"]?.AsObject() ?? new JsonObject())
 			Value(typeof(GameObject), null, o, owner, path);
 		foreach (var (path, m) in j?["onClick"]?.AsObject() ?? new JsonObject())
@@ -228,7 +233,7 @@ public static class Host
 			if (v?["layer"] != null) go.layer = LayerMask.NameToLayer((string)v["layer"]);
 			if (v?["position"] != null) go.transform.localPosition = (Vector3)Value(typeof(Vector3), null, v["position"], owner, name);
 			foreach (JsonNode add in v?["add"]?.AsArray() ?? new JsonArray())
-				Add(go, TypeOf((string)add), v[(string)add] as JsonObject);
+				if (go.GetComponent(TypeOf((string)add)) == null) Add(go, TypeOf((string)add), v[(string)add] as JsonObject);
 			return Ref(go, t, v as JsonObject);
 		}
 		if (v is JsonValue)
