@@ -1,5 +1,5 @@
-// Jobs 21-24 in a small room laid out in the chapter scene with the game's own components and Settings/SceneModePoint.json
-// (one wave of one enemy, then a boss wave), played through the game panel's buttons; then the rules they rest on.
+// Jobs 21-24 in the rooms of the chapter stand-in scene (Settings/ChapterScene.json: a first room with one enemy, an end room
+// with an enemy wave and the boss of Settings/SceneModePoint.json), played from the start through the game panel's buttons; then the rules they rest on.
 using UnityEngine;
 using Xunit;
 
@@ -30,49 +30,30 @@ public class LevelRoomTests : SceneTests
 	}
 
 	/// <summary>
-	/// Enters a chapter from the start (a new player goes from role select straight into chapter 0, a returning one picks
-	/// it on the map), then lays out the room ahead of the role. Returns once the role has run in and the room has started.
+	/// From the start screen into chapter 0, as a new player goes, on a save past the run steps (the tutorial is job 25),
+	/// or on a save that has passed chapter 0, picking it on the map. Returns once the role has run into the scene's first room.
 	/// </summary>
-	static SceneModePoint EnterRoom(string map = null, Action<SceneModePoint> vary = null)
+	static SceneModePoint EnterRoom(bool passed = false)
 	{
-		Run("wait 2.5", "click StartBtn", "click Next", map ?? "");
-		return BuildRoom(vary);
+		PlayerPrefs.SetInt(passed ? "PassChapterI" : "GameTeachI", passed ? 0 : 1);
+		Restart();
+		Run("wait 2.5", "click StartBtn", "click Next", passed ? "click Chapter0/capBtn" : "");
+		return NextRoom(false);
 	}
 
-	/// <summary>With chapter 0 passed (the role's hp drops from now on), picks it again on the map.</summary>
-	static SceneModePoint Replay()
+	/// <summary>Until the role has run into the next room of Settings/ChapterScene.json: the first one, or the end room.</summary>
+	static SceneModePoint NextRoom(bool end)
 	{
-		Data.self.savePassChapterI = 0;
-		Data.self.SetSaveData();
-		return EnterRoom("click Chapter0/capBtn");
+		Until(() => Data.self.curGameMode == GameMode.Attack && Player.self != null, 60);
+		return Engine.All<SceneModePoint>().Single(r => r.isEndAttackRoom == end);
 	}
 
-	/// <summary>Where the role lands in the plain chapter scene: a camera, the room trigger ahead with two doors and a spawn point.</summary>
-	static SceneModePoint BuildRoom(Action<SceneModePoint> vary = null)
+	/// <summary>Clears the first room (past the attack tutorial's first press) and runs on into the end room.</summary>
+	static SceneModePoint ToTheEndRoom()
 	{
-		Until(() => Player.self != null && UiMgr.Self.gamePanel.gameObject.activeSelf);
-		GameObject cam = new GameObject("Main Camera");
-		cam.AddComponent<Camera>();
-		Host.Build<CameraMgr>(cam);
-		GameObject room = new GameObject("Room");
-		room.layer = LayerMask.NameToLayer("Trigger");
-		room.transform.position = Player.self.transform.position + new Vector3(0, 0, 6);
-		room.AddComponent<BoxCollider>().isTrigger = true;
-		Child(room, "Door0", new Vector3(0, 3, -2));
-		Child(room, "Door1", new Vector3(0, 3, 8));
-		Child(Child(room, "SpawnPoints", Vector3.zero), "P0", new Vector3(2, 0, 4)).AddComponent<SpawnPoint>();
-		SceneModePoint point = Host.Build<SceneModePoint>(room);
-		vary?.Invoke(point);
-		Until(() => Data.self.curGameMode == GameMode.Attack);
-		return point;
-	}
-
-	static GameObject Child(GameObject parent, string name, Vector3 local)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		go.transform.localPosition = local;
-		return go;
+		Run("wait 1.1", "click Attack");
+		Fight(() => Data.self.curGameMode == GameMode.Run);
+		return NextRoom(true);
 	}
 
 	static NormalEnemy[] Alive() { return Engine.All<NormalEnemy>().Where(e => e.gameObject.activeInHierarchy).ToArray(); }
@@ -80,12 +61,11 @@ public class LevelRoomTests : SceneTests
 	/// <summary>The boss's HP as its bar shows it (level 0: 200).</summary>
 	static int BossHp() { return (int)Math.Round(UiMgr.Self.gamePanel.bossHpIma[0].fillAmount * 200); }
 
-	/// <summary>Past the attack tutorial (its first press), the wave's enemy beaten; returns once the boss is in.</summary>
+	/// <summary>Through the first room, then the end room's wave; returns once the boss is in.</summary>
 	static NormalEnemy ToTheBoss()
 	{
-		Run("wait 1.1", "click Attack");
-		Fight(() => Data.self.curAttackModeEnemyNum == 0);
-		Until(() => Data.self.curAttackModeBossEnemyNum == 1);
+		ToTheEndRoom();
+		Fight(() => Data.self.curAttackModeBossEnemyNum == 1);
 		return Alive().Single(e => e.isBoss);
 	}
 
@@ -97,9 +77,11 @@ public class LevelRoomTests : SceneTests
 	}
 
 	[Fact]
-	public void Job21_TheRoomLocksItsDoorsAndSpawnsTheWave_TheEnemyFightsIsBeatenAndDropsCoinsThePlayerPicksUp()
+	public void Job21_TheRoomLocksItsDoorsAndSpawnsTheWave_TheEnemyIsBeatenAndDropsCoins_TheClearedRoomGivesTheRewardBoxAndTheRunGoesOn()
 	{
 		SceneModePoint room = EnterRoom();
+		Assert.Same(Player.self.myTF, CameraMgr.self.lookTarget);
+		Assert.Equal(Player.self.transform.position.z + CameraMgr.self.wide, CameraMgr.self.transform.position.z, 0);
 		NormalEnemy enemy = Alive().Single();
 		Assert.Equal(room.SpawnPointParentTF.GetChild(0).position, enemy.transform.position);
 		Assert.Equal(1, Data.self.curAttackModeEnemyNum);
@@ -128,15 +110,29 @@ public class LevelRoomTests : SceneTests
 		Until(() => Engine.All<Coin>().Any(c => c.gameObject.activeInHierarchy));
 		Until(() => !enemy.gameObject.activeSelf && !Engine.All<Coin>().Any(c => c.gameObject.activeInHierarchy));
 		Assert.InRange(Data.self.curCoinGetNum, 2, 25);
-		Assert.Equal(1000 + Data.self.curCoinGetNum, (int)Data.self.saveCoin);
-		Assert.Contains("UiMgr/gamePanel/TopBar/Gold: " + (1000 + Data.self.curCoinGetNum) + "\n", Run("show"));
+
+		// Cleared: the reward box credits its gold at once, then the doors open and the role runs on.
+		Until(() => UiMgr.Self.gamePanel.BoxAward.gameObject.activeSelf);
+		Assert.True(Player.self.IsDisControl);
+		int gold = int.Parse(UiMgr.Self.gamePanel.BoxAwardText.text);
+		Assert.InRange(gold, 50, 149);
+		Assert.Contains("UiMgr/gamePanel/BoxAward/Num: " + gold + "\n", Run("show"));
+		Assert.Equal(1000 + Data.self.curCoinGetNum + gold, (int)Data.self.saveCoin);
+		Assert.Contains("UiMgr/gamePanel/TopBar/Gold: " + (1000 + Data.self.curCoinGetNum + gold) + "\n", Run("show"));
+		Until(() => Data.self.curGameMode == GameMode.Run);
+		Assert.False(Player.self.IsDisControl);
+		float z = Player.self.transform.position.z;
+		Run("wait 1");
+		Assert.True(Player.self.transform.position.z > z + 3);
+		Assert.Equal(3f, room.DoorTFs[1].localPosition.y, 3);
+		Assert.True(UiMgr.Self.gamePanel.RunTF.gameObject.activeSelf);
 	}
 
 	[Fact]
-	public void Job22_TheBossWaveShowsItsBarAttacksAndFalls_TheClearedRoomGivesTheRewardBoxAndTheRunGoesOn()
+	public void Job22_TheEndRoomsBossWaveShowsItsBarAttacksAndFalls_AndWinsTheLevel()
 	{
-		SceneModePoint room = EnterRoom();
-		Run("wait 1.1", "click Attack");
+		EnterRoom();
+		ToTheEndRoom();
 		Fight(() => Data.self.curAttackModeEnemyNum == 0);
 		Until(() => UiMgr.Self.gamePanel.BossComeTF.gameObject.activeSelf);
 		Assert.Equal(0, Data.self.curAttackModeBossEnemyNum);
@@ -152,38 +148,21 @@ public class LevelRoomTests : SceneTests
 		Assert.False(boss.isDead);
 		Fight(() => boss.isDead);
 		Assert.Equal(0, Data.self.curAttackModeBossEnemyNum);
-		Until(() => !boss.gameObject.activeSelf);
-		Assert.False(UiMgr.Self.gamePanel.BossHP[0].gameObject.activeSelf);
-		Assert.False(boss.isBoss);
-
-		// Cleared: the reward box credits its gold at once, then the doors open and the role runs on.
-		Until(() => UiMgr.Self.gamePanel.BoxAward.gameObject.activeSelf);
-		Assert.True(Player.self.IsDisControl);
-		int gold = int.Parse(UiMgr.Self.gamePanel.BoxAwardText.text);
-		Assert.InRange(gold, 50, 149);
-		Assert.Contains("UiMgr/gamePanel/BoxAward/Num: " + gold + "\n", Run("show"));
-		Assert.Equal(1000 + Data.self.curCoinGetNum + gold, (int)Data.self.saveCoin);
-		Until(() => Data.self.curGameMode == GameMode.Run);
-		Assert.False(Player.self.IsDisControl);
-		float z = Player.self.transform.position.z;
-		Run("wait 1");
-		Assert.True(Player.self.transform.position.z > z + 3);
-		Assert.Equal(3f, room.DoorTFs[1].localPosition.y, 3);
-		Assert.True(UiMgr.Self.gamePanel.RunTF.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void Job23_TheEndRoomWinsTheLevel_TheWinPanelGrantsTheRewardsRecordsThePassAndStarsAndTheMapShowsTheNextChapter()
-	{
-		SceneModePoint room = EnterRoom();
-		room.isEndAttackRoom = true;
-		NormalEnemy boss = ToTheBoss();
-		Fight(() => boss.isDead);
 		Until(() => Data.self.isGameWin);
 		Assert.NotEqual(GameMode.Run, Data.self.curGameMode);
 		Until(() => Player.self.curStateType == Player.StateEnum.Win);
+		Until(() => !boss.gameObject.activeSelf);
+		Assert.False(UiMgr.Self.gamePanel.BossHP[0].gameObject.activeSelf);
+		Assert.False(boss.isBoss);
+	}
+
+	[Fact]
+	public void Job23_TheWinPanelGrantsTheRewards_ThePassAndStarsAreSavedAndReadBack_TheMapShowsTheNextChapter()
+	{
+		EnterRoom();
+		ToTheEndRoom();
 		int coin = 0;
-		Until(() => { if (UiMgr.Self.GameWinPanelTF.gameObject.activeSelf) return true; coin = Data.self.saveCoin; return false; });
+		Fight(() => { if (UiMgr.Self.GameWinPanelTF.gameObject.activeSelf) return true; coin = Data.self.saveCoin; return false; });
 		Assert.False(UiMgr.Self.gamePanel.gameObject.activeSelf);
 
 		// First pass, no revive and no rage: three stars, and the map will reveal chapter 1; the box and the drops roll
@@ -199,20 +178,33 @@ public class LevelRoomTests : SceneTests
 		Assert.Contains("UiMgr/GameWinPanelTF/DropedThings/Thing0/Num: " + drop + "\n", view);
 		Assert.DoesNotContain("PetFood", view);
 		Assert.Equal(coin + box + drop, (int)Data.self.saveCoin);
-		Assert.Equal(new[] { 0, 3, coin + box + drop }, new[] { PlayerPrefs.GetInt("PassChapterI"), PlayerPrefs.GetInt("Missions0"), PlayerPrefs.GetInt("Coin") });
 
 		Run("click BackBtn");
 		Until(() => UiMgr.Self.CapterPanelTF.gameObject.activeSelf);
 		Assert.Contains("UiMgr/CapterPanelTF/capterRTF/Chapter1/capBtn [button]", Run("show"));
 		Assert.False(UiMgr.Self.GameWinPanelTF.gameObject.activeSelf);
 		Assert.True(Data.self.isGameOver);
+		Restart();
+		Assert.Equal(new[] { 0, 3, coin + box + drop }, new[] { (int)Data.self.savePassChapterI, (int)Data.self.saveMissions[0], (int)Data.self.saveCoin });
+	}
+
+	[Fact]
+	public void RestartInARoom_ReloadsTheChapterWithTheSameEnemies_AndTheRoomClears()
+	{
+		EnterRoom();
+		Run("click StopBtn", "click Restart");
+		Player before = Player.self;
+		Until(() => Player.self != before);
+		SceneModePoint room = NextRoom(false);
+		Assert.Single(room.waves[0].Enemys[0].Obj.GetComponents<NormalEnemy>());
+		Run("wait 1.1", "click Attack");
+		Fight(() => UiMgr.Self.gamePanel.BoxAward.gameObject.activeSelf);
 	}
 
 	[Fact]
 	public void Job24_DeathShowsTheDeadPanel_ReviveFreeThenForDiamonds_ThenTheOffer_BecomeStrongerAndGiveUp()
 	{
-		Replay();
-		Run("wait 1.1", "click Attack");
+		EnterRoom(true);
 		Die();
 		Assert.True(Player.self.isDead);
 		Assert.True(TimeScale.GetCurIsPause());
@@ -323,9 +315,8 @@ public class LevelRoomTests : SceneTests
 	[Fact]
 	public void BuyingVipOnTheDeadPanelRevives_ThenEachRoundItsFirstDeathRevivesOnItsOwn()
 	{
-		Replay();
+		EnterRoom(true);
 		Assert.Equal(0, Data.self.curVipReviveNum);
-		Run("wait 1.1", "click Attack");
 		Die();
 		Run("click VIPBtn", "click vipPanel/Buy");
 		Assert.True(UiMgr.Self.DeadPanelTF.gameObject.activeSelf);
@@ -341,9 +332,8 @@ public class LevelRoomTests : SceneTests
 		Run("click StopBtn", "click Restart");
 		Player before = Player.self;
 		Until(() => Player.self != before);
-		BuildRoom();
+		NextRoom(false);
 		Assert.Equal(new[] { 1, 0 }, new[] { Data.self.curVipReviveNum, Data.self.curReviveNum });
-		Run("wait 1.1", "click Attack");
 		Player.self.curHp = 1;
 		Until(() => UiMgr.Self.gamePanel.vipReliveIma.gameObject.activeSelf);
 		Assert.False(UiMgr.Self.DeadPanelTF.gameObject.activeSelf);
@@ -354,10 +344,14 @@ public class LevelRoomTests : SceneTests
 	}
 
 	[Fact]
-	public void InTimeModeTheBossWaveComesOnTime_ItsFallTakesTheRestWithIt_TheCountsReturnToZeroAndTheRoomClears()
+	public void InTimeModeTheBossWaveComesOnTime_ItsFallTakesTheRestWithIt_TheCountsReturnToZeroAndTheEndRoomWins()
 	{
-		EnterRoom(null, room => { room.enemyCreateType = SceneModePoint.EnemyCreatType.Time; room.waves[0].NextTime = 2; });
-		Run("wait 1.1", "click Attack");
+		EnterRoom();
+		SceneModePoint end = Engine.All<SceneModePoint>().Single(r => r.isEndAttackRoom);
+		end.enemyCreateType = SceneModePoint.EnemyCreatType.Time;
+		end.waves[0].NextTime = 2;
+		ToTheEndRoom();
+		Run("wait 1.1");
 		NormalEnemy enemy = Alive().Single();
 		Until(() => Data.self.curAttackModeBossEnemyNum == 1, 3);
 		Assert.Equal(1, Data.self.curAttackModeEnemyNum);
@@ -368,7 +362,6 @@ public class LevelRoomTests : SceneTests
 		boss.SetReceiveAttack(int.MaxValue, Vector3.zero);
 		Assert.True(enemy.isDead);
 		Assert.Equal(new[] { 0, 0, 0 }, new[] { Data.self.curAttackModeEnemyNum, Data.self.curAttackModeBossEnemyNum, Data.self.curAttackModeEnemyBionts.Count });
-		Until(() => UiMgr.Self.gamePanel.BoxAward.gameObject.activeSelf);
-		Until(() => Data.self.curGameMode == GameMode.Run);
+		Until(() => Data.self.isGameWin);
 	}
 }

@@ -13,7 +13,7 @@ public abstract class SceneTests : IDisposable
 		Host.Boot();
 	}
 
-	public void Dispose() { Payment.answerPaid = false; Engine.FrameTime = 1f / 30; Engine.Error = logError; File.Delete(prefs); }
+	public void Dispose() { Payment.answerPaid = false; TimeScale.SetNormalTimeScale(1); Engine.FrameTime = 1f / 30; Engine.Error = logError; File.Delete(prefs); }
 
 	protected static string Run(params string[] lines) { return string.Concat(lines.Select(Host.Run)); }
 
