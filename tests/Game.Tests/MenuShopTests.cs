@@ -16,12 +16,10 @@ public class MenuShopTests : SceneTests
 		Restart();
 	}
 
-	static void Code(string code) { Run("wait 2.5", "click SetBtn", "click Cdkeybtn", "type cdkeyInput " + code, "click Confirm", "click CdKeyPanel/Close", "click SetBtn"); }
-
 	[Fact]
 	public void Job10_PetsBrowseSummonUnpaid_FoodShortOffersTheBossChapterOrDiamonds_BackReturns()
 	{
-		Code("PET1");
+		Preset(("PetLevels0", 1));
 		ToRoleSelect();
 		string view = Run("click roleSelectPanel/PetBtn", "show");
 		Assert.False(UiMgr.Self.roleSelectPanel.gameObject.activeSelf);

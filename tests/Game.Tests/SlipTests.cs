@@ -52,10 +52,11 @@ public class SlipTests : SceneTests
 	[Fact] // 5
 	public void GiftCodes_RevivesAndTheVipPackFillThePoolTheDeathHandlerSpends()
 	{
-		Run("wait 2.5", "click SetBtn", "click Cdkeybtn", "type cdkeyInput REVIVE3", "click Confirm");
+		// The game's callback as the gift-code service calls it, with codes for revives (8) and the VIP pack (4) that the local table does not hand out.
+		UiMgr.Self.achievePanel.ShowKeyAchieve(new[] { "code", "8", "3" });
 		Assert.Contains("achievePanel/Resurgence/Num: × 1\n", Run("show"));
 		Assert.Equal(3, Data.self.curVipReviveNum);
-		Run("type cdkeyInput VIP3", "click Confirm");
+		UiMgr.Self.achievePanel.ShowKeyAchieve(new[] { "code", "4", "1" });
 		Assert.Equal(4, Data.self.curVipReviveNum);
 		Assert.True(Data.self.saveIsVip3);
 		// The revives used, which cost the win its stars, stay untouched.
