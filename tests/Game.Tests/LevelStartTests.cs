@@ -57,10 +57,14 @@ public class LevelStartTests : SceneTests
 	public void Job18_FromTheStartTheFirstChapterLoads_TheRoleAndPetSpawn_TheDialogueShowsThenTheRoleRuns()
 	{
 		Boot(("PetI", 2), ("PetLevels2", 1));
+		// What a round before left behind: a boss chapter's enemy level, a room, the game over, a combo.
+		Data d = Data.self;
+		(d.curEnemyLevelI, d.isBossChapter, d.curGameMode, d.isGameOver, d.curComboNum) = (2, true, GameMode.Attack, true, 9);
 		Run("wait 2.5", "click StartBtn", "click Next", "wait 1");
 		Assert.Matches(@"UiMgr/loadPanel/ProgressText: [1-9]\d%", Run("show"));
-		Assert.Equal((0, 0, ChapterMode.Main, GameMode.Run), (Data.self.curChapterI, Data.self.curEnemyLevelI, Data.self.curChapterMode, Data.self.curGameMode));
+		Assert.Equal((0, 0, false, ChapterMode.Main, GameMode.Run, 2), (d.curChapterI, d.curEnemyLevelI, d.isBossChapter, d.curChapterMode, d.curGameMode, d.curPetI));
 		Run("wait 3");
+		Assert.Equal((false, 0, false), (d.isGameOver, d.curComboNum, UiMgr.Self.loadPanel.gameObject.activeSelf));
 		Assert.Equal(ChapterMgr.self.mainChapters[0].sceneI, Application.loadedLevel);
 		Assert.NotSame(Data.self.players[0], P);
 		Assert.Equal(Data.self.curPlayerI, P.id);
@@ -171,12 +175,15 @@ public class LevelStartTests : SceneTests
 		Assert.True(Data.self.bgAS.isPlaying);
 
 		Player first = P;
+		Data.self.curComboNum = 5;
+		Data.self.curReviveNum = 1;
 		Run("click StopBtn", "click Restart");
 		Assert.Equal(1f, Time.timeScale);
 		Until(() => !ReferenceEquals(P, first) && P != null);
 		Assert.False(first != null);
 		Assert.Equal(GameObject.Find("StartPoint").transform.position, P.transform.position);
 		Intro(first);
+		Assert.Equal((0, 0, false), (Data.self.curComboNum, Data.self.curReviveNum, Data.self.isGameOver));
 
 		Run("click StopBtn", "click Exit", "wait 4");
 		view = Run("show");
@@ -225,7 +232,7 @@ public class LevelStartTests : SceneTests
 	}
 
 	[Fact]
-	public void SkillCooldowns_PerWeaponSlot_RefusedWhileCoolingOrCasting_StoppedByThePause_LockedSlotsMasked()
+	public void SkillCooldowns_PerWeaponSlot_RefusedWhileCoolingOrCasting_StoppedByThePause_LockedSlotsMasked_ARestartClearsThem()
 	{
 		Boot(("Player0WeaponI", 2), ("IsSkill1", 1), ("PassChapterI", 1));
 		Enter(2);
@@ -247,6 +254,13 @@ public class LevelStartTests : SceneTests
 		Run("wait 6.4", "click Skill1", "wait 0.1");
 		Assert.Equal(Player.StateEnum.Skill, P.curStateType);
 		Assert.Equal(8f - 0.1f, gp.skillIsInCD[1], 1);
+
+		// Restarted from the room: the chapter runs again from the start.
+		Player first = P;
+		Run("click StopBtn", "click Restart");
+		Intro(first);
+		Assert.Equal((GameMode.Run, 0f), (Data.self.curGameMode, gp.skillIsInCD[1]));
+		Assert.Contains("RunTF/RunJump [button]", Run("show"));
 	}
 
 	[Fact]
@@ -274,41 +288,22 @@ public class LevelStartTests : SceneTests
 	}
 
 	[Fact]
-	public void PetButton_OpensAfterItsWarmUp_CastsThePetSkill_ThenCoolsDown()
+	public void ThePetKeepsBesideTheTurningRole_ThePetButtonOpensAfterItsWarmUp_CastsThePetSkill_ThenCoolsDown()
 	{
 		Boot(("PassChapterI", 1), ("PetI", 0), ("PetLevels0", 1));
 		Enter(2);
 		Room();
 		Assert.Equal("no button PetSkill\n", Run("click PetSkill"));
-		Run("wait 5", "click PetSkill", "wait 0.5");
+		// Turned round, the role has the pet on its other side.
+		Run("down Left", "wait 0.5", "up Left", "wait 0.1");
+		Assert.Equal(P.transform.position + new Vector3(0, 1, 1.5f), Pet.self.transform.position);
+		Run("wait 4.4", "click PetSkill", "wait 0.5");
 		Assert.True(Pet.self.skill.gameObject.activeSelf);
 		Run("wait 1", "click PetSkill", "wait 0.5");
 		Assert.False(Pet.self.skill.gameObject.activeSelf);
 		Assert.InRange(UiMgr.Self.gamePanel.petSkillCDTmImage.fillAmount, 0.75f, 0.85f);
 		Run("wait 8.1", "click PetSkill", "wait 0.5");
 		Assert.True(Pet.self.skill.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void Restart_ResetsTheRound_PauseIsRefusedOnceDead()
-	{
-		Boot(("PassChapterI", 1));
-		Enter(2);
-		Room();
-		Run("click Skill0", "wait 0.1");
-		Data.self.curComboNum = 5;
-		Data.self.curReviveNum = 1;
-		Player first = P;
-		Run("click StopBtn", "click Restart");
-		Intro(first);
-		Assert.Equal((GameMode.Run, 0, 0, false), (Data.self.curGameMode, Data.self.curComboNum, Data.self.curReviveNum, Data.self.isGameOver));
-		Assert.Equal(0f, UiMgr.Self.gamePanel.skillIsInCD[0]);
-		Assert.Contains("RunTF/RunJump [button]", Run("show"));
-
-		P.SetReceiveAttack(P.curHp, Vector3.zero);
-		Run("click StopBtn");
-		Assert.Equal(1f, Time.timeScale);
-		Assert.DoesNotContain("StopPanel", Run("show"));
 	}
 
 	[Fact]
@@ -326,6 +321,10 @@ public class LevelStartTests : SceneTests
 
 		// The first death, below the top level: stronger first, then the upgrade in role select; back in the level it ends.
 		P.SetReceiveAttack(P.curHp, Vector3.zero);
+		// Once dead, the pause is refused.
+		Run("click StopBtn");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.DoesNotContain("StopPanel", Run("show"));
 		Run("wait 1.1");
 		Assert.Contains("UiMgr/teachPanel/Explain/Text: 变强之后再来挑战\nUiMgr/teachPanel/BecomeStrong [button]", Run("show"));
 		Run("click BecomeStrong", "wait 0.1");

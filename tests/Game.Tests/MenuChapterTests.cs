@@ -44,19 +44,19 @@ public class MenuChapterTests : SceneTests
 	[Fact]
 	public void SevenDay_EachDayOnANewDayInOrder_AnEarlierDayIsAlreadyClaimed_NoneAfterTheSeventh()
 	{
-		int[][] gains = { new[] { 1000, 0, 0, 0 }, new[] { 0, 80, 0, 0 }, new[] { 2000, 0, 0, 0 }, new[] { 0, 0, 100, 0 }, new[] { 0, 120, 0, 0 }, new[] { 5000, 0, 0, 0 }, new[] { 0, 0, 0, 1 } };
+		int[][] gains = { new[] { 0, 80, 0, 0 }, new[] { 2000, 0, 0, 0 }, new[] { 0, 0, 100, 0 }, new[] { 0, 120, 0, 0 }, new[] { 5000, 0, 0, 0 }, new[] { 0, 0, 0, 1 } };
 		int yesterday = DateTime.Now.DayOfYear - 1;
-		for (int d = 0; d < 7; d++)
+		// Day 0 is job 15.
+		for (int d = 1; d < 7; d++)
 		{
 			Restart(("PassChapterI", 1), ("saveGotAwardNum", d), ("saveGotAwardDay", yesterday));
 			string view = Run("wait 2.5", "click StartBtn", "show");
 			for (int k = 0; k < 7; k++)
 				Assert.Equal(k < d, view.Contains("Day" + k + "/Got: 已领取"));
-			if (d > 0)
-				Assert.Contains("tipText: 奖励已领取", Run("click Day" + (d - 1), "show"));
+			Assert.Contains("tipText: 奖励已领取", Run("click Day" + (d - 1), "show"));
 			int[] was = Goods();
 			Run("click Day" + d);
-			Assert.Equal(gains[d], Goods().Zip(was, (a, b) => a - b));
+			Assert.Equal(gains[d - 1], Goods().Zip(was, (a, b) => a - b));
 			Assert.Equal(new[] { d + 1, DateTime.Now.DayOfYear }, new[] { PlayerPrefs.GetInt("saveGotAwardNum"), PlayerPrefs.GetInt("saveGotAwardDay") });
 		}
 		Restart(("PassChapterI", 1), ("saveGotAwardNum", 7), ("saveGotAwardDay", yesterday));

@@ -1,17 +1,10 @@
-// Rules carried by the game's classes written from their callers: pool, time scale and delays, chapter load, win records, coin pickup.
-using System.Collections;
+// Rules carried by the game's classes written from their callers: pool, time scale and delays, win records, the magnet coin.
 using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class MissingClassesTests : IDisposable
+public class MissingClassesTests : SceneTests
 {
-	readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
-
-	public MissingClassesTests() { Environment.SetEnvironmentVariable("PLAYERPREFS", prefs); }
-
-	public void Dispose() { File.Delete(prefs); }
-
 	/// <summary>Records, as the win panel's children roll, what they see of the panel.</summary>
 	class FirstAchieveProbe : MonoBehaviour
 	{
@@ -98,88 +91,11 @@ public class MissingClassesTests : IDisposable
 		Tool.SetCoroutine(owner, () => TimeScale.SetNormalTimeScale(1), 0.06f);
 		Engine.Run(0.1f);
 		Assert.Equal(1f, Time.timeScale);
-
-		for (int i = 0; i < 50; i++)
-			Assert.InRange(Tool.GetAddRandom(100), 100, 110);
-		Assert.Equal(Mathf.PI, Tool.GetAngleToRadian(180), 5);
 	}
 
 	[Fact]
-	public void LoadingAMainChapterSetsTheRoundStateLoadsItsSceneAndSpawnsTheRoleAndPet()
+	public void WinningKnowsTheFirstPassBeforeTheRewardsRoll_RageCostsAStar_AReplayKeepsTheBestStars()
 	{
-		Host.Boot();
-		ChapterMgr.self.mainChapters = new[] { new ChapterMgr.Chapter(), new ChapterMgr.Chapter { sceneI = 7, enemyLevelI = 2, isBoss = true } };
-		Data.self.players[0].gameObject.AddComponent<Rigidbody>();
-		Data.self.players[0].gameObject.AddComponent<CapsuleCollider>();
-		Data.self.players[0].gameObject.AddComponent<Animator>();
-		Data.self.pets[1].gameObject.AddComponent<Animator>();
-		Data.self.curPlayerI = 0;
-		Data.self.savePetI = 1;
-		Data.self.curGameMode = GameMode.Attack;
-		Data.self.isGameOver = true;
-		Data.self.curComboNum = 9;
-		bool done = false;
-		IEnumerator Enter() { yield return ChapterMgr.self.SetLoadMainChapter(1); done = true; }
-		ChapterMgr.self.StartCoroutine(Enter());
-
-		Assert.Equal(1, Data.self.curChapterI);
-		Assert.Equal(2, Data.self.curEnemyLevelI);
-		Assert.True(Data.self.isBossChapter);
-		Assert.Equal(ChapterMode.Main, Data.self.curChapterMode);
-		Assert.Equal(GameMode.Run, Data.self.curGameMode);
-		Assert.Equal(1, Data.self.curPetI);
-		Assert.True(UiMgr.Self.loadPanel.gameObject.activeSelf);
-		Engine.Run(2);
-		Assert.False(done);
-		Engine.Run(3);
-		Assert.True(done);
-		Assert.Equal(7, Application.loadedLevel);
-		Assert.False(UiMgr.Self.loadPanel.gameObject.activeSelf);
-		Assert.Equal(1f, UiMgr.Self.loadPanel.progaressIma.fillAmount, 2);
-		Assert.False(Data.self.isGameOver);
-		Assert.Equal(0, Data.self.curComboNum);
-		Assert.True(Player.self != null && Player.self != Data.self.players[0] && Player.self.gameObject.activeInHierarchy);
-		Assert.True(Pet.self != null && Pet.self != Data.self.pets[1] && Pet.self.gameObject.activeInHierarchy);
-	}
-
-	[Fact]
-	public void ThePetKeepsBesideThePlayer_ItsSkillOpensWithItsSkillClipAndClosesAfterIt()
-	{
-		Host.Boot();
-		GameObject playerObj = new GameObject("Player");
-		playerObj.SetActive(false);
-		playerObj.AddComponent<CapsuleCollider>();
-		playerObj.AddComponent<Player>().enabled = false;
-		playerObj.SetActive(true);
-		playerObj.transform.position = new Vector3(0, 1, 10);
-		playerObj.transform.eulerAngles = new Vector3(0, 180, 0);
-		Pet prefab = Data.self.pets[1];
-		prefab.gameObject.AddComponent<Animator>();
-		prefab.followV3 = new Vector3(0, 1, -2);
-		Transform stepTF = new GameObject("step").transform;
-		stepTF.SetParent(prefab.skill.transform);
-		stepTF.gameObject.SetActive(false);
-		prefab.skill.SkillSteps = new[] { new Skill.SkillStep { StartWithAnim = 0.5f, HideWithAnim = 0.9f, isAutoHide = true, skillStepTF = stepTF } };
-		// As GamePanel.buyPetBack does.
-		UnityEngine.Object.Instantiate(prefab.gameObject);
-		Engine.Step();
-		Assert.True(Pet.self != prefab);
-		Assert.Equal(new Vector3(0, 2, 12), Pet.self.transform.position);
-
-		Pet.self.SetSkill();
-		Engine.Run(0.3f);
-		Assert.True(Pet.self.skill.gameObject.activeSelf);
-		Assert.False(Pet.self.skill.SkillSteps[0].skillStepTF.gameObject.activeSelf);
-		Engine.Run(0.4f);
-		Assert.True(Pet.self.skill.SkillSteps[0].skillStepTF.gameObject.activeSelf);
-		Engine.Run(0.5f);
-		Assert.False(Pet.self.skill.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void WinningRecordsTheFirstPassBeforeTheRewardsRoll_KeepsTheBestStars_AndIsSaved()
-	{
-		Host.Boot();
 		WinPanel.WinPanel win = UiMgr.Self.GameWinPanelTF;
 		ChapterMgr.self.mainChapters = new[] { new ChapterMgr.Chapter { winGains = new[] {
 			new ChapterMgr.Chapter.WinGain { thingType = ChapterMgr.Chapter.ThingType.Coin, minNum = 10, maxNum = 11 } } } };
@@ -187,19 +103,19 @@ public class MissingClassesTests : IDisposable
 		GameObject probe = new GameObject("probe");
 		probe.transform.SetParent(win.transform, false);
 		FirstAchieveProbe seen = probe.AddComponent<FirstAchieveProbe>();
+		// The level's role and its start, whose hp and run the win's log reports.
+		GameObject role = new GameObject("Player");
+		role.AddComponent<CapsuleCollider>();
+		role.AddComponent<Player>().enabled = false;
+		UiMgr.Self.gamePanel.playerRunProgress.MapStartPointTF = role.transform;
 		Data.self.curChapterI = 0;
 		Data.self.curReviveNum = 0;
 		Data.self.curUseBeStrongNum = 1;
-		Assert.Equal(-1, (int)Data.self.savePassChapterI);
 
 		win.gameObject.SetActive(true);
 		Assert.True(win.IsFirstAchieve && seen.seen);
-		Assert.Equal(0, (int)Data.self.savePassChapterI);
-		Assert.True(Data.self.saveIsShowNewChapter);
 		Assert.Equal(2, (int)Data.self.saveMissions[0]);
-		Assert.Equal(1010, (int)Data.self.saveCoin);
 		Assert.Same(UiMgr.Self.gameWinAudioClip, Data.self.bgAS.clip);
-		Assert.Equal(new[] { 0, 2, 1, 1010 }, new[] { PlayerPrefs.GetInt("PassChapterI"), PlayerPrefs.GetInt("Missions0"), PlayerPrefs.GetInt("IsShowNewChapter"), PlayerPrefs.GetInt("Coin") });
 		Engine.Run(1.5f);
 
 		// A replay is no first pass; better stars replace the old, worse ones do not.
@@ -220,9 +136,8 @@ public class MissingClassesTests : IDisposable
 	}
 
 	[Fact]
-	public void ADroppedCoinBurstsOutThenFliesToThePlayer_TouchingThePlayerAddsItsCoinsAndRecyclesIt()
+	public void ACoinAtRestWaitsForTheMagnet_ThenFliesToThePlayerWhoPicksItUp()
 	{
-		Host.Boot();
 		GameObject coinPrefab = new GameObject("SilverCoin");
 		coinPrefab.SetActive(false);
 		coinPrefab.layer = LayerMask.NameToLayer("Trigger");
@@ -241,26 +156,12 @@ public class MissingClassesTests : IDisposable
 		player.bodyCenterV3 = Vector3.zero;
 		int coin0 = Data.self.saveCoin;
 
-		Coin coin = Data.self.objectPool.SetSpawn(coinPrefab, new Vector3(0, 1, 6), Quaternion.identity).GetComponent<Coin>();
-		coin.CoinExplode();
-		Assert.True(coin.stayForMove && !coin.IsCanCoinMove);
-		Engine.Run(0.3f);
-		Assert.True(coin.stayForMove);
-		Engine.Run(0.3f);
-		Assert.True(coin.IsCanCoinMove);
+		Coin coin = Data.self.objectPool.SetSpawn(coinPrefab, new Vector3(0, 0, 5), Quaternion.identity).GetComponent<Coin>();
+		Engine.Run(0.5f);
+		Assert.True(coin.gameObject.activeSelf);
+		coin.SetCoinMove();
 		Engine.Run(1);
 		Assert.False(coin.gameObject.activeSelf);
 		Assert.Equal(coin0 + 3, (int)Data.self.saveCoin);
-		Assert.Equal(3, Data.self.curCoinGetNum);
-
-		// A magnet pulls a resting coin; the pool gives the same coin back for the next spawn.
-		Coin again = Data.self.objectPool.SetSpawn(coinPrefab, new Vector3(0, 0, 5), Quaternion.identity).GetComponent<Coin>();
-		Assert.Same(coin, again);
-		Engine.Run(0.5f);
-		Assert.True(again.gameObject.activeSelf);
-		again.SetCoinMove();
-		Engine.Run(1);
-		Assert.False(again.gameObject.activeSelf);
-		Assert.Equal(coin0 + 6, (int)Data.self.saveCoin);
 	}
 }

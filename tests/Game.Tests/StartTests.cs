@@ -92,10 +92,15 @@ public class StartTests : SceneTests
 	[Fact]
 	public void Job6_AFreshSaveStartsWith1000Coins20Diamonds20Stamina_ProgressSurvivesARestart()
 	{
-		Assert.Equal(new[] { 1000, 20, 20 }, new int[] { Data.self.saveCoin, Data.self.saveDiamond, Data.self.saveStrength });
+		Data d = Data.self;
+		Assert.Equal(new[] { 1000, 20, 20, -1, -1, -1, 1 }, new int[] { d.saveCoin, d.saveDiamond, d.saveStrength, d.savePassChapterI, d.savePetI, d.saveGameTeachI, d._savePlayers[0].level });
+		Assert.True(d.saveIsMusic && d.saveIsSkills[0]);
+		Assert.Equal(1, (int)d._savePlayers[1].saveWeapons[2].weaponLevel);
+		// The gift code's save takes along whatever the save holds.
+		d._savePlayers[1].level = 3; d.saveMissions[2] = 2;
 		Run("wait 2.5", "click SetBtn", "click Cdkeybtn", "type cdkeyInput DIAMOND100", "click Confirm", "click Musicbtn");
 		Restart();
-		Assert.Equal(new[] { 1000, 120, 20 }, new int[] { Data.self.saveCoin, Data.self.saveDiamond, Data.self.saveStrength });
+		Assert.Equal(new[] { 1000, 120, 20, 3, 2 }, new int[] { Data.self.saveCoin, Data.self.saveDiamond, Data.self.saveStrength, Data.self._savePlayers[1].level, Data.self.saveMissions[2] });
 		Assert.False(Data.self.saveIsMusic);
 	}
 
@@ -111,18 +116,5 @@ public class StartTests : SceneTests
 		Assert.False(UiMgr.Self.startPanel.AboutPanel.gameObject.activeSelf);
 		Assert.Single(UiMgr.Self.PanelAction);
 		Assert.False(Host.Quitted);
-	}
-
-	[Fact]
-	public void SaveAndLoadDefaultsAndRoundTrip()
-	{
-		Data d = Data.self;
-		Assert.Equal(new[] { -1, -1, -1, 1 }, new int[] { d.savePassChapterI, d.savePetI, d.saveGameTeachI, d._savePlayers[0].level });
-		Assert.True(d.saveIsMusic && d.saveIsSkills[0]);
-		Assert.Equal(1, (int)d._savePlayers[1].saveWeapons[2].weaponLevel);
-		d.saveCoin = 1234; d._savePlayers[1].level = 3; d.saveMissions[2] = 2;
-		d.SetSaveData();
-		Restart();
-		Assert.Equal(new[] { 1234, 3, 2 }, new int[] { Data.self.saveCoin, Data.self._savePlayers[1].level, Data.self.saveMissions[2] });
 	}
 }
