@@ -1,6 +1,9 @@
 using UnityEngine;
 
-// Scrolls the background material's texture offset at the speeds BgMoveWithPlayer sets from the movement direction.
+/// <summary>
+/// Scrolls the background material's texture offset at the speeds BgMoveWithPlayer sets from the
+/// movement direction.
+/// </summary>
 public class ChangeMaterialOffest : MonoBehaviour
 {
 	private Material _material;

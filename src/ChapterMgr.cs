@@ -1,7 +1,10 @@
-// The chapter table, and entering a main chapter: the round's state, the chapter scene through the load panel, then the chosen role and pet.
 using System.Collections;
 using UnityEngine;
 
+/// <summary>
+/// The chapter table, and entering a main chapter: the round's state, the chapter scene through the
+/// load panel, then the chosen role and pet.
+/// </summary>
 public class ChapterMgr : MonoBehaviour
 {
 	public static ChapterMgr self;

@@ -1,6 +1,9 @@
-// A coin pickup (tag "Coin", Trigger layer): dropped coins burst out and then fly to the player, magnet coins fly at once; touching the player adds its coins.
 using UnityEngine;
 
+/// <summary>
+/// A coin pickup (tag "Coin", Trigger layer): dropped coins burst out and then fly to the player,
+/// magnet coins fly at once; touching the player adds its coins.
+/// </summary>
 public class Coin : MonoBehaviour
 {
 	public enum CoinEnum

@@ -1,7 +1,10 @@
 using UnityEngine;
 using DG.Tweening;
 
-// DoMove for UI: moves anchoredPosition on real time, so it also moves while a tutorial stage pauses the game.
+/// <summary>
+/// DoMove for UI: moves anchoredPosition on real time, so it also moves while a tutorial stage
+/// pauses the game.
+/// </summary>
 public class DoMoveRect : MonoBehaviour
 {
 	private RectTransform ThisTF;

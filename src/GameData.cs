@@ -1,4 +1,3 @@
-// The game's serialized data classes: stat buffs, debuff settings per creature type, hurt effects per hurt type.
 using UnityEngine;
 
 //属性加成：numBase + numAddWithLevel * 等级

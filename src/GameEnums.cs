@@ -1,5 +1,3 @@
-// The game's shared enums. Values follow their callers: Main, Run, Null and Normal are 0 (the defaults of the serialized fields).
-
 //生物当前的Debuff（0 为无）
 public enum DeBuff
 {

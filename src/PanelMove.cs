@@ -1,7 +1,10 @@
 using UnityEngine;
 using DG.Tweening;
 
-// Mode panel of the game screen (run/attack/fly/carnage): slides in when shown; hideThisTF slides it out and hides it.
+/// <summary>
+/// Mode panel of the game screen (run/attack/fly/carnage): slides in when shown; hideThisTF slides
+/// it out and hides it.
+/// </summary>
 public class PanelMove : MonoBehaviour
 {
 	private Transform ThisTF;

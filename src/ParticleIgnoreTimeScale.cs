@@ -1,6 +1,9 @@
 using UnityEngine;
 
-// Plays the particle system on real time, so effects keep playing while the game is paused (timeScale 0).
+/// <summary>
+/// Plays the particle system on real time, so effects keep playing while the game is paused
+/// (timeScale 0).
+/// </summary>
 public class ParticleIgnoreTimeScale : MonoBehaviour
 {
 	private ParticleSystem _particle;

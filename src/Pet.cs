@@ -1,6 +1,9 @@
-// The battle pet: its buffs and passive skill raise the player's stats (Player, Data), it keeps beside the player and casts its skill from the pet button.
 using UnityEngine;
 
+/// <summary>
+/// The battle pet: its buffs and passive skill raise the player's stats (Player, Data), it keeps
+/// beside the player and casts its skill from the pet button.
+/// </summary>
 public class Pet : Biont
 {
 	public static Pet self;

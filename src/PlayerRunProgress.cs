@@ -1,7 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// Run progress bar on the game panel: how far the player has run from the chapter start towards the end room.
+/// <summary>
+/// Run progress bar on the game panel: how far the player has run from the chapter start towards
+/// the end room.
+/// </summary>
 public class PlayerRunProgress : MonoBehaviour
 {
 	[System.NonSerialized]

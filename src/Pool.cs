@@ -1,7 +1,10 @@
-// Object pool ("ObjectPool" and Data.uiPool): spawns reuse a hidden instance of the same prefab before making a new one.
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Object pool ("ObjectPool" and Data.uiPool): spawns reuse a hidden instance of the same prefab
+/// before making a new one.
+/// </summary>
 public class Pool : MonoBehaviour
 {
 	//所有池中物体，回收时隐藏，其余的销毁

@@ -1,7 +1,9 @@
 using System.Collections;
 using UnityEngine;
 
-// The other part of SceneEnemy: the short hit flash.
+/// <summary>
+/// The other part of SceneEnemy: the short hit flash.
+/// </summary>
 public partial class SceneEnemy
 {
     public Transform hurtSkinEffectTF;

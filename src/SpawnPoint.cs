@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Enemy spawn point of an attack room (a child of SceneModePoint.SpawnPointParentTF).
+/// <summary>
+/// Enemy spawn point of an attack room (a child of SceneModePoint.SpawnPointParentTF).
+/// </summary>
 public class SpawnPoint : MonoBehaviour
 {
 	[System.NonSerialized]

@@ -1,6 +1,9 @@
-// Owns Time.timeScale: pause (0) and the normal scale (1, or slow motion) that un-pausing restores.
 using UnityEngine;
 
+/// <summary>
+/// Owns Time.timeScale: pause (0) and the normal scale (1, or slow motion) that un-pausing
+/// restores.
+/// </summary>
 public static class TimeScale
 {
 	static float normalTimeScale = 1;

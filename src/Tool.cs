@@ -1,7 +1,10 @@
-// Shared helpers: game time (scaled time stops while TimeScale pauses), delayed calls, damage spread, angle and path gizmo helpers.
 using System.Collections;
 using UnityEngine;
 
+/// <summary>
+/// Shared helpers: game time (scaled time stops while TimeScale pauses), delayed calls, damage
+/// spread, angle and path gizmo helpers.
+/// </summary>
 public static class Tool
 {
 	public static float deltaTime { get { return Time.deltaTime; } }

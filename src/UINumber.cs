@@ -2,7 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 
-// Damage number: spawned from uiPool at the hit point, shows the digits, floats up, then goes back to the pool.
+/// <summary>
+/// Damage number: spawned from uiPool at the hit point, shows the digits, floats up, then goes back
+/// to the pool.
+/// </summary>
 public class UINumber : MonoBehaviour
 {
 	public Image[] numImages;

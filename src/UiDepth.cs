@@ -1,6 +1,9 @@
 using UnityEngine;
 
-// Draws 3D models and particles above the Canvas of the UI panel they are shown on (renderer sortingOrder follows the panel).
+/// <summary>
+/// Draws 3D models and particles above the Canvas of the UI panel they are shown on (renderer
+/// sortingOrder follows the panel).
+/// </summary>
 public class UiDepth : MonoBehaviour
 {
 	public static UiDepth self;

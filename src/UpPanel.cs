@@ -1,6 +1,9 @@
 using UnityEngine;
 
-// "Upgrade succeeded" popup: shows the level-up or the advance line, then hides itself (timed on real time, also while paused).
+/// <summary>
+/// "Upgrade succeeded" popup: shows the level-up or the advance line, then hides itself (timed on
+/// real time, also while paused).
+/// </summary>
 public class UpPanel : MonoBehaviour
 {
 	public GameObject upObj;

@@ -1,6 +1,9 @@
 using UnityEngine;
 
-// Data update: the original downloaded new data from the maker's server; here there is no network, the update just reports success.
+/// <summary>
+/// The data update that CapterPanel.ShowProgress starts and watches: SetDataUpdate marks it a
+/// success at once; downloadWWW is never set, so no download progress shows.
+/// </summary>
 public class UpdateGame : MonoBehaviour
 {
 	[System.NonSerialized]

@@ -1,9 +1,12 @@
-// The victory panel: records the pass and the stars (saved) before its Box and DropedThings roll the rewards; back to the chapter map, or to "become stronger".
 using System.Collections;
 using UnityEngine;
 
 namespace WinPanel
 {
+	/// <summary>
+	/// The victory panel: records the pass and the stars (saved) before its Box and DropedThings roll
+	/// the rewards; back to the chapter map, or to "become stronger".
+	/// </summary>
 	public class WinPanel : MonoBehaviour
 	{
 		//开宝箱（关闭时自己隐藏，每次胜利重新打开）
