@@ -183,7 +183,7 @@ namespace UnityEngine
 			foreach (Component c in g.comps.ToArray())
 				if (c is MonoBehaviour) { StopCoroutines((MonoBehaviour)c); EnabledChanged((MonoBehaviour)c); }
 			foreach (Transform t in g.m_transform.children.ToArray())
-				if (t.gameObject.m_active) Deactivate(t.gameObject);
+				Deactivate(t.gameObject);
 		}
 
 		// ---- destruction ----

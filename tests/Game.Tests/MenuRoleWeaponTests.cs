@@ -127,6 +127,17 @@ public class MenuRoleWeaponTests : SceneTests
 	}
 
 	[Fact]
+	public void Job8_ReopenedAfterAPreview_TheSlotsAnswerAndShowTheirOwnPower()
+	{
+		PlayerPrefs.SetInt("Player0SaveWeaponI1IsHave", 1);
+		StartAfterPass(1);
+		string view = Run("click roleSelectPanel/Next", "wait 2", "click Slot2", "click weaponSelectPanel/Back", "click roleSelectPanel/Next", "wait 0.5", "show");
+		Assert.Contains("weaponInfo/nameText: 武器1\n", view);
+		Assert.Contains("weaponInfo/PowerText: 92\n", view);
+		Assert.Contains("weaponInfo/nameText: 武器3\n", Run("wait 2", "click Slot3", "show"));
+	}
+
+	[Fact]
 	public void Job9_WeaponUpgrade_CoinsAtLevel1ThenDiamondsWithThePopup_CycleSaved_UnlockHere_Back()
 	{
 		PlayerPrefs.SetInt("Player0SaveWeaponI1IsHave", 1);
