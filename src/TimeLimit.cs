@@ -99,7 +99,7 @@ public class TimeLimit : MonoBehaviour
     {
         if (Data.self.SetUseDiamond(DiamondNum))//根据实际拥有钻石判断是否购买
         {
-            Data.self._savePlayers[curPlayerI].weaponI = curWeaponI = 2;
+            curWeaponI = 2;
             Data.self._savePlayers[curPlayerI].saveWeapons[curWeaponI].isHave = true;
             if (Data.self._savePlayers[curPlayerI].saveWeapons[curWeaponI].isTempUse)
             {

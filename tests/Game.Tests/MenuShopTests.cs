@@ -170,7 +170,7 @@ public class MenuShopTests : SceneTests
 		Data.self.saveDiamond = 150;
 		view = Run("click DiamondBuy", "show");
 		Assert.True(Data.self._savePlayers[0].saveWeapons[2].isHave);
-		Assert.Equal(new[] { 2, 6 }, new int[] { Data.self._savePlayers[0].weaponI, Data.self.saveDiamond });
+		Assert.Equal(new[] { 0, 6 }, new int[] { Data.self._savePlayers[0].weaponI, Data.self.saveDiamond });
 		Assert.DoesNotContain("timeLimit", view);
 		Assert.Contains("achievePanel/Weapon0_2: ", view);
 

@@ -22,7 +22,7 @@ public class SlipTests : SceneTests
 	}
 
 	[Fact] // 2, 3
-	public void WeaponOffer_TheDiamondBuyGrantsSlot2_ItsPopupShowsTheCurrentRolesRow()
+	public void WeaponOffer_TheDiamondBuyGrantsSlot2WithoutEquippingIt_ItsPopupShowsTheCurrentRolesRow()
 	{
 		Data d = Data.self;
 		d.savePassChapterI = 1; d.saveIsTeachWeaponSelect = true; d._savePlayers[1].level = 1; d.saveDiamond = 200;
@@ -32,8 +32,9 @@ public class SlipTests : SceneTests
 		string view = Run("click timeLimit/DiamondBuy", "show");
 		Assert.Equal(56, (int)d.saveDiamond);
 		Assert.True(d._savePlayers[1].saveWeapons[2].isHave && !d._savePlayers[1].saveWeapons[0].isHave);
-		Assert.Equal(2, (int)d._savePlayers[1].weaponI);
-		Assert.Equal(new[] { 2, 1 }, new[] { PlayerPrefs.GetInt("Player1WeaponI"), PlayerPrefs.GetInt("Player1SaveWeaponI2IsHave") });
+		// The bought slot is not equipped.
+		Assert.Equal(0, (int)d._savePlayers[1].weaponI);
+		Assert.Equal(new[] { 0, 1 }, new[] { PlayerPrefs.GetInt("Player1WeaponI"), PlayerPrefs.GetInt("Player1SaveWeaponI2IsHave") });
 		Assert.Contains("achievePanel/Weapon1_2", view);
 		Assert.DoesNotContain("achievePanel/Weapon0_", view);
 	}
