@@ -888,7 +888,7 @@ public class GamePanel : MonoBehaviour {
         if ((int) Data.self.savePassChapterI < 1) {
             return;
         }
-        UiMgr.Self.mallCenter.gameObject.SetActive(true);
+        UiMgr.Self.mallCenter.OpenMallPanel(null);
     }
 
     public void setBtnLeft() {

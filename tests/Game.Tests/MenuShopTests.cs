@@ -81,6 +81,16 @@ public class MenuShopTests : SceneTests
 	}
 
 	[Fact]
+	public void Job12_InALevelTheShopsBackLeavesTheGamePanel_NotTheMallsLastOpener()
+	{
+		Preset(("PassChapterI", 1));
+		Run("wait 2.5", "click StartBtn", "wait 0.5", "click seven/Close", "click TopBar/MallBtn", "click mallCenter/Back", "click roleSelectPanel/Next",
+			"wait 0.5", "click weaponSelectPanel/Next", "wait 1", "click Chapter1/capBtn", "wait 10", "click TopBar/Shop", "click mallCenter/Back");
+		Assert.False(UiMgr.Self.roleSelectPanel.gameObject.activeSelf);
+		Assert.True(UiMgr.Self.gamePanel.gameObject.activeSelf && Time.timeScale == 1);
+	}
+
+	[Fact]
 	public void Job13_StaminaComesBackEvery5Minutes_BuyTenFor20Diamonds_FullGivesATip_ShortOffersAPack()
 	{
 		ToRoleSelect();
