@@ -2219,9 +2219,9 @@ public class Player : Biont
 
     void setFireDebuff()
     {
-        // Fire damage can push HP below zero. Death is applied on the next tick, because fire
-        // ticks do not go through SetReceiveAttack.
-        if (curHp < 0)
+        // Fire damage can bring HP to zero or below. Death is applied on the next tick, because
+        // fire ticks do not go through SetReceiveAttack.
+        if (curHp <= 0)
         {
             if(!isDead)
             {

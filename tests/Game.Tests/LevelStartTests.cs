@@ -312,6 +312,20 @@ public class LevelStartTests : SceneTests
 	}
 
 	[Fact]
+	public void Fire_ThatBurnsHpToExactly0_KillsTheRole()
+	{
+		Boot(("PassChapterI", 1));
+		Enter(2);
+		Room();
+		P.SetReceiveAttack(1, Vector3.zero, false, hurtEffectType.Normal, DeBuff.Firing);
+		P.curHp = 10;
+		Run("wait 3");
+		Assert.Equal(0, P.curHp);
+		Assert.True(P.isDead);
+		Assert.Contains("UiMgr/DeadPanelTF/", Run("wait 2", "show"));
+	}
+
+	[Fact]
 	public void TeachSteps_SecondChapterGoesFromRoleSelectThroughTheMap_DeathLeadsToTheRoleUpgrade()
 	{
 		Boot(("PassChapterI", 0));
