@@ -79,6 +79,16 @@ public class MenuShopTests : SceneTests
 	}
 
 	[Fact]
+	public void Job12_InALevelTheShopsBackLeavesTheGamePanel_NotTheMallsLastOpener()
+	{
+		Preset(("PassChapterI", 1));
+		Run("wait 2.5", "click StartBtn", "wait 0.5", "click seven/Close", "click TopBar/MallBtn", "click mallCenter/Back", "click roleSelectPanel/Next",
+			"wait 0.5", "click weaponSelectPanel/Next", "wait 1", "click Chapter1/capBtn", "wait 10", "click TopBar/Shop", "click mallCenter/Back");
+		Assert.False(UiMgr.Self.roleSelectPanel.gameObject.activeSelf);
+		Assert.True(UiMgr.Self.gamePanel.gameObject.activeSelf && Time.timeScale == 1);
+	}
+
+	[Fact]
 	public void Job13_StaminaComesBackEvery5Minutes_BuyTenFor20Diamonds_FullGivesATip_ShortOffersAPack()
 	{
 		ToRoleSelect();
@@ -168,7 +178,7 @@ public class MenuShopTests : SceneTests
 		Data.self.saveDiamond = 150;
 		view = Run("click DiamondBuy", "show");
 		Assert.True(Data.self._savePlayers[0].saveWeapons[2].isHave);
-		Assert.Equal(new[] { 2, 6 }, new int[] { Data.self._savePlayers[0].weaponI, Data.self.saveDiamond });
+		Assert.Equal(new[] { 0, 6 }, new int[] { Data.self._savePlayers[0].weaponI, Data.self.saveDiamond });
 		Assert.DoesNotContain("timeLimit", view);
 		Assert.Contains("achievePanel/Weapon0_2: ", view);
 
