@@ -76,6 +76,7 @@ namespace Strong
 					if (!Data.self._savePlayers[curPlayerI].saveWeapons[Data.self._savePlayers[curPlayerI].weaponI].isHave)
 					{
 						Data.self._savePlayers[curPlayerI].weaponI = HaveBuyAnyWeapon();
+						UiMgr.Self.setFightingPower();
 					}
 					UiMgr.Self.weaponupgradePanel.gameObject.SetActive(true);
 				}
