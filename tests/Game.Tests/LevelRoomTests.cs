@@ -49,11 +49,11 @@ public class LevelRoomTests : SceneTests
 	}
 
 	/// <summary>Clears the first room (past the attack tutorial's first press) and runs on into the end room.</summary>
-	static SceneModePoint ToTheEndRoom()
+	static void ToTheEndRoom()
 	{
 		Run("wait 1.1", "click Attack");
 		Fight(() => Data.self.curGameMode == GameMode.Run);
-		return NextRoom(true);
+		NextRoom(true);
 	}
 
 	static NormalEnemy[] Alive() { return Engine.All<NormalEnemy>().Where(e => e.gameObject.activeInHierarchy).ToArray(); }
