@@ -125,6 +125,7 @@ namespace WeaponSelect
                 UiMgr.Self.tipMessage.showDiamondBuy(isCurType, curPrice, "当前武器未购买，是否购买？", () =>
                     {
                         Data.self._savePlayers[curPlayerI].weaponI = GetMaxHavaWeapon();
+                        UiMgr.Self.setFightingPower();
                         Data.self.SetSaveData();
                         UiMgr.Self.weaponSelectPanel.playerWithWeapon.GoNext();
                     }, () =>
@@ -185,6 +186,7 @@ namespace WeaponSelect
                 !Data.self._savePlayers[Data.self.curPlayerI].saveWeapons[Data.self._savePlayers[Data.self.curPlayerI].weaponI].isTempUse)
             {
                 Data.self._savePlayers[Data.self.curPlayerI].weaponI = GetMaxHavaWeapon();
+                UiMgr.Self.setFightingPower();
                 Data.self.SetSaveData();
             }
 

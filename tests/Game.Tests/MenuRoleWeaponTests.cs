@@ -193,6 +193,26 @@ public class MenuRoleWeaponTests : SceneTests
 	}
 
 	[Fact]
+	public void Job11_WeaponUp_AfterWeaponSelectPutsAnOwnedWeaponBackOn_ShowsThatWeaponsPower()
+	{
+		// The prompt's go-on for the unowned weapon 3 puts the bought weapon 1 back on.
+		StartAfterPass(1);
+		Run("click Next", "wait 1", "click Slot1", "click btnCtl/UnlockBtn", "wait 3", "click Slot3", "wait 3", "click weaponSelectPanel/Next", "click tipMessage/Btns/Sure", "wait 1.5");
+		string view = Run("click beStrong", "click WeaponUp", "wait 0.5", "show");
+		Assert.Contains("info/NameText: 武器1\n", view);
+		Assert.Contains("info/PowerText: 92\n", view);
+		// Leaving weapon select with weapon 0 on and slot 2 just bought from the offer puts slot 2 on.
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.SetInt("saveIsTeachWeaponSelect", 1);
+		PlayerPrefs.SetInt("Diamond", 200);
+		StartAfterPass(5);
+		Run("click roleSelectPanel/Next", "wait 2", "click timeLimit/DiamondBuy", "wait 0.5", "click weaponSelectPanel/Next", "wait 1.5");
+		view = Run("click beStrong", "click WeaponUp", "wait 0.5", "show");
+		Assert.Contains("info/NameText: 武器2\n", view);
+		Assert.Contains("info/PowerText: 107\n", view);
+	}
+
+	[Fact]
 	public void SpendHelpers_DeductOnlyWhenAllIsCovered_CoinsShortAnswers1BeforeTheOtherShortfall2()
 	{
 		Data d = Data.self;
