@@ -94,12 +94,15 @@ public class TeachPanel : MonoBehaviour
     /// </summary>
     public void SetStartTeach(TeachEnum teachEnum)
     {
-        // A running tutorial is restarted from stage 0 when the same enum is sent again, while a
-        // different enum is ignored until the current one finishes.
+        // A running tutorial is restarted from stage 0 when the same enum is sent again, after the
+        // stage it shows is hidden, while a different enum is ignored until the current one finishes.
         if (isTeaching)
         {
             if (curTeachEnum == teachEnum)
+            {
+                SetHideTeach(curTeachStages[curStageI]);
                 curStageI = 0;
+            }
             else
                 return;
         }

@@ -326,6 +326,10 @@ public class LevelStartTests : SceneTests
 		Boot(("PassChapterI", 0));
 		Run("wait 2.5", "click StartBtn", "wait 0.1");
 		Assert.Contains("UiMgr/teachPanel/Explain/Text: 点击前进\nUiMgr/teachPanel/Next [button]", Run("show"));
+		// Back from the map the tutorial starts over, and the map's button goes back to the map.
+		string view = Run("click Next", "wait 0.1", "click CapterPanelTF/Back", "wait 0.1", "show");
+		Assert.Contains("UiMgr/teachPanel/Explain/Text: 点击前进\nUiMgr/teachPanel/Next [button]", view);
+		Assert.DoesNotContain("teachPanel/capBtn", view);
 		Run("click Next", "wait 0.1");
 		Assert.Contains("UiMgr/teachPanel/Explain/Text: 点击进入第二关\nUiMgr/teachPanel/capBtn [button]", Run("show"));
 		Run("click teachPanel/capBtn");
