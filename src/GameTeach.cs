@@ -22,7 +22,7 @@ public class GameTeach : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        // Teach points already reached in the save are skipped, but the trigger is still removed.
+        // Teach points already reached in the save are skipped, and the trigger is left in place.
         if (Data.self.saveGameTeachI >= gameTeachI)
         {
             return;
@@ -43,11 +43,9 @@ public class GameTeach : MonoBehaviour
             {
                 SetTeach();
             }
+            // The trigger is destroyed once the player touches it.
+            Destroy(gameObject);
         }
-
-        // The trigger is destroyed after any first touch, even by something that is not the
-        // player.
-        Destroy(gameObject);
     }
 
     /// <summary>

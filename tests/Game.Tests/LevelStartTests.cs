@@ -92,6 +92,13 @@ public class LevelStartTests : SceneTests
 	public void Job19_TheRunButtonsOpenWithTheTutorialTriggers_JumpRunAttackDoubleJump_AndTheHandSwap()
 	{
 		EnterFromTheStart();
+		// A body that is not the role passing the first trigger leaves it for the role.
+		GameObject body = new GameObject("Body");
+		body.AddComponent<BoxCollider>();
+		body.AddComponent<Rigidbody>().useGravity = false;
+		body.transform.position = GameObject.Find("JumpTeach").transform.position;
+		Engine.Step();
+		body.SetActive(false);
 		Run("click RunJump", "wait 0.2");
 		Assert.Equal(Player.StateEnum.Move, P.curStateType);
 		Until(() => UiMgr.Self.teachPanel.isTeaching);
