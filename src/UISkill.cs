@@ -43,9 +43,13 @@ public class UISkill : MonoBehaviour
 	}
 	void SetCheckAnimState()
 	{
-		if (CurSkillStep != null && CurSkillStep.isAutoHide && biont.curAnimatorStateInfo.normalizedTime >= CurSkillStep.HideWithAnim)
+		// Every started step is checked, as a later step may start before an earlier one hides.
+		for (int i = 0; i < CurSkillStepI; i++)
 		{
-			CurSkillStep.skillStepTF.gameObject.SetActive(false);
+			if (SkillSteps[i].isAutoHide && biont.curAnimatorStateInfo.normalizedTime >= SkillSteps[i].HideWithAnim)
+			{
+				SkillSteps[i].skillStepTF.gameObject.SetActive(false);
+			}
 		}
 		// At most one step starts per frame, even if the animation has passed several start
 		// thresholds.

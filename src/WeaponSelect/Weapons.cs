@@ -139,8 +139,8 @@ namespace WeaponSelect
             UiMgr.Self.teachPanel.SetCheckAndNextTeach(TeachPanel.TeachEnum.WeaponFreeAdvance);      //判断是否引导界面播放完毕
 
             // Clicking the weapon that is already selected does nothing, and clicks are ignored
-            // while a preview animation runs; IsCanClick is set true again only by OnEnable or the
-            // purchase dialog.
+            // while a preview animation runs; IsCanClick is set true again by OnEnable, the
+            // purchase dialog, or the preview's UISkill hiding itself.
             if (HadSelectI != WeaponI)
             {
                 if (IsCanClick)

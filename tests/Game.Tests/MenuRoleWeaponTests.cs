@@ -138,6 +138,16 @@ public class MenuRoleWeaponTests : SceneTests
 	}
 
 	[Fact]
+	public void Job8_APreviewWhoseStepsOverlap_HidesEachStepInTime_ThenTheSlotsAnswer()
+	{
+		StartAfterPass(1);
+		Run("click roleSelectPanel/Next", "wait 0.5");
+		foreach (UISkill s in WeaponSelect.PlayerWithWeapon.self.RoleClone.GetComponent<UIPlayers>()._Skills)
+			s.SkillSteps = new[] { 0f, 0.2f }.Select(t => new UISkill.SkillStep { StartWithAnim = t, HideWithAnim = t + 0.4f, isAutoHide = true, skillStepTF = new GameObject("Step").transform }).ToArray();
+		Assert.Contains("weaponInfo/nameText: 武器2\n", Run("click Slot1", "wait 2", "click Slot2", "show"));
+	}
+
+	[Fact]
 	public void Job9_WeaponUpgrade_CoinsAtLevel1ThenDiamondsWithThePopup_CycleSaved_UnlockHere_Back()
 	{
 		PlayerPrefs.SetInt("Player0SaveWeaponI1IsHave", 1);
