@@ -19,12 +19,12 @@ namespace Weaponupgrade
         int sdkId;
 
         /// <summary>
-        /// Polls every frame and redraws when the selected weapon, its level or its ownership
-        /// changes.
+        /// Polls every frame and redraws when the role, the selected weapon, its level or its
+        /// ownership changes.
         /// </summary>
         void Update()
         {
-            if (curWeaponI != Data.self._savePlayers[Data.self.curPlayerI].weaponI ||
+            if (curPlayerI != Data.self.curPlayerI || curWeaponI != Data.self._savePlayers[Data.self.curPlayerI].weaponI ||
                 curWeaponLevel != Data.self._savePlayers[Data.self.curPlayerI].saveWeapons[Data.self._savePlayers[Data.self.curPlayerI].weaponI].weaponLevel ||
                 IsHave != Data.self._savePlayers[curPlayerI].saveWeapons[curWeaponI].isHave)
             {

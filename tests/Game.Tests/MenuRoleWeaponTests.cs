@@ -181,6 +181,10 @@ public class MenuRoleWeaponTests : SceneTests
 		Run("key Escape");
 		Assert.False(On(UiMgr.Self.weaponupgradePanel));
 		Assert.True(On(UiMgr.Self.weaponSelectPanel));
+		// Another role on the same slot and level shows its own cost.
+		(P(1).level, P(1).weaponI, P(1).saveWeapons[2].isHave) = (1, 2, true);
+		UiMgr.Self.playerWeaponCosts[1].oneWeaponCosts[1].UpgradeCosts[0] = 500;
+		Assert.Contains("btnCtl/UpgradeBtn/Num: 500\n", Run("click weaponSelectPanel/Back", "click R", "click roleSelectPanel/Next", "wait 0.5", "click btnCtl/UpgradeBtn", "show"));
 	}
 
 	[Fact]
