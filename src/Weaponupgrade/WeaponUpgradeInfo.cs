@@ -6,7 +6,7 @@ namespace Weaponupgrade
 {
     /// <summary>
     /// Shows the current and next-level attack, crit and armour-piercing values of the selected
-    /// weapon; refreshes when the weapon or its level changes.
+    /// weapon; refreshes when the role, the weapon or its level changes.
     /// </summary>
     public class WeaponUpgradeInfo : MonoBehaviour
     {
@@ -28,7 +28,7 @@ namespace Weaponupgrade
 
         void Update()
         {
-            if (curWeaponI != Data.self._savePlayers[Data.self.curPlayerI].weaponI ||
+            if (curPlayerI != Data.self.curPlayerI || curWeaponI != Data.self._savePlayers[Data.self.curPlayerI].weaponI ||
                 curWeaponLevel != Data.self._savePlayers[Data.self.curPlayerI].saveWeapons[Data.self._savePlayers[Data.self.curPlayerI].weaponI].weaponLevel)
             {
                 setRoleProperty();
