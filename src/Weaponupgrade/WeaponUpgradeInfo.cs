@@ -92,8 +92,8 @@ namespace Weaponupgrade
             float arpbase = UiMgr.Self.PlayerProperty[curPlayerI].WeaponProperty[curWeaponI].arpBase;
             float arpadd = UiMgr.Self.PlayerProperty[curPlayerI].WeaponProperty[curWeaponI].arpAddWithLevel;
             float nowArp = 0;
-            // The current value is rounded down to a whole number before the per-level step is
-            // added, so Next can show a fractional value.
+            // Both values are rounded down to whole numbers; Next is the next level's value, as Now
+            // shows it after the upgrade.
             int nowBase = (int)(arpbase + curWeaponLevel * arpadd);
             if (curWeaponLevel >= 5)
             {
@@ -101,7 +101,7 @@ namespace Weaponupgrade
             }
             else
             {
-                nowArp = nowBase + arpadd;
+                nowArp = (int)(arpbase + (curWeaponLevel + 1) * arpadd);
             }
           
             proTexts[2].Now.text = nowBase.ToString();
