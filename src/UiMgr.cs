@@ -369,6 +369,7 @@ public class UiMgr : MonoBehaviour
     {
         int[] valueIndex = new int[images.Length];
         // Zero always shows as a single "0".
+        bool isZero = number == 0;
         isShowZero = (number == 0)?true: isShowZero;
         for (int i = valueIndex.Length - 1; i >= 0; --i)
         {
@@ -409,9 +410,9 @@ public class UiMgr : MonoBehaviour
             }
         }
 
-        // When zeros are shown, all but the last image are hidden again, so only the final digit
-        // stays visible.
-        if (isShowZero)
+        // For zero, all but the last image are hidden again, so only the final digit stays
+        // visible.
+        if (isZero)
         {
             for (int i=0;i< images .Length-1; i++)
             {
