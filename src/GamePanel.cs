@@ -104,6 +104,7 @@ public class GamePanel : MonoBehaviour {
             ChangeHand(false);
         }
         initSkillImaV3 = SkillIma.position;
+        initJoystickV3 = joyStick.anchoredPosition3D;
         boxAni = Box.GetComponent<Animator>();
 
         refreshCoinDiamond();
