@@ -310,8 +310,10 @@ namespace RoleSelect
             // MidNum and the saved curPlayerI change at once, before the tweens finish.
             Data.self.curPlayerI = MidNum;
             IsChangeRotation = true;
-            // Starts the transformation, which Animator2Fruit then watches through Update.
-            DoAnimator();
+            // Starts the transformation, which Animator2Fruit then watches through Update; an
+            // intermediate move (IsProcessEvent false) starts none.
+            if (IsProcessEvent)
+                DoAnimator();
         }
 
         /// <summary>
