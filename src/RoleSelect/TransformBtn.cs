@@ -112,6 +112,7 @@ namespace RoleSelect
             Player.anchoredPosition3D = InitPos[0];
             Mars.anchoredPosition3D = InitPos[1];
             MarsDress.gameObject.SetActive(false);
+            CanShowComingSoon = false;
         }
     }
 #endregion
