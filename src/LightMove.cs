@@ -18,6 +18,8 @@ public class LightMove : MonoBehaviour
         GetPos();
         LightTF.localPosition = ThreePos[0];
         LightTF.gameObject.SetActive(true);
+        // The chain of an earlier enabling is killed, so one chain moves the light.
+        LightTF.DOKill();
         ToUpRight();
     }
 
