@@ -37,12 +37,12 @@ public class Gradient : BaseVertexEffect
 					bottomY = y;
 				}
 			}
-			// Zero when all vertices share one y, making the blend factor divide by zero.
+			// Zero when all vertices share one y; then every vertex takes bottomColor.
 			float yPos = topY - bottomY;
 			for (int i = 0; i < count; i++)
 			{
 				UIVertex vertexHolder = vertexList[i];
-				vertexHolder.color = Color32.Lerp(bottomColor, topColor, (vertexHolder.position.y - bottomY) / yPos);
+				vertexHolder.color = Color32.Lerp(bottomColor, topColor, yPos == 0 ? 0 : (vertexHolder.position.y - bottomY) / yPos);
 				vertexList[i] = vertexHolder;
 			}
 
