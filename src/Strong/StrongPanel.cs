@@ -56,8 +56,14 @@ namespace Strong
 		}
 		public void goWeaponUp()
 		{
-			if (UiMgr.Self.GameWinPanelTF.gameObject.activeSelf)
+			// From the win panel too, the upgrade opens only on an owned weapon; with none, the offer shows.
+			if (UiMgr.Self.GameWinPanelTF.gameObject.activeSelf && HaveBuyAnyWeapon() > 0)
 			{
+				if (!Data.self._savePlayers[curPlayerI].saveWeapons[Data.self._savePlayers[curPlayerI].weaponI].isHave)
+				{
+					Data.self._savePlayers[curPlayerI].weaponI = HaveBuyAnyWeapon();
+					UiMgr.Self.setFightingPower();
+				}
 				StartCoroutine(StartGoBackCapter(goType.WeaponUp));
 			}
 			else

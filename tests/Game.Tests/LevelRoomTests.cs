@@ -179,6 +179,12 @@ public class LevelRoomTests : SceneTests
 		Assert.DoesNotContain("PetFood", view);
 		Assert.Equal(coin + box + drop, (int)Data.self.saveCoin);
 
+		// Become stronger's weapon up, with no weapon owned, offers one over the win panel.
+		Run("click BecomeStrongBtn", "click strongPanel/WeaponUp", "wait 2");
+		Assert.True(UiMgr.Self.timeLimit.gameObject.activeSelf);
+		Assert.False(UiMgr.Self.weaponupgradePanel.gameObject.activeSelf);
+		Run("click timeLimit/Close");
+
 		Run("click BackBtn");
 		Until(() => UiMgr.Self.CapterPanelTF.gameObject.activeSelf);
 		Assert.Contains("UiMgr/CapterPanelTF/capterRTF/Chapter1/capBtn [button]", Run("show"));
