@@ -1936,6 +1936,13 @@ public class Player : Biont
         Data.self.objectPool.SetSpawn(ReviveEffectObj, shadowTF.position, Quaternion.identity, SpawnParentTF, true);
         Data.self.SetPlayEffectAC(reviveAC);
 
+        // A role that died frozen thaws first, as frozen refuses the move out of Dead.
+        if (curDebuffType == DeBuff.Forzen)
+        {
+            Pool.SetRecycleOrDestroy(DebuffTFObj);
+            curDebuffType = DeBuff.Null;
+        }
+
         // SetInit refills HP and resets the state. The shield that follows gives the player 8
         // seconds without damage after reviving.
         SetInit();

@@ -223,10 +223,15 @@ public class LevelRoomTests : SceneTests
 		Assert.True(Player.self.curShieldBuffTime > 0);
 
 		// Then each costs 20 diamonds; short of them, the diamond offer, which the unpaid billing leaves unanswered.
+		// This one dies frozen; the revive thaws it.
 		Run("wait 9");
-		Die();
+		Player.self.SetReceiveAttack(1, Vector3.zero, false, hurtEffectType.Normal, DeBuff.Forzen);
+		Player.self.SetReceiveAttack(100000, Vector3.zero);
+		Until(() => UiMgr.Self.DeadPanelTF.gameObject.activeSelf);
+		Assert.Equal(DeBuff.Forzen, Player.self.curDebuffType);
 		Run("click Relive");
 		Assert.Equal(new[] { 2, 0 }, new[] { Data.self.curReviveNum, (int)Data.self.saveDiamond });
+		Assert.Equal(Player.StateEnum.Revive, Player.self.curStateType);
 		Run("wait 9");
 		Die();
 		Run("click Relive");
