@@ -2226,8 +2226,8 @@ public class Player : Biont
 
     void setFireDebuff()
     {
-        // Fire damage can bring HP to zero or below. Death is applied on the next tick, because
-        // fire ticks do not go through SetReceiveAttack.
+        // Fire ticks do not go through SetReceiveAttack, so a tick that brings HP to zero or below
+        // applies death itself, even on the timer's last frame; at zero or below nothing burns.
         if (curHp <= 0)
         {
             if(!isDead)
@@ -2243,6 +2243,10 @@ public class Player : Biont
         {
             curHp -= FireReducingValue;
             ReducingTm = Tool.time;
+            if (curHp <= 0)
+            {
+                setDead();
+            }
         }
     }
 

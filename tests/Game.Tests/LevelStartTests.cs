@@ -307,11 +307,15 @@ public class LevelStartTests : SceneTests
 	}
 
 	[Fact]
-	public void Fire_ThatBurnsHpToExactly0_KillsTheRole()
+	public void Fire_ThatBurnsHpToExactly0_KillsTheRole_AlsoOnItsLastFrame()
 	{
 		Boot(("PassChapterI", 1));
 		Enter(2);
 		Room();
+		// The second burn (5) falls on the timer's last frame.
+		DebuffEffect fire = Data.self.getDebuffEffects(BiontType.Player)[0];
+		fire.debuffTm = 1.98f;
+		fire.intervalTm = 0.99f;
 		P.SetReceiveAttack(1, Vector3.zero, false, hurtEffectType.Normal, DeBuff.Firing);
 		P.curHp = 10;
 		Run("wait 3");
