@@ -82,11 +82,12 @@ public class Skill : MonoBehaviour
 				SkillSteps[i].skillStepTF.gameObject.SetActive(false);
 			gameObject.SetActive(false);
 		}
-		if (CurSkillStep != null)
+		// Every started step hides at its own time, also after a later step has started.
+		for (int i = 0; i < CurSkillStepI; i++)
 		{ 
-			if (CurSkillStep.isAutoHide && biont.curAnimatorStateInfo.normalizedTime >= CurSkillStep.HideWithAnim)
+			if (SkillSteps[i].isAutoHide && biont.curAnimatorStateInfo.normalizedTime >= SkillSteps[i].HideWithAnim)
 			{
-				CurSkillStep.skillStepTF.gameObject.SetActive(false);
+				SkillSteps[i].skillStepTF.gameObject.SetActive(false);
 			}
 		}
 		// At most one step starts per frame, so steps sharing a start time begin on consecutive

@@ -315,6 +315,23 @@ public class SlipTests : SceneTests
 		Assert.Equal(new Vector3(0, 0.5f, 10), Data.self.objectPool.transform.Find("Mark(Clone)").position);
 	}
 
+	[Fact] // 20.11
+	public void Skill_AStepHidingAfterTheNextStartsHides_ThenTheSkillEnds()
+	{
+		Player p = StillRole(Vector3.zero);
+		Animator a = p.gameObject.AddComponent<Animator>();
+		a.Play("Skill0");
+		GameObject s0 = new GameObject("Step0"), s1 = new GameObject("Step1");
+		s0.SetActive(false);
+		s1.SetActive(false);
+		Skill s = Make<Skill>("Skill", x => x.SkillSteps = new[] {
+			new Skill.SkillStep { HideWithAnim = 0.6f, isAutoHide = true, skillStepTF = s0.transform },
+			new Skill.SkillStep { StartWithAnim = 0.3f, HideWithAnim = 0.9f, isAutoHide = true, skillStepTF = s1.transform } }, p.transform);
+		for (int i = 0; i < 60; i++) { Engine.Step(); p.curAnimatorStateInfo = a.GetCurrentAnimatorStateInfo(0); }
+		Assert.False(s0.activeSelf);
+		Assert.False(s.gameObject.activeSelf);
+	}
+
 	[Fact] // 17
 	public void ChangeTarget_ReplaysItsMovesAndTurnsOnEveryEnable()
 	{
