@@ -81,6 +81,7 @@ public class Skill : MonoBehaviour
 			for (int i = 0; i < SkillSteps.Length; i++)
 				SkillSteps[i].skillStepTF.gameObject.SetActive(false);
 			gameObject.SetActive(false);
+			return;
 		}
 		// Every started step hides at its own time, also after a later step has started.
 		for (int i = 0; i < CurSkillStepI; i++)
