@@ -131,12 +131,12 @@ public class ChangeTarget : MonoBehaviour
                 if (TargetRigidbody)
                 {
                     // Gravity is off from the first move until the last move starts, then it comes
-                    // back on. With only one move, gravity stays off.
+                    // back on. With only one move, gravity stays on.
                     if (CurMoveI == 0)
                     {
                         TargetRigidbody.useGravity = false;
                     }
-                    else if (CurMoveI == _Moves.Length - 1)
+                    if (CurMoveI == _Moves.Length - 1)
                     {
                         TargetRigidbody.useGravity = true;
                     }

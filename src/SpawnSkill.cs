@@ -93,10 +93,10 @@ public class SpawnSkill : Skill
 				// moves do not sag in between.
 				if (playerRigidbody != null)
 				{ 
-					// With a single move both checks target index 0, so gravity stays off.
+					// With a single move gravity goes off and back on at once.
 					if (curMoveI == 0)
 						playerRigidbody.useGravity = false;
-					else if (curMoveI == moves.Length - 1)
+					if (curMoveI == moves.Length - 1)
 						playerRigidbody.useGravity = true;
 				}
 

@@ -332,10 +332,11 @@ public class SlipTests : SceneTests
 		Assert.False(s.gameObject.activeSelf);
 	}
 
-	[Fact] // 17
-	public void ChangeTarget_ReplaysItsMovesAndTurnsOnEveryEnable()
+	[Fact] // 17, 20.23
+	public void ChangeTarget_ReplaysItsMovesAndTurnsOnEveryEnable_OneMoveGivesGravityBack()
 	{
 		Transform target = new GameObject("Target").transform;
+		Rigidbody rb = target.gameObject.AddComponent<Rigidbody>();
 		ChangeTarget ct = Make<ChangeTarget>("Change", c =>
 		{
 			c.TargetTF = target;
@@ -352,7 +353,25 @@ public class SlipTests : SceneTests
 			Engine.Run(0.5f);
 			Assert.Equal(2f, target.localPosition.z, 3);
 			Assert.Equal(90f, target.localEulerAngles.y, 1);
+			Assert.True(rb.useGravity);
 		}
+	}
+
+	[Fact] // 20.23
+	public void SpawnSkill_OneMoveGivesGravityBack()
+	{
+		Player p = StillRole(Vector3.zero);
+		Rigidbody rb = p.gameObject.AddComponent<Rigidbody>();
+		SpawnSkill s = Make<SpawnSkill>("Skill", x =>
+		{
+			x.spawns = new SpawnSkill.Spawn[0];
+			x.moves = new[] { new SpawnSkill.Move { addLocalV3 = new Vector3(0, 0, 1), duration = 0.1f, nextInterval = 0.1f } };
+			x.rotates = new SpawnSkill.Rotate[0];
+			x.blackCameras = new SpawnSkill.BlackCamera[0];
+		}, p.transform);
+		Engine.Run(0.3f);
+		Assert.False(s.gameObject.activeSelf);
+		Assert.True(rb.useGravity);
 	}
 
 	[Fact] // 18
