@@ -50,6 +50,6 @@ public class CtrSkillBlackCamera : MonoBehaviour {
         }
     }
 	void Update () {
-		
+		SetCheckBlackCamera();
 	}
 }

@@ -374,6 +374,22 @@ public class SlipTests : SceneTests
 		Assert.True(rb.useGravity);
 	}
 
+	[Fact] // 20.3
+	public void CtrSkillBlackCamera_StepsThroughItsEntries_ThenSwitchesItselfOff()
+	{
+		GameObject dark = new GameObject("SkillCamera");
+		dark.SetActive(false);
+		Make<CameraMgr>("Camera", c => { c.gameObject.AddComponent<Camera>(); c.enabled = false; c.skillCamera = dark; });
+		CtrSkillBlackCamera b = Make<CtrSkillBlackCamera>("Black", x => x.blackCameras = new[] {
+			new CtrSkillBlackCamera.BlackCamera { isShow = true, nextInterval = 0.2f }, new CtrSkillBlackCamera.BlackCamera { nextInterval = 0.2f } });
+		Engine.Step();
+		Assert.True(dark.activeSelf);
+		Engine.Run(0.3f);
+		Assert.False(dark.activeSelf);
+		Engine.Run(0.3f);
+		Assert.False(b.gameObject.activeSelf);
+	}
+
 	[Fact] // 18
 	public void UIBulletEnd_ItsEffectKeepsOneAutoDestroy()
 	{
