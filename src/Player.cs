@@ -904,7 +904,7 @@ public class Player : Biont
                 break;
         }
 
-        if(stateEnum != StateEnum.Skill || stateEnum != StateEnum.Attack)
+        if(stateEnum != StateEnum.Skill && stateEnum != StateEnum.Attack)
         {
             _animator.speed = 1f;
         }
