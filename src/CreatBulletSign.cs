@@ -22,5 +22,6 @@ public class CreatBulletSign : MonoBehaviour
     void OnDisable()
     {
         Pool.SetRecycleOrDestroy(bulletSign);
+        bulletSign = null;
     }
 }
