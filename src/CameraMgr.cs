@@ -159,6 +159,8 @@ public class CameraMgr : MonoBehaviour
 
     int targetView;
 
+    float slerpDuration;
+
     bool isshack;
 
     /// <summary>
@@ -226,9 +228,9 @@ public class CameraMgr : MonoBehaviour
 
         if (slerp)
         {
-            // The lerp factor is (1/duration)*deltaTime with the field value 0.9, not the duration
-            // argument given to setCmaeraViewSlerp, and slerp is never reset here.
-            Camera.main.fieldOfView = Mathf.Lerp(Camera.main.fieldOfView, targetView, (1 / duration) * Time.deltaTime);
+            // The lerp factor is (1/duration)*deltaTime with the duration given to
+            // setCmaeraViewSlerp, and slerp is never reset here.
+            Camera.main.fieldOfView = Mathf.Lerp(Camera.main.fieldOfView, targetView, (1 / slerpDuration) * Time.deltaTime);
         }
 
         // Only the first room whose z span contains the player is used, because of the break.
@@ -452,6 +454,7 @@ public class CameraMgr : MonoBehaviour
     {
         slerp = true;
         targetView = end;
+        slerpDuration = duration;
     }
 
 
