@@ -904,7 +904,7 @@ public class Player : Biont
                 break;
         }
 
-        if(stateEnum != StateEnum.Skill || stateEnum != StateEnum.Attack)
+        if(stateEnum != StateEnum.Skill && stateEnum != StateEnum.Attack)
         {
             _animator.speed = 1f;
         }
@@ -1936,6 +1936,13 @@ public class Player : Biont
         Data.self.objectPool.SetSpawn(ReviveEffectObj, shadowTF.position, Quaternion.identity, SpawnParentTF, true);
         Data.self.SetPlayEffectAC(reviveAC);
 
+        // A role that died frozen thaws first, as frozen refuses the move out of Dead.
+        if (curDebuffType == DeBuff.Forzen)
+        {
+            Pool.SetRecycleOrDestroy(DebuffTFObj);
+            curDebuffType = DeBuff.Null;
+        }
+
         // SetInit refills HP and resets the state. The shield that follows gives the player 8
         // seconds without damage after reviving.
         SetInit();
@@ -2219,8 +2226,8 @@ public class Player : Biont
 
     void setFireDebuff()
     {
-        // Fire damage can bring HP to zero or below. Death is applied on the next tick, because
-        // fire ticks do not go through SetReceiveAttack.
+        // Fire ticks do not go through SetReceiveAttack, so a tick that brings HP to zero or below
+        // applies death itself, even on the timer's last frame; at zero or below nothing burns.
         if (curHp <= 0)
         {
             if(!isDead)
@@ -2236,6 +2243,10 @@ public class Player : Biont
         {
             curHp -= FireReducingValue;
             ReducingTm = Tool.time;
+            if (curHp <= 0)
+            {
+                setDead();
+            }
         }
     }
 

@@ -315,10 +315,28 @@ public class SlipTests : SceneTests
 		Assert.Equal(new Vector3(0, 0.5f, 10), Data.self.objectPool.transform.Find("Mark(Clone)").position);
 	}
 
-	[Fact] // 17
-	public void ChangeTarget_ReplaysItsMovesAndTurnsOnEveryEnable()
+	[Fact] // 20.11
+	public void Skill_AStepHidingAfterTheNextStartsHides_ThenTheSkillEnds()
+	{
+		Player p = StillRole(Vector3.zero);
+		Animator a = p.gameObject.AddComponent<Animator>();
+		a.Play("Skill0");
+		GameObject s0 = new GameObject("Step0"), s1 = new GameObject("Step1");
+		s0.SetActive(false);
+		s1.SetActive(false);
+		Skill s = Make<Skill>("Skill", x => x.SkillSteps = new[] {
+			new Skill.SkillStep { HideWithAnim = 0.6f, isAutoHide = true, skillStepTF = s0.transform },
+			new Skill.SkillStep { StartWithAnim = 0.3f, HideWithAnim = 0.9f, isAutoHide = true, skillStepTF = s1.transform } }, p.transform);
+		for (int i = 0; i < 60; i++) { Engine.Step(); p.curAnimatorStateInfo = a.GetCurrentAnimatorStateInfo(0); }
+		Assert.False(s0.activeSelf);
+		Assert.False(s.gameObject.activeSelf);
+	}
+
+	[Fact] // 17, 20.23
+	public void ChangeTarget_ReplaysItsMovesAndTurnsOnEveryEnable_OneMoveGivesGravityBack()
 	{
 		Transform target = new GameObject("Target").transform;
+		Rigidbody rb = target.gameObject.AddComponent<Rigidbody>();
 		ChangeTarget ct = Make<ChangeTarget>("Change", c =>
 		{
 			c.TargetTF = target;
@@ -335,7 +353,41 @@ public class SlipTests : SceneTests
 			Engine.Run(0.5f);
 			Assert.Equal(2f, target.localPosition.z, 3);
 			Assert.Equal(90f, target.localEulerAngles.y, 1);
+			Assert.True(rb.useGravity);
 		}
+	}
+
+	[Fact] // 20.23
+	public void SpawnSkill_OneMoveGivesGravityBack()
+	{
+		Player p = StillRole(Vector3.zero);
+		Rigidbody rb = p.gameObject.AddComponent<Rigidbody>();
+		SpawnSkill s = Make<SpawnSkill>("Skill", x =>
+		{
+			x.spawns = new SpawnSkill.Spawn[0];
+			x.moves = new[] { new SpawnSkill.Move { addLocalV3 = new Vector3(0, 0, 1), duration = 0.1f, nextInterval = 0.1f } };
+			x.rotates = new SpawnSkill.Rotate[0];
+			x.blackCameras = new SpawnSkill.BlackCamera[0];
+		}, p.transform);
+		Engine.Run(0.3f);
+		Assert.False(s.gameObject.activeSelf);
+		Assert.True(rb.useGravity);
+	}
+
+	[Fact] // 20.3
+	public void CtrSkillBlackCamera_StepsThroughItsEntries_ThenSwitchesItselfOff()
+	{
+		GameObject dark = new GameObject("SkillCamera");
+		dark.SetActive(false);
+		Make<CameraMgr>("Camera", c => { c.gameObject.AddComponent<Camera>(); c.enabled = false; c.skillCamera = dark; });
+		CtrSkillBlackCamera b = Make<CtrSkillBlackCamera>("Black", x => x.blackCameras = new[] {
+			new CtrSkillBlackCamera.BlackCamera { isShow = true, nextInterval = 0.2f }, new CtrSkillBlackCamera.BlackCamera { nextInterval = 0.2f } });
+		Engine.Step();
+		Assert.True(dark.activeSelf);
+		Engine.Run(0.3f);
+		Assert.False(dark.activeSelf);
+		Engine.Run(0.3f);
+		Assert.False(b.gameObject.activeSelf);
 	}
 
 	[Fact] // 18
