@@ -155,6 +155,9 @@ public class FlyModeBoss : Enemy {
         }
     }
     void setSelectMove() {
+        if (isDead) {
+            return;
+        }
         // Outside the band of verticalScope above or below the camera, direction is forced back
         // toward it and a new move interval starts.
         if (myTF.position.y >= Camera.main.transform.position.y + verticalScope) {
@@ -177,7 +180,7 @@ public class FlyModeBoss : Enemy {
         if (isSearchTarget) {
             // Within 1 unit of the player's height the boss fires a skill and ends the search.
             if (Mathf.Abs(bodyCenterV3.y - targetTF.position.y) <= 1f) {
-                if (curStateEnum != StateEnum.Skill) {
+                if (curStateEnum != StateEnum.Skill && !isSetSpecialSkill) {
                     setSelectSkill();
                     isSearchTarget = false;
                 }
@@ -243,6 +246,9 @@ public class FlyModeBoss : Enemy {
             Data.self.SetPlayEffectAC(bossAC);
         }
         yield return new WaitForSeconds(1);
+        if (isDead) {
+            yield break;
+        }
         UiMgr.Self.gamePanel.showBossWarning(false);
         setChangeState(StateEnum.Skill);
     }
@@ -292,8 +298,7 @@ public class FlyModeBoss : Enemy {
         UiMgr.Self.gamePanel.setShowBossHp((float)curHp / _Levels[curLevel].maxHp, myTF.name);
     }
     /// <summary>
-    /// Dead state is never entered here; the death coroutine starts at once instead of waiting for
-    /// a Dead animation.
+    /// Enters the Dead state; the death coroutine and the coins follow once the Dead animation ends.
     /// </summary>
     void setDead() {
         isDead = true;
@@ -303,7 +308,7 @@ public class FlyModeBoss : Enemy {
         }
         UiMgr.Self.gamePanel.showBossWarning(false);
 
-        StartCoroutine(StartDead());
+        setChangeState(StateEnum.Dead);
         Data.self.curAttackModeBossEnemyNum--;
 
         // Ordinary enemies near the player are killed only once the last flying boss is down.

@@ -290,6 +290,50 @@ public class SlipTests : SceneTests
 		Assert.Single(d.curAttackModeEnemyBionts, b => b == e);
 	}
 
+	[Fact] // issue 19.4, 19.18, 19.25
+	public void FlyBoss_KilledInASkillOrItsWarning_PlaysItsDeadClip_DropsCoinsAndFiresNoMoreSkills()
+	{
+		Make<Camera>("MainCamera", c => { c.tag = "MainCamera"; c.transform.position = new Vector3(0, 0, -100); });
+		StillRole(Vector3.zero);
+		GameObject coin = new GameObject("Coin");
+		coin.AddComponent<Coin>();
+		coin.SetActive(false);
+		Skill skill = new GameObject("BossSkill").AddComponent<Skill>();
+		skill.enabled = false;
+		skill.gameObject.SetActive(false);
+		FlyModeBoss Boss(int special) => Make<FlyModeBoss>("FlyBoss", f =>
+		{
+			f.gameObject.AddComponent<CapsuleCollider>();
+			f.gameObject.AddComponent<Animator>().states = new[] { new Animator.State { name = "Fly", param = "StateI", value = 0 },
+				new Animator.State { name = "Dead", param = "StateI", value = 1 }, new Animator.State { name = "Skill{SkillI}", param = "StateI", value = 2 } };
+			f.mySkills = new[] { new FlyModeBoss.SkillClass { multiple = 1 - special, skill = skill }, new FlyModeBoss.SkillClass { skill = skill }, new FlyModeBoss.SkillClass { multiple = special, skill = skill } };
+			f.HurtEffectObjs = new GameObject[0];
+			f.searchTargetMuitiple = 1; f.verticalScope = 10; f.SkillCD = 100;
+			f._Levels = new[] { new Enemy.LevelClass { maxHp = 10, coinNum = 2 } };
+			f._Dead = new Enemy.DeadClass { speakACs = new AudioClip[0] };
+			f.silverCoinObj = f.goldCoinObj = coin;
+		});
+		// Skill 0 under way while a new height search is on: killed, it stays dead and leaves with its coins.
+		FlyModeBoss b = Boss(0);
+		Engine.Run(0.2f);
+		Assert.True(skill.gameObject.activeSelf);
+		b.SetReceiveAttack(10, Vector3.zero, false, hurtEffectType.Normal, DeBuff.Null);
+		skill.gameObject.SetActive(false);
+		Engine.Run(0.5f);
+		Assert.Equal(FlyModeBoss.StateEnum.Dead, b.curStateEnum);
+		Assert.False(skill.gameObject.activeSelf);
+		Engine.Run(1);
+		Assert.False(b.gameObject.activeSelf);
+		Assert.True(Engine.All<Coin>().Count(c => c.gameObject.activeInHierarchy) >= 2);
+		// Killed in the special skill's one-second warning: the skill never comes.
+		b = Boss(1);
+		Engine.Run(0.2f);
+		b.SetReceiveAttack(10, Vector3.zero, false, hurtEffectType.Normal, DeBuff.Null);
+		Engine.Run(1);
+		Assert.False(skill.gameObject.activeSelf);
+		Assert.Equal(FlyModeBoss.StateEnum.Dead, b.curStateEnum);
+	}
+
 	[Fact] // 9
 	public void FlyEnemy_LeavingOnItsTimerTakesItOutOfTheCount()
 	{
