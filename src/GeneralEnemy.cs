@@ -935,9 +935,9 @@ public class GeneralEnemy : Enemy
 
     void setFireDebuff()
     {
-        // Burn ticks can drive hp below zero without calling setDead, so death is caught here on
-        // the next frame.
-        if (curHp < 0)
+        // Burn ticks can drive hp to zero or below without calling setDead, so death is caught
+        // here on the next frame.
+        if (curHp <= 0)
         {
             if (!this.isDead)
             {

@@ -290,6 +290,19 @@ public class SlipTests : SceneTests
 		Assert.Single(d.curAttackModeEnemyBionts, b => b == e);
 	}
 
+	[Fact] // issue 19.20
+	public void GeneralEnemy_ABurnTickToExactly0KillsIt()
+	{
+		StillRole(Vector3.zero);
+		Data.self.BiontDebuffNums = new[] { new BiontDebuffNum { biontType = BiontType.NormalEnemy, DebuffEffects = new[] {
+			new DebuffEffect { Debuff = DeBuff.Firing, debuffTm = 1.5f, intervalTm = 1, reducingNumMin = 10, reducingNumMax = 11 } } } };
+		GeneralEnemy e = Enemy(false);
+		e.SetReceiveAttack(29990, Vector3.zero, false, hurtEffectType.Normal, DeBuff.Firing);
+		Engine.Run(2);
+		Assert.Equal(0, e.curHp);
+		Assert.True(e.isDead);
+	}
+
 	[Fact] // issue 19.4, 19.18, 19.25
 	public void FlyBoss_KilledInASkillOrItsWarning_PlaysItsDeadClip_DropsCoinsAndFiresNoMoreSkills()
 	{
