@@ -505,7 +505,7 @@ public class NormalEnemy : Enemy
                     // Coming within MutexDistance on the ground while moving may trigger a retreat
                     // roll. choiceMoveMode still runs afterwards, but only rerolls when its
                     // cooldown has run out.
-                    if (Mathf.Abs(targetTF.position.z - myTF.position.z) <= MutexDistance && !isCollideGround && curStateEnum == StateEnum.Move && !isInSetSpecialSkill)
+                    if (Mathf.Abs(targetTF.position.z - myTF.position.z) <= MutexDistance && isCollideGround && curStateEnum == StateEnum.Move && !isInSetSpecialSkill)
                     {
                         setRetreat();
                     }

@@ -303,6 +303,33 @@ public class SlipTests : SceneTests
 		Assert.True(e.isDead);
 	}
 
+	[Fact] // issue 19.7
+	public void NormalEnemy_OnTheGroundWithinItsMutexDistanceBacksAway()
+	{
+		Player p = StillRole(new Vector3(0, 0, -10));
+		UnityEngine.Random.InitState(1);
+		NormalEnemy e = Make<NormalEnemy>("Enemy", x =>
+		{
+			x.transform.position = new Vector3(0, 0, 1);
+			x.gameObject.AddComponent<CapsuleCollider>();
+			x.gameObject.AddComponent<Rigidbody>().useGravity = false;
+			x.gameObject.AddComponent<Animator>().states = new[] { new Animator.State { name = "Move", param = "StateI", value = 0 } };
+			x.NormalAttacks = new NormalEnemy.AttackClass[0];
+			x.mySkills = new NormalEnemy.SkillClass[0];
+			x.HurtEffectObjs = new GameObject[0];
+			x.forzenEffectTFs = new Transform[0];
+			x._Levels = new[] { new Enemy.LevelClass { maxHp = 10 } };
+			x.WalkSpeed = 3; x.MutexDistance = 2; x.RetreatMultiple = 1; x.RetreatDistance = 3; x.MaxSearchTargetDistance = 100;
+			x.MinMoveSelectCd = x.MaxMoveSelectCd = 5;
+			x.isCollideGround = true;
+		});
+		// Far from the role it picks a move (with this seed a stop) and keeps it 5 s; the role comes within 2 and it backs off.
+		Engine.Step();
+		p.transform.position = Vector3.zero;
+		Engine.Run(1);
+		Assert.True(e.transform.position.z >= 3);
+	}
+
 	[Fact] // issue 19.4, 19.18, 19.25
 	public void FlyBoss_KilledInASkillOrItsWarning_PlaysItsDeadClip_DropsCoinsAndFiresNoMoreSkills()
 	{
