@@ -30,7 +30,7 @@ public class BossPart : Biont {
         if(boss0B._stateEnum == Boss0B.StateEnum.Dead) {
             return;
         }
-        attack = (int)(attack * boss0B.hurtMultiple);
+        attack = (int)System.Math.Min((long)(attack * boss0B.hurtMultiple), int.MaxValue);
         // Values of 9999 or more, such as the int.MaxValue kill hits, show no damage number.
         if(attack < 9999) {
             if (isCrit) {

@@ -692,11 +692,11 @@ public class GeneralEnemy : Enemy
         {
             return;
         }
-        attack =(int)(attack * HurtMultiple);
+        attack =(int)Math.Min((long)(attack * HurtMultiple), int.MaxValue);
         if (this.curDebuffType == DeBuff.Arp)
         {
             // Armour break adds a share of the damage: 100 with a value of 0.5 becomes 150.
-            attack += (int)(attack * this.ArpReducingValue);
+            attack = (int)Math.Min(attack + (long)(attack * this.ArpReducingValue), int.MaxValue);
         }
         // Values of 9999 and up, like the int.MaxValue kill a boss sends, show no damage number.
         if (attack < 9999)

@@ -861,10 +861,10 @@ public class NormalEnemy : Enemy
         // Scaling happens before the Arp bonus, so the bonus applies to the already scaled value.
         // Example: attack 100, HurtMultiple 1.5, ArpReducingValue 0.2 gives 150, then 150 + 30 =
         // 180.
-        attack = (int)(attack * HurtMultiple);
+        attack = (int)Math.Min((long)(attack * HurtMultiple), int.MaxValue);
         if (curDebuffType == DeBuff.Arp)
         {
-            attack += (int)(attack * ArpReducingValue);  //计算受到穿透伤害后损失的防御
+            attack = (int)Math.Min(attack + (long)(attack * ArpReducingValue), int.MaxValue);  //计算受到穿透伤害后损失的防御
         }
         //显示伤害UI
         if (attack < 9999)

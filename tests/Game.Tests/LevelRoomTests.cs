@@ -274,6 +274,10 @@ public class LevelRoomTests : SceneTests
 		Assert.Equal(DeBuff.Arp, boss.curDebuffType);
 		int extra = Swing(0.5f, 1.5f), b = (int)(a * Player.self.normalAttacks[anim.GetInteger("AttackI")].attackMultiple * 1.5f);
 		Assert.InRange(extra, b / 4, b / 10 + (b + b / 10) / 4);
+		// A kill hit (int.MaxValue, as a bomb sends) fells an armour-broken target too.
+		boss.SetReceiveAttack(1, Vector3.zero, false, hurtEffectType.Normal, DeBuff.Arp);
+		boss.SetReceiveAttack(int.MaxValue, Vector3.zero);
+		Assert.True(boss.isDead);
 	}
 
 	[Fact]
