@@ -857,6 +857,13 @@ public class GeneralEnemy : Enemy
                     if (debuff != this.curDebuffType)
                     {
                         this.debuffObj = thisDebuffEffects[i].effect;
+                        if (this.curDebuffType == DeBuff.Forzen)
+                        {
+                            for (var j = 0; j < forzenEffectTFs.Length; j++)
+                            {
+                                this.forzenEffectTFs[j].gameObject.SetActive(false);
+                            }
+                        }
                         switch (debuff)
                         {
                             case DeBuff.Firing:
@@ -876,6 +883,10 @@ public class GeneralEnemy : Enemy
                         }
                         if (this.debuffObj != null)
                         {
+                            if (this.DebuffTFObj != null && this.DebuffTFObj.activeSelf)
+                            {
+                                Pool.SetRecycleOrDestroy(this.DebuffTFObj);
+                            }
                             this.DebuffTFObj = Data.self.objectPool.SetSpawn(this.debuffObj, this.bodyCenterV3 + new Vector3(0f, 0.3f, 0f), Quaternion.identity, this.SpawnParentTF);
                         }
                         this.curDebuffType = debuff;

@@ -1101,6 +1101,13 @@ public class NormalEnemy : Enemy
                 if (debuff != curDebuffType)
                 {
                     debuffObj = thisDebuffEffects[i].effect;
+                    if (curDebuffType == DeBuff.Forzen)
+                    {
+                        for (int j = 0; j < forzenEffectTFs.Length; j++)
+                        {
+                            forzenEffectTFs[j].gameObject.SetActive(false);
+                        }
+                    }
                     switch (debuff)
                     {
                         case DeBuff.Firing:
