@@ -26,6 +26,7 @@ public class GeneralEnemyAttack : MonoBehaviour
 						{
 							setSelectAttack();
 							myEnemy.setChangeState(GeneralEnemy.StateEnum.Attack);
+							break;
 						}
 					}
 				}
