@@ -190,7 +190,8 @@ public class SceneModePoint : MonoBehaviour
     {
         if (CurWaveI < waves.Length)
         {
-            // In KillBoss mode the last wave spawns only its bosses, never its Enemys.
+            // In KillBoss mode the last wave first spawns only its bosses; while they live, the
+            // index is set back to it below, so its Enemys come again on each later pass.
             // isCreatingBoss keeps the boss coroutine from starting twice.
             if (_TargetEnum == TargetEnum.KillBoss && !isCreatingBoss && CurWaveI == waves.Length - 1)
             {
