@@ -692,11 +692,11 @@ public class GeneralEnemy : Enemy
         {
             return;
         }
-        attack =(int)(attack * HurtMultiple);
+        attack =(int)Math.Min((long)(attack * HurtMultiple), int.MaxValue);
         if (this.curDebuffType == DeBuff.Arp)
         {
             // Armour break adds a share of the damage: 100 with a value of 0.5 becomes 150.
-            attack += (int)(attack * this.ArpReducingValue);
+            attack = (int)Math.Min(attack + (long)(attack * this.ArpReducingValue), int.MaxValue);
         }
         // Values of 9999 and up, like the int.MaxValue kill a boss sends, show no damage number.
         if (attack < 9999)
@@ -857,6 +857,13 @@ public class GeneralEnemy : Enemy
                     if (debuff != this.curDebuffType)
                     {
                         this.debuffObj = thisDebuffEffects[i].effect;
+                        if (this.curDebuffType == DeBuff.Forzen)
+                        {
+                            for (var j = 0; j < forzenEffectTFs.Length; j++)
+                            {
+                                this.forzenEffectTFs[j].gameObject.SetActive(false);
+                            }
+                        }
                         switch (debuff)
                         {
                             case DeBuff.Firing:
@@ -876,6 +883,10 @@ public class GeneralEnemy : Enemy
                         }
                         if (this.debuffObj != null)
                         {
+                            if (this.DebuffTFObj != null && this.DebuffTFObj.activeSelf)
+                            {
+                                Pool.SetRecycleOrDestroy(this.DebuffTFObj);
+                            }
                             this.DebuffTFObj = Data.self.objectPool.SetSpawn(this.debuffObj, this.bodyCenterV3 + new Vector3(0f, 0.3f, 0f), Quaternion.identity, this.SpawnParentTF);
                         }
                         this.curDebuffType = debuff;
@@ -935,9 +946,9 @@ public class GeneralEnemy : Enemy
 
     void setFireDebuff()
     {
-        // Burn ticks can drive hp below zero without calling setDead, so death is caught here on
-        // the next frame.
-        if (curHp < 0)
+        // Burn ticks can drive hp to zero or below without calling setDead, so death is caught
+        // here on the next frame.
+        if (curHp <= 0)
         {
             if (!this.isDead)
             {
