@@ -58,9 +58,9 @@ public class Prop : MonoBehaviour
             case PropEnum.Bomb:
                 // Every enemy inside effectRadius takes int.MaxValue damage, so any enemy it
                 // reaches dies whatever its health.
-                Collider[] tempC1 = Physics.OverlapSphere(transform.position, effectRadius, Data.self.enemyLayerMask);
+                Collider[] enemyCols = Physics.OverlapSphere(transform.position, effectRadius, Data.self.enemyLayerMask);
 
-                foreach (var item in tempC1)
+                foreach (var item in enemyCols)
                 {
                     Data.self.objectPool.SetSpawn(effectObj, item.transform.position, Quaternion.identity);
                     item.GetComponent<Enemy>().SetReceiveAttack(int.MaxValue, Vector3.zero);
@@ -68,9 +68,9 @@ public class Prop : MonoBehaviour
 
                 // Only trigger-layer colliders tagged DangerProp are destroyed; other props in
                 // range are left alone.
-                Collider[] tempC2 = Physics.OverlapSphere(transform.position, effectRadius, Data.self.triggerLayerMask);
+                Collider[] triggerCols = Physics.OverlapSphere(transform.position, effectRadius, Data.self.triggerLayerMask);
 
-                foreach (var item in tempC2)
+                foreach (var item in triggerCols)
                 {
                     if (item.CompareTag("DangerProp"))
                     {
