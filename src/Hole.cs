@@ -32,7 +32,7 @@ public class Hole : MonoBehaviour
 
     private System.Collections.IEnumerator move()
     {
-        Transform tempTF = Data.self.objectPool.SetSpawn(reviveEffectObj, reviveV3, Quaternion.identity, null, true).transform;
+        Transform reviveEffectTF = Data.self.objectPool.SetSpawn(reviveEffectObj, reviveV3, Quaternion.identity, null, true).transform;
         // Control comes back after one second, the same length as the camera move.
         yield return new WaitForSeconds(1);
         player.transform.position = reviveV3;
@@ -43,7 +43,7 @@ public class Hole : MonoBehaviour
         // The revive effect is hidden two seconds later, not destroyed, so it can go back to the
         // pool.
         yield return new WaitForSeconds(2);
-        tempTF.gameObject.SetActive(false);
+        reviveEffectTF.gameObject.SetActive(false);
     }
 
     /// <summary>
