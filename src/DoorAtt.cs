@@ -10,7 +10,7 @@ public class DoorAtt : MonoBehaviour
     public float creatTime;
     bool creatEffect;
     public AudioClip breakAC;
-    float tempCreatt;
+    float curCreatTime;
 
     Animator myAnimator;
 
@@ -28,8 +28,8 @@ public class DoorAtt : MonoBehaviour
     {
         if (creatEffect)
         {
-            tempCreatt += Time.deltaTime;
-            if (tempCreatt > creatTime)
+            curCreatTime += Time.deltaTime;
+            if (curCreatTime > creatTime)
             {
                 if (myAnimator != null)
                 {
