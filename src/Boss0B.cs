@@ -160,16 +160,16 @@ public class Boss0B : Enemy {
                         SetAnimParam(StateEnum.Skill);
                     }
                     else if (_Attacks.Length > 0 && curAttackCD <= 0) {
-                        Vector3 selectP;
+                        Vector3 offsetV3;
                         // Trigger reach is half of attackDistance, while the hit itself reaches
                         // the full distance, so a player who steps back a little can still be
                         // struck.
                         Collider[] cols = Physics.OverlapSphere(myTF.position, bodyRadius + attackDistance * 0.5f, Data.self.playerLayerMask);
                         for (int i = 0; i < cols.Length; i++) {
-                            selectP = cols[i].transform.position - myTF.position;
+                            offsetV3 = cols[i].transform.position - myTF.position;
                             // Under 90 degrees means the player is anywhere in the front
                             // half-space.
-                            if (Vector3.Angle(selectP, myTF.forward) < 90) {
+                            if (Vector3.Angle(offsetV3, myTF.forward) < 90) {
                                 SetAnimParam(StateEnum.Attack);
                             }
                         }
@@ -186,12 +186,12 @@ public class Boss0B : Enemy {
                         _Attacks[curAttackI].KnifeLightTFs[i].gameObject.SetActive(true);
                     }
 
-                    Vector3 selectP;
+                    Vector3 offsetV3;
                     Collider[] cols = Physics.OverlapSphere(myTF.position, bodyRadius + attackDistance, Data.self.playerLayerMask);
                     for (int i = 0; i < cols.Length; i++) {
-                        selectP = cols[i].transform.position - myTF.position;
-                        if (Vector3.Angle(selectP, myTF.forward) < 90) {
-                            cols[i].GetComponent<Player>().SetReceiveAttack(_Attacks[curAttackI].curAttack, selectP.normalized * _Attacks[curAttackI].Force);
+                        offsetV3 = cols[i].transform.position - myTF.position;
+                        if (Vector3.Angle(offsetV3, myTF.forward) < 90) {
+                            cols[i].GetComponent<Player>().SetReceiveAttack(_Attacks[curAttackI].curAttack, offsetV3.normalized * _Attacks[curAttackI].Force);
                         }
                     }
                 }
