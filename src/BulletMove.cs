@@ -15,7 +15,7 @@ public class BulletMove : MonoBehaviour
     public float moveSpeed;
     public float destroyTm;
     [NonSerialized]
-    public Biont selfTF;
+    public Biont selfBiont;
     private Tween moveTweener;
     Tween scalTweener;
     BulletStep CurSkillStep;
@@ -48,7 +48,7 @@ public class BulletMove : MonoBehaviour
     void setMove()
     {
         // The bullet goes away as soon as its owner dies.
-        if (selfTF.isDead)
+        if (selfBiont.isDead)
         {
             Destroy(gameObject);
         }
@@ -85,13 +85,13 @@ public class BulletMove : MonoBehaviour
         }
         // Once the bullet is within 1 unit of the owner on z, it is destroyed after destroyTm.
         // This check runs every frame while it is in range.
-        if (Mathf.Abs(transform.position.z - selfTF.bodyCenterV3.z)<1)
+        if (Mathf.Abs(transform.position.z - selfBiont.bodyCenterV3.z)<1)
         {
             Tool.SetCoroutine(this, () => {
                 Destroy(gameObject);
             }, destroyTm);
         }
-        transform.position = Vector3.MoveTowards(transform.position, selfTF.bodyCenterV3, moveSpeed * Tool.deltaTime);
+        transform.position = Vector3.MoveTowards(transform.position, selfBiont.bodyCenterV3, moveSpeed * Tool.deltaTime);
     }
 
     private Vector3 getMoveDistance()
@@ -99,7 +99,7 @@ public class BulletMove : MonoBehaviour
         Vector3 _moveDistance = BulletSteps [CurSkillStepI].moveDistance;
         // Any rotation at all on the owner flips the step's z, which mirrors the path for an owner
         // that has turned.
-        if (selfTF.myTF.eulerAngles != Vector3.zero) {
+        if (selfBiont.myTF.eulerAngles != Vector3.zero) {
             _moveDistance = new Vector3 (_moveDistance.x, _moveDistance.y, -_moveDistance.z);
         }
         return _moveDistance;

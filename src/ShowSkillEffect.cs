@@ -101,7 +101,7 @@ public class ShowSkillEffect : MonoBehaviour
 			GameObject obj = (GameObject)Data.self.objectPool.SetSpawn(spawns[index].Objs[i], spawnPoint, spawns[index].isChangeRotate ? Quaternion.Euler(biont.myTF.eulerAngles) : Quaternion.identity, null, true);
 			// Spawned bullets are told which Biont fired them.
 			if (obj.GetComponent<BulletMove>() != null)
-				obj.GetComponent<BulletMove>().selfTF = biont;
+				obj.GetComponent<BulletMove>().selfBiont = biont;
 		}
 	}
 
