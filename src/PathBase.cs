@@ -104,12 +104,10 @@ public class PathBase : MonoBehaviour
             tweenParams.SetLoops(-1, LoopType.Yoyo);
         }
 
-        Tween thisTween = moveTF.DOPath(pathPoints, speed, pathType)
+        return moveTF.DOPath(pathPoints, speed, pathType)
             .SetAs(tweenParams)
             .SetEase(Ease.Linear)
             .SetOptions(isClosePath);
-
-        return thisTween;
     }
 
     /// <summary>
