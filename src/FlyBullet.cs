@@ -55,15 +55,15 @@ public class FlyBullet : MonoBehaviour
 	}
 	float getMoveY()
 	{
-		float targetV = 0;
+		float groundY = 0;
 
 		RaycastHit hit;
 		if (Physics.Raycast(transform.position, -Vector3.up, out hit, 100, Data.self.sceneLayerMask))
-			targetV = hit.point.y;
+			groundY = hit.point.y;
 
 		// Lands slightly below the hit point; if the ray finds no ground within 100 units the
 		// target is y = -0.4.
-		return targetV - .4f;
+		return groundY - .4f;
 	}
 
 	/// <summary>
