@@ -76,7 +76,7 @@ public class Player : Biont
 
     bool isFlySkillFire = false;
 
-    public StateEnum curStateType = 0;
+    public StateEnum curStateType = StateEnum.Move;
 
     [NonSerialized]
     public Rigidbody thisRigidbody;
@@ -251,7 +251,7 @@ public class Player : Biont
     {
         SetInit();
 
-        if (Data.self.curChapterMode == 0)
+        if (Data.self.curChapterMode == ChapterMode.Main)
         {
             StartCoroutine(StartGame());
             SetGameStartState();
@@ -500,9 +500,7 @@ public class Player : Biont
 
         setComboInterval();
 
-        int animI = 0;
-
-        curAnimatorStateInfo = _animator.GetCurrentAnimatorStateInfo(animI);
+        curAnimatorStateInfo = _animator.GetCurrentAnimatorStateInfo(0);
 
         // Each case waits for its clip to reach normalizedTime 1, and checks the clip name as
         // well. Without the name check, the outgoing clip's time during a transition could end the
@@ -1333,10 +1331,10 @@ public class Player : Biont
                 myTF.rotation =  Quaternion.Euler(Vector3.zero);
                 isLookRight = true;
             }
-            Vector3 foceV3 = myTF.forward * 0.5f;
-            foceV3.y += 1;
+            Vector3 forceV3 = myTF.forward * 0.5f;
+            forceV3.y += 1;
 
-            thisRigidbody.AddForce(foceV3 * 20, ForceMode.VelocityChange);
+            thisRigidbody.AddForce(forceV3 * 20, ForceMode.VelocityChange);
             SetState(StateEnum.Roll);
             isJumpWall = true;
         }
