@@ -77,7 +77,7 @@ public class RangeAttackSkill : MonoBehaviour
 				attack = (int)(attack * 1.5f);
 		}
 		else if (selfType == SelfType.Enemy)
-			attack = attackBase + attackAddWithLevel * (int)Data.self.curEnemyLevelI;
+			attack = attackBase + attackAddWithLevel * Data.self.curEnemyLevelI;
 
 		// The first repeated hit waits a full AttackCD after enabling.
 		CurAttackCD = loopAtt.AttackCD;
@@ -91,7 +91,7 @@ public class RangeAttackSkill : MonoBehaviour
 			// activation hits again.
 			if (!isStopAtt)
 			{
-				setEnemyHurt();
+				setTargetHurt();
 				isStopAtt = true;
 			}
 		}
@@ -101,7 +101,7 @@ public class RangeAttackSkill : MonoBehaviour
 		{
 			CurAttackCD = loopAtt.AttackCD;
 
-			setEnemyHurt();
+			setTargetHurt();
 		}
 	}
 
@@ -110,7 +110,7 @@ public class RangeAttackSkill : MonoBehaviour
 		isStopAtt = false;
 	}
 
-	void setEnemyHurt()
+	void setTargetHurt()
 	{
 		Collider[] hitColliders = Physics.OverlapSphere(biont.myTF.position, Distance, attackTargetLayerMask);
 

@@ -8,13 +8,13 @@ public class SetSkillHide : MonoBehaviour
 	public float FireTime;
 	public bool isHideWithTime;
 
-	float OriFireTimel;
+	float OriFireTime;
 
 	void Awake()
 	{
 		// The inspector value is kept so each enable restarts the countdown from it instead of
 		// from the value left after counting down.
-		OriFireTimel = FireTime;
+		OriFireTime = FireTime;
 	}
 
 	void Start() 
@@ -24,7 +24,7 @@ public class SetSkillHide : MonoBehaviour
 
 	void OnEnable()
 	{
-		FireTime = OriFireTimel;
+		FireTime = OriFireTime;
 	}
 
 	void Update() 

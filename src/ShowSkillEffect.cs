@@ -98,7 +98,7 @@ public class ShowSkillEffect : MonoBehaviour
 
 		for (int i = 0; i < spawns[index].Objs.Length; i++)
 		{
-			GameObject obj = (GameObject)Data.self.objectPool.SetSpawn(spawns[index].Objs[i], spawnPoint, spawns[index].isChangeRotate ? Quaternion.Euler(biont.myTF.eulerAngles) : Quaternion.identity, null, true);
+			GameObject obj = Data.self.objectPool.SetSpawn(spawns[index].Objs[i], spawnPoint, spawns[index].isChangeRotate ? Quaternion.Euler(biont.myTF.eulerAngles) : Quaternion.identity, null, true);
 			// Spawned bullets are told which Biont fired them.
 			if (obj.GetComponent<BulletMove>() != null)
 				obj.GetComponent<BulletMove>().selfTF = biont;
