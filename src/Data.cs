@@ -682,51 +682,51 @@ public class Data : MonoBehaviour
     /// </summary>
     public void SetDeathLog()
     {
-        DeathLog _de = new DeathLog();
-        _de.score = Player.self.curHp;
-        _de.distance = (int)UiMgr.Self.gamePanel.GetPlayerRunDistance();
+        DeathLog deathLog = new DeathLog();
+        deathLog.score = Player.self.curHp;
+        deathLog.distance = (int)UiMgr.Self.gamePanel.GetPlayerRunDistance();
         // Chapters are reported 1-based.
-        _de.capterLevel = curChapterI + 1;
-        _de.reviveCnt = curReviveNum;
-        _de.itemConsume = "3_" + curUseBeStrongNum.ToString();
-        _de.diamond = saveDiamond;
-        _de.result = isGameWin ? 1 : 0;
-        _de.itemHave = "3_" + saveBeStrongNum.ToString();
-        _de.achieveStar = saveMissions[curChapterI];
-        _de.coinGet = curCoinGetNum;
-        _de.capterTime = (int)Time.timeSinceLevelLoad;
-        _de.hard = ChapterMgr.self.mainChapters[curChapterI].enemyLevelI;
+        deathLog.capterLevel = curChapterI + 1;
+        deathLog.reviveCnt = curReviveNum;
+        deathLog.itemConsume = "3_" + curUseBeStrongNum.ToString();
+        deathLog.diamond = saveDiamond;
+        deathLog.result = isGameWin ? 1 : 0;
+        deathLog.itemHave = "3_" + saveBeStrongNum.ToString();
+        deathLog.achieveStar = saveMissions[curChapterI];
+        deathLog.coinGet = curCoinGetNum;
+        deathLog.capterTime = (int)Time.timeSinceLevelLoad;
+        deathLog.hard = ChapterMgr.self.mainChapters[curChapterI].enemyLevelI;
         // The hero string is underscore-separated: player item id, player level, pet item id, pet
         // level, weapon item id, weapon level, then the fixed tail "0_0_1". Pet fields are 0 when
         // no pet is chosen.
-        _de.heroProperty = UiMgr.Self.roleSelectPanel.PlayerItemId[curPlayerI].ToString() + "_" +
+        deathLog.heroProperty = UiMgr.Self.roleSelectPanel.PlayerItemId[curPlayerI].ToString() + "_" +
             _savePlayers[curPlayerI].level.ToString() + "_" + (savePetI < 0 ? 0 : ReadData.self.DicData[UiMgr.Self.petSelectPanel.PetSdkId[savePetI]].ItemId).ToString() + "_" +
             (savePetI < 0 ? 0 : (int)savePetLevels[savePetI]).ToString() + "_" + UiMgr.Self.weaponSelectPanel.weaponItemIds[curPlayerI].ItemId[self._savePlayers[curPlayerI].weaponI].ToString() + "_" +
             _savePlayers[curPlayerI].saveWeapons[self._savePlayers[curPlayerI].weaponI].weaponLevel.ToString() + "_0_0_1";
-        Logment.self.setDeathLog(_de);
+        Logment.self.setDeathLog(deathLog);
     }
 
     public void SetConsumeLog()
     {
-        ConsumeLog _co = new ConsumeLog();
-        _co.itemID = 0;
-        _co.capterLevel = 0;
-        _co.ConsumeCardNum = 0;
-        _co.consumeDiamond = 0;
-        _co.consumeItem = string.Empty;
-        _co.uiPos = 0;
-        Logment.self.setConsumeLog(_co);
+        ConsumeLog consumeLog = new ConsumeLog();
+        consumeLog.itemID = 0;
+        consumeLog.capterLevel = 0;
+        consumeLog.ConsumeCardNum = 0;
+        consumeLog.consumeDiamond = 0;
+        consumeLog.consumeItem = string.Empty;
+        consumeLog.uiPos = 0;
+        Logment.self.setConsumeLog(consumeLog);
     }
 
     public void SetChargeLog()
     {
-        ChargeLog _ch = new ChargeLog();
-        _ch.chargeCnt = 0;
-        _ch.sdkId = 0;
-        _ch.capterLevel = 0;
-        _ch.consumeItem = string.Empty;
-        _ch.uiPos = 0;
-        Logment.self.setCharge(_ch);
+        ChargeLog chargeLog = new ChargeLog();
+        chargeLog.chargeCnt = 0;
+        chargeLog.sdkId = 0;
+        chargeLog.capterLevel = 0;
+        chargeLog.consumeItem = string.Empty;
+        chargeLog.uiPos = 0;
+        Logment.self.setCharge(chargeLog);
     }
 
     /// <summary>
