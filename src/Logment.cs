@@ -47,7 +47,7 @@ public class Logment : MonoBehaviour
         {
             // Each report follows the same order: initLogT with the type, then the field setters,
             // then sendLogT with the same type.
-            mJavaClass.CallStatic("initLogT",1);
+            mJavaClass.CallStatic("initLogT",(int)LogParam.DEATH_TYPE);
             mJavaClass.CallStatic("setDeathScore",deathlog.score);
             mJavaClass.CallStatic("setDeathDistance",deathlog.distance);
             // The chapter level goes to the road name setter and hard goes to setDeathPath; the
@@ -63,7 +63,7 @@ public class Logment : MonoBehaviour
             mJavaClass.CallStatic("setDeathGameTime",deathlog.capterTime);
             mJavaClass.CallStatic("setDeathPath",deathlog.hard);
             mJavaClass.CallStatic("setDeathHeroId",deathlog.heroProperty);
-            mJavaClass.CallStatic("sendLogT",1,string.Empty);
+            mJavaClass.CallStatic("sendLogT",(int)LogParam.DEATH_TYPE,string.Empty);
         }
     }
 
@@ -75,7 +75,7 @@ public class Logment : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            mJavaClass.CallStatic("initLogT",2);
+            mJavaClass.CallStatic("initLogT",(int)LogParam.CONSUME_TYPE);
             mJavaClass.CallStatic("setConsumeItemId",consumelog.itemID);
             // capterLevel is sent through setConsumeDistance, and consumeItem through
             // setConsumeHeroId.
@@ -85,7 +85,7 @@ public class Logment : MonoBehaviour
             mJavaClass.CallStatic("setConsumeDiamondNum",consumelog.consumeDiamond);
             mJavaClass.CallStatic("setConsumeHeroId",consumelog.consumeItem);
             mJavaClass.CallStatic("setConsumePath",consumelog.uiPos);
-            mJavaClass.CallStatic("sendLogT",2,string.Empty);
+            mJavaClass.CallStatic("sendLogT",(int)LogParam.CONSUME_TYPE,string.Empty);
         }
     }
     /// <summary>
@@ -96,7 +96,7 @@ public class Logment : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            mJavaClass.CallStatic("initLogT",3);
+            mJavaClass.CallStatic("initLogT",(int)LogParam.CHARGE_TYPE);
             // chargeCnt is a float, so this reaches a Java setter that takes a float.
             mJavaClass.CallStatic("setChargeMoney",chargelog.chargeCnt);
             mJavaClass.CallStatic("setChargeId",chargelog.sdkId);
@@ -104,7 +104,7 @@ public class Logment : MonoBehaviour
             mJavaClass.CallStatic("setChargeMaxLevel",chargelog.capterMaxLevel);
             mJavaClass.CallStatic("setChargeHeroId",chargelog.consumeItem);
             mJavaClass.CallStatic("setChargePath",chargelog.uiPos);
-            mJavaClass.CallStatic("sendLogT",3,string.Empty);
+            mJavaClass.CallStatic("sendLogT",(int)LogParam.CHARGE_TYPE,string.Empty);
         }
       }
     /// <summary>
@@ -116,12 +116,12 @@ public class Logment : MonoBehaviour
         if (Application.platform == RuntimePlatform.Android)
         {
             // Type 8 matches PAGE_TYPE.
-            mJavaClass.CallStatic("initLogT",8);
+            mJavaClass.CallStatic("initLogT",(int)LogParam.PAGE_TYPE);
             mJavaClass.CallStatic("setPageType",pageLog.type);
             mJavaClass.CallStatic("setPageFrom",pageLog.OriPage);
             mJavaClass.CallStatic("setPageTo",pageLog.GoalPage);
             mJavaClass.CallStatic("setPageRemark",pageLog.remark);
-            mJavaClass.CallStatic("sendLogT",8,string.Empty);
+            mJavaClass.CallStatic("sendLogT",(int)LogParam.PAGE_TYPE,string.Empty);
         }
     }
 }
