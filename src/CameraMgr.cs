@@ -129,7 +129,7 @@ public class CameraMgr : MonoBehaviour
     /// <summary>
     /// 摄像机接近状态(在boss出现时避免摄像机的位置走位调整)
     /// </summary>
-    bool boolnear;
+    bool isNear;
 
     /// <summary>
     /// 摄像机近景时的深度倍率
@@ -309,7 +309,7 @@ public class CameraMgr : MonoBehaviour
         {
             // During cameraNear, the zoomed deepth and wide values must not be overwritten with
             // the saved ones.
-            if (!boolnear)
+            if (!isNear)
             {
                 wide = savewide;
                 deepth = savedeepth;
@@ -321,7 +321,7 @@ public class CameraMgr : MonoBehaviour
         // a rope or when control is lost.
         if (Player.self.isCollideGround)
         {
-            if (!boolnear)
+            if (!isNear)
             {
                 thisTF.position = new Vector3(thisTF.position.x, thisTF.position.y, lookTarget.position.z + wide);
             }
@@ -332,7 +332,7 @@ public class CameraMgr : MonoBehaviour
         }
         else if (Player.self.isCollideWall)
         {
-            if (!boolnear)
+            if (!isNear)
             {
                 thisTF.position = new Vector3(thisTF.position.x, thisTF.position.y, lookTarget.position.z + wide);
             }
@@ -405,7 +405,7 @@ public class CameraMgr : MonoBehaviour
     {
 
         cameraDampSpeed = cameraDampSpeed * 4;
-            boolnear = true;
+            isNear = true;
             // Saving the current deepth and wide means calling this again mid-effect would save
             // the zoomed values as the new normal ones.
             savedeepth = deepth;
@@ -420,7 +420,7 @@ public class CameraMgr : MonoBehaviour
             deepth = savedeepth;
             wide = savewide;
             yield return new WaitForSeconds(duration);
-            boolnear = false;
+            isNear = false;
         cameraDampSpeed = cameraDampSpeed * 0.25f;
     }
 
@@ -444,10 +444,10 @@ public class CameraMgr : MonoBehaviour
     /// <summary>
     /// 相机视野
     /// </summary>
-    /// <param name="a"></param>
-    public void setCameraView(int a)
+    /// <param name="view"></param>
+    public void setCameraView(int view)
     {
-        Camera.main.fieldOfView = a;
+        Camera.main.fieldOfView = view;
     }
 
     public void setCmaeraViewSlerp(int end, float duration)
