@@ -17,8 +17,8 @@ public class BgMoveWithPlayer : MonoBehaviour
     public float BgMoveY;
     float moveZ;
     float moveY;
-    float oriMZ;
-    float oriMY;
+    float lastMoveZ;
+    float lastMoveY;
     bool curIsBgMove = true;
 
     void Awake()
@@ -65,11 +65,11 @@ public class BgMoveWithPlayer : MonoBehaviour
         }
 
         // setMove is only called when the direction changes, not every frame.
-        if (oriMZ != moveZ || oriMY != moveY)
+        if (lastMoveZ != moveZ || lastMoveY != moveY)
         {
             changeMaterialOffest.setMove(moveZ, moveY);
-            oriMZ = moveZ;
-            oriMY = moveY;
+            lastMoveZ = moveZ;
+            lastMoveY = moveY;
         }
     }
 }
