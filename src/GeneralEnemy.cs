@@ -431,10 +431,10 @@ public class GeneralEnemy : Enemy
         else
         {
             this.isRetreat = true;
-            float num = this.targetTF.position.z - this.myTF.position.z;
+            float toTargetZ = this.targetTF.position.z - this.myTF.position.z;
             // Retreat moves away from the player: player at lower z moves Right, higher z moves
             // Left.
-            curMoveMode = (num < 0) ? MoveMode.Right : MoveMode.Left;
+            curMoveMode = (toTargetZ < 0) ? MoveMode.Right : MoveMode.Left;
         }
         this.isSearchForTarget = false;
         setChangeState(StateEnum.Move);
@@ -518,7 +518,7 @@ public class GeneralEnemy : Enemy
         {
             if (Player.self.curDebuffType == DeBuff.Forzen)
             {
-                float num2;
+                float zPoint;
                 if (!this.isInSetSpecialSkill)
                 {
                     this.isInSetSpecialSkill = true;
@@ -530,10 +530,10 @@ public class GeneralEnemy : Enemy
                 {
                     // The special skill is cast from 3.5 units on the player's near side along z,
                     // within a 0.5 tolerance.
-                    num2 = this.targetTF.position.z - 3.5f;
-                    if (Mathf.Abs(this.myTF.position.z - num2) > 0.5)
+                    zPoint = this.targetTF.position.z - 3.5f;
+                    if (Mathf.Abs(this.myTF.position.z - zPoint) > 0.5)
                     {
-                        if (this.myTF.position.z < num2)
+                        if (this.myTF.position.z < zPoint)
                         {
                             this.curMoveMode = MoveMode.Right;
                         }
@@ -549,10 +549,10 @@ public class GeneralEnemy : Enemy
                 }
                 else
                 {
-                    num2 = this.targetTF.position.z + 3.5f;
-                    if (Mathf.Abs(this.myTF.position.z - num2) > 0.5)
+                    zPoint = this.targetTF.position.z + 3.5f;
+                    if (Mathf.Abs(this.myTF.position.z - zPoint) > 0.5)
                     {
-                        if (this.myTF.position.z < num2)
+                        if (this.myTF.position.z < zPoint)
                         {
                             this.curMoveMode = MoveMode.Right;
                         }
@@ -566,7 +566,7 @@ public class GeneralEnemy : Enemy
                         this.curMoveMode = MoveMode.Stop;
                     }
                 }
-                if (Mathf.Abs(this.myTF.position.z - num2) <= 0.5 && this.curSkillCd <= 0f 
+                if (Mathf.Abs(this.myTF.position.z - zPoint) <= 0.5 && this.curSkillCd <= 0f 
                     && this.CurStateEnum != StateEnum.Dead)
                 {
                     // Skill index 2 is the one reserved for a frozen player; it fires only once in
@@ -622,8 +622,8 @@ public class GeneralEnemy : Enemy
         {
             // Forward is +1 when moving toward the player and -1 when backing away, so the walk
             // clip matches facing.
-            float num = this.targetTF.position.z - this.myTF.position.z;
-            if (num < 0f)
+            float toTargetZ = this.targetTF.position.z - this.myTF.position.z;
+            if (toTargetZ < 0f)
             {
                 if (curMoveMode == MoveMode.Left)
                 {
