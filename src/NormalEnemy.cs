@@ -185,7 +185,7 @@ public class NormalEnemy : Enemy
                 mySkills[i].skill.showEffects[j].targetTF.gameObject.SetActive(false);
             }
         }
-        Data.self.curAttackModeEnemyBionts.Add((Biont)this);
+        Data.self.curAttackModeEnemyBionts.Add(this);
     }
     private void SetChangeState(StateEnum stateEnum)
     {
@@ -288,14 +288,14 @@ public class NormalEnemy : Enemy
                             {
                                 if (curSkillCD <= 0)
                                 {
-                                    Collider[] forwadEnemys = Physics.OverlapSphere(bodyCenterV3, bodyRadius + AttackDistance * 0.5f, Data.self.playerLayerMask);
-                                    for (int i = 0; i < forwadEnemys.Length; i++)
+                                    Collider[] colliders = Physics.OverlapSphere(bodyCenterV3, bodyRadius + AttackDistance * 0.5f, Data.self.playerLayerMask);
+                                    for (int i = 0; i < colliders.Length; i++)
                                     {
                                         // An angle under 90° keeps the target in front; this test
                                         // is also used for the actual hit below. SetChangeState
                                         // can run once per collider found, and the state is re-set
                                         // each time.
-                                        if (Vector3.Angle(forwadEnemys[i].transform.position - myTF.position, myTF.forward) < 90 && !isInSetSpecialSkill)
+                                        if (Vector3.Angle(colliders[i].transform.position - myTF.position, myTF.forward) < 90 && !isInSetSpecialSkill)
                                         {
                                             curSkillI = 0;
                                             SetChangeState(StateEnum.Skill);
@@ -307,10 +307,10 @@ public class NormalEnemy : Enemy
                             {
                                 if (curAttackCD <= 0)
                                 {
-                                    Collider[] forwadEnemys = Physics.OverlapSphere(bodyCenterV3, bodyRadius + AttackDistance * 0.5f, Data.self.playerLayerMask);
-                                    for (int i = 0; i < forwadEnemys.Length; i++)
+                                    Collider[] colliders = Physics.OverlapSphere(bodyCenterV3, bodyRadius + AttackDistance * 0.5f, Data.self.playerLayerMask);
+                                    for (int i = 0; i < colliders.Length; i++)
                                     {
-                                        if (Vector3.Angle(forwadEnemys[i].transform.position - myTF.position, myTF.forward) < 90 && !isInSetSpecialSkill)
+                                        if (Vector3.Angle(colliders[i].transform.position - myTF.position, myTF.forward) < 90 && !isInSetSpecialSkill)
                                         {
                                             SetChangeState(StateEnum.Attack);
                                         }
@@ -359,13 +359,13 @@ public class NormalEnemy : Enemy
                     thisRigidbody.AddForce(myTF.up * NormalAttacks[curAttackI].selfForceUp, ForceMode.VelocityChange);
                     // The hit check uses each attack's own Distance. The trigger to start
                     // attacking uses AttackDistance * 0.5 instead.
-                    Collider[] forwadEnemys = Physics.OverlapSphere(bodyCenterV3, bodyRadius + NormalAttacks[curAttackI].Distance, Data.self.playerLayerMask);
-                    for (int i = 0; i < forwadEnemys.Length; i++)
+                    Collider[] colliders = Physics.OverlapSphere(bodyCenterV3, bodyRadius + NormalAttacks[curAttackI].Distance, Data.self.playerLayerMask);
+                    for (int i = 0; i < colliders.Length; i++)
                     {
-                        Vector3 direction = forwadEnemys[i].transform.position - myTF.position;
+                        Vector3 direction = colliders[i].transform.position - myTF.position;
                         if (Vector3.Angle(direction, myTF.forward) < 90)
                         {
-                            forwadEnemys[i].GetComponent<Player>().SetReceiveAttack(NormalAttacks[curAttackI].curAttack, NormalAttacks[curAttackI].Force);
+                            colliders[i].GetComponent<Player>().SetReceiveAttack(NormalAttacks[curAttackI].curAttack, NormalAttacks[curAttackI].Force);
                         }
                     }
                 }
@@ -591,8 +591,8 @@ public class NormalEnemy : Enemy
         {
             isRetreat = true;
             // The enemy retreats away from the target along Z.
-            float retreatDistance = targetTF.position.z - myTF.position.z;
-            if (retreatDistance < 0)
+            float toTargetZ = targetTF.position.z - myTF.position.z;
+            if (toTargetZ < 0)
             {
                 curMoveMode = MoveMode.Right;
             }
@@ -871,13 +871,11 @@ public class NormalEnemy : Enemy
         {
             if (isCrit)
             {
-                UINumber uiNumber = Data.self.uiPool.SetSpawn(Data.self.uiCritHurtNumObj, bodyCenterV3, Quaternion.identity).GetComponent<UINumber>();
-                uiNumber.SetImaNum(attack);
+                Data.self.uiPool.SetSpawn(Data.self.uiCritHurtNumObj, bodyCenterV3, Quaternion.identity).GetComponent<UINumber>().SetImaNum(attack);
             }
             else
             {
-                UINumber uiNumber = Data.self.uiPool.SetSpawn(Data.self.uiHurtNumObj, bodyCenterV3, Quaternion.identity).GetComponent<UINumber>();
-                uiNumber.SetImaNum(attack);
+                Data.self.uiPool.SetSpawn(Data.self.uiHurtNumObj, bodyCenterV3, Quaternion.identity).GetComponent<UINumber>().SetImaNum(attack);
             }
         }
         
@@ -959,7 +957,7 @@ public class NormalEnemy : Enemy
         if (isBoss)
         {
             Data.self.curAttackModeBossEnemyNum--;
-            Data.self.curAttackModeEnemyBionts.Remove((Biont)this);
+            Data.self.curAttackModeEnemyBionts.Remove(this);
             //如果敌人的Boss数量经过减法已经为0，则清空其它冲锋型的敌人，让其受到爆炸效果
             if (Data.self.curAttackModeBossEnemyNum <= 0)
             {
@@ -981,7 +979,7 @@ public class NormalEnemy : Enemy
         else
         {
             Data.self.curAttackModeEnemyNum--;
-            Data.self.curAttackModeEnemyBionts.Remove((Biont)this);
+            Data.self.curAttackModeEnemyBionts.Remove(this);
         }
     }
     void OnDisable()
