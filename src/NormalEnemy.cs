@@ -769,10 +769,10 @@ public class NormalEnemy : Enemy
     {
         if (isBorned)
         {
-            float targetSelfValue = targetTF.position.z - myTF.position.z;
+            float toTargetZ = targetTF.position.z - myTF.position.z;
             // Forward is 1 when walking toward the target and -1 when backing away, so the walk
             // clip plays in the right direction for a facing that only changes on Z.
-            if (targetSelfValue < 0)
+            if (toTargetZ < 0)
             {
                 if (curMoveMode == MoveMode.Left)
                 {
