@@ -25,7 +25,7 @@ public class UiMgr : MonoBehaviour
       public int FightingPower;
     }
     [System.NonSerialized]
-    public savaData[] uselessData = new savaData[3];
+    public savaData[] playerStats = new savaData[3];
     /// <summary>
     /// Stack of back-key handlers: panels push on enable and pop the last on disable, and Escape
     /// calls the top one.
@@ -230,15 +230,15 @@ public class UiMgr : MonoBehaviour
     {
         DontDestroyOnLoad(gameObject);
         Self = this;
-        for (int i = 0; i < uselessData.Length; i++)
+        for (int i = 0; i < playerStats.Length; i++)
         {
-            uselessData[i] = new savaData();
+            playerStats[i] = new savaData();
         }
         setFightingPower();
-        playerOldPower = new float[uselessData.Length];
-        for (int i = 0; i < uselessData.Length; i++)
+        playerOldPower = new float[playerStats.Length];
+        for (int i = 0; i < playerStats.Length; i++)
         {
-            playerOldPower[i] = uselessData[i].FightingPower;
+            playerOldPower[i] = playerStats[i].FightingPower;
         }
     }
     /// <summary>
@@ -248,20 +248,20 @@ public class UiMgr : MonoBehaviour
     /// </summary>
     public void setFightingPower()
     {
-        for (int i = 0; i < uselessData.Length; i++)
+        for (int i = 0; i < playerStats.Length; i++)
         {
             int tempLevel = Data.self._savePlayers[i].level;
             int tempHpAdd = Data.self.players[i].maxHpAddWithLevel;
-            uselessData[i].curHp = Data.self.players[i].maxHpBase + tempLevel * tempHpAdd;
+            playerStats[i].curHp = Data.self.players[i].maxHpBase + tempLevel * tempHpAdd;
             float[] WeaponPro = getWeaponProperty(i, Data.self._savePlayers[i].weaponI, Data.self._savePlayers[i].saveWeapons[Data.self._savePlayers[i].weaponI].weaponLevel,false);
             float[] petPro = getAllPetPrperty(false);
-            uselessData[i].curHp += (int)petPro[0];
-            uselessData[i].damage = WeaponPro[0] + petPro[1];
-            uselessData[i].critical = WeaponPro[1] + petPro[2];
-            uselessData[i].defense = PlayerProperty[i].maxDefenseBase + tempLevel * PlayerProperty[i].DefenseAddWithLevel + petPro[3];
-            uselessData[i].curSkillHurt = PlayerProperty[i].maxSkillHurtBase + tempLevel * PlayerProperty[i].SkillHurtAddWithLevel;
-            uselessData[i].arp = WeaponPro[2];
-            uselessData[i].FightingPower =(int)(((uselessData[i].curHp * 0.5f + uselessData[i].damage + uselessData[i].defense + uselessData[i].arp) ) * PlayerProperty[i].powerCoeffi);
+            playerStats[i].curHp += (int)petPro[0];
+            playerStats[i].damage = WeaponPro[0] + petPro[1];
+            playerStats[i].critical = WeaponPro[1] + petPro[2];
+            playerStats[i].defense = PlayerProperty[i].maxDefenseBase + tempLevel * PlayerProperty[i].DefenseAddWithLevel + petPro[3];
+            playerStats[i].curSkillHurt = PlayerProperty[i].maxSkillHurtBase + tempLevel * PlayerProperty[i].SkillHurtAddWithLevel;
+            playerStats[i].arp = WeaponPro[2];
+            playerStats[i].FightingPower =(int)(((playerStats[i].curHp * 0.5f + playerStats[i].damage + playerStats[i].defense + playerStats[i].arp) ) * PlayerProperty[i].powerCoeffi);
         }
     }
     /// <summary>

@@ -143,7 +143,7 @@ namespace PetSelect
 
             //显示战力
 
-            int powerTem = UiMgr.Self.uselessData[curPlayerI].FightingPower;
+            int powerTem = UiMgr.Self.playerStats[curPlayerI].FightingPower;
 
             PowerText.text = powerTem.ToString();
 

@@ -70,7 +70,7 @@ namespace RoleSelect
             
             // Attack is read from a precomputed current value rather than derived from the level
             // here.
-            float NowAtk = UiMgr.Self.uselessData[curPlayerI].curSkillHurt;
+            float NowAtk = UiMgr.Self.playerStats[curPlayerI].curSkillHurt;
             float NextAtk = NowAtk + UiMgr.Self.PlayerProperty[curPlayerI].SkillHurtAddWithLevel;
             NextAtk = (curPlayerLevel < RoleMaxlevel) ? NextAtk : NowAtk;
             proTexts[2].Now.text = NowAtk.ToString();

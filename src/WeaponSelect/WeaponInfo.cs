@@ -138,7 +138,7 @@ namespace WeaponSelect
 			defenseP.Now.text = nowMaxDefense.ToString ();
 			defenseP.Next.text = nextMaxDefense.ToString ();
 			//战斗力
-			int pw=UiMgr.Self.uselessData[curPlayerI].FightingPower;
+			int pw=UiMgr.Self.playerStats[curPlayerI].FightingPower;
 			PowerText.text = pw.ToString ();
 		}
 

@@ -107,7 +107,7 @@ namespace Weaponupgrade
             proTexts[2].Now.text = nowBase.ToString();
             proTexts[2].Next.text = nowArp.ToString();
 
-            int fightPower = UiMgr.Self.uselessData[curPlayerI].FightingPower;
+            int fightPower = UiMgr.Self.playerStats[curPlayerI].FightingPower;
             PowerText.text = fightPower.ToString();
         }
     }

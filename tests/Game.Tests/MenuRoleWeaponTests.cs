@@ -90,7 +90,7 @@ public class MenuRoleWeaponTests : SceneTests
 		Assert.Contains("btnCtl/FullLevel: 已满级\n", view);
 		view = Run("click Slot1", "show");
 		Assert.Equal(1, (int)P(0).weaponI);
-		Assert.Equal(92, UiMgr.Self.uselessData[0].FightingPower);
+		Assert.Equal(92, UiMgr.Self.playerStats[0].FightingPower);
 		foreach (string s in new[] { "weaponInfo/nameText: 武器1", "weaponInfo/Attack/Now: 23", "weaponInfo/Attack/Next: 26", "weaponInfo/PowerText: 92",
 			"btnCtl/UnlockBtn/Price: 10", "btnCtl/UnlockBtn/Diamond: 钻石" })
 			Assert.Contains("weaponSelectPanel/" + s + "\n", view);
@@ -269,12 +269,12 @@ public class MenuRoleWeaponTests : SceneTests
 		(P(0).level, P(0).weaponI, P(0).saveWeapons[1].weaponLevel) = (2, 1, 3);
 		u.setFightingPower();
 		// hp 100+10*2, attack 20+3*(3-1), defence 10+2*2, arp 5+1*(3-1)
-		Assert.Equal((int)(120 * 0.5f + 26 + 14 + 7), u.uselessData[0].FightingPower);
-		Assert.Equal(26f, u.uselessData[0].damage);
-		int before = u.uselessData[1].FightingPower;
+		Assert.Equal((int)(120 * 0.5f + 26 + 14 + 7), u.playerStats[0].FightingPower);
+		Assert.Equal(26f, u.playerStats[0].damage);
+		int before = u.playerStats[1].FightingPower;
 		(Data.self.savePetLevels[0], Data.self.savePetLevels[3], Data.self.savePetI) = (1, 2, -1);
 		u.setFightingPower();
 		float[] a = u.getPetProperty(0, 1, false), b = u.getPetProperty(3, 2, false);
-		Assert.Equal(before + (int)((a[0] + b[0]) * 0.5f) + a[1] + b[1] + a[3] + b[3], u.uselessData[1].FightingPower);
+		Assert.Equal(before + (int)((a[0] + b[0]) * 0.5f) + a[1] + b[1] + a[3] + b[3], u.playerStats[1].FightingPower);
 	}
 }

@@ -19,8 +19,8 @@ public class SlipTests : SceneTests
 		Assert.False(UiMgr.Self.timeLimit.gameObject.activeSelf);
 		Assert.True(UiMgr.Self.weaponupgradePanel.gameObject.activeSelf);
 		Assert.Equal(2, (int)Data.self._savePlayers[0].weaponI);
-		Assert.Contains("weaponupgradePanel/info/PowerText: " + UiMgr.Self.uselessData[0].FightingPower + "\n", Run("show"));
-		Assert.Equal(107, UiMgr.Self.uselessData[0].FightingPower);
+		Assert.Contains("weaponupgradePanel/info/PowerText: " + UiMgr.Self.playerStats[0].FightingPower + "\n", Run("show"));
+		Assert.Equal(107, UiMgr.Self.playerStats[0].FightingPower);
 	}
 
 	[Fact] // 2, 3
