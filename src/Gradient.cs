@@ -38,11 +38,11 @@ public class Gradient : BaseVertexEffect
 				}
 			}
 			// Zero when all vertices share one y; then every vertex takes bottomColor.
-			float yPos = topY - bottomY;
+			float height = topY - bottomY;
 			for (int i = 0; i < count; i++)
 			{
 				UIVertex vertexHolder = vertexList[i];
-				vertexHolder.color = Color32.Lerp(bottomColor, topColor, yPos == 0 ? 0 : (vertexHolder.position.y - bottomY) / yPos);
+				vertexHolder.color = Color32.Lerp(bottomColor, topColor, height == 0 ? 0 : (vertexHolder.position.y - bottomY) / height);
 				vertexList[i] = vertexHolder;
 			}
 

@@ -37,10 +37,10 @@ public class SecondSure : MonoBehaviour {
             OnBack();
         });
     }
-    public void setProperty(secondSureType sst, int[] num, Action act, Action actno = null)
+    public void setProperty(secondSureType sureType, int[] num, Action act, Action actno = null)
     {
         #region 不同的判断来
-        switch (sst)
+        switch (sureType)
         {
             case secondSureType.Gold:
                 Gold.gameObject.SetActive(true);
