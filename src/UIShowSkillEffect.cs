@@ -78,20 +78,20 @@ public class UIShowSkillEffect : MonoBehaviour
 
 	private void SetSpawn(Spawn[] spawns, int index)
 	{
-		Vector3 form = biont.myTF.position;
+		Vector3 spawnPos = biont.myTF.position;
 		// The local offset is scaled by this object's world x scale so it tracks UI scaling; only
 		// x is used, so uneven scale is ignored.
-		form += biont.myTF.TransformDirection(spawns[index].addPointLocalV3 * thisTF.lossyScale.x);
+		spawnPos += biont.myTF.TransformDirection(spawns[index].addPointLocalV3 * thisTF.lossyScale.x);
 		for (int i = 0; i < spawns[index].Objs.Length; i++)
 		{
 			GameObject newObj;
 			if (spawns[index].isChangeRotate)
 			{
-				newObj = Data.self.uiPool.SetSpawn(spawns[index].Objs[i], form, Quaternion.Euler(biont.myTF.eulerAngles));
+				newObj = Data.self.uiPool.SetSpawn(spawns[index].Objs[i], spawnPos, Quaternion.Euler(biont.myTF.eulerAngles));
 			}
 			else
 			{
-				newObj = Data.self.uiPool.SetSpawn(spawns[index].Objs[i], form);
+				newObj = Data.self.uiPool.SetSpawn(spawns[index].Objs[i], spawnPos);
 			}
 			// Effect renderers are re-depthed against the weapon select panel so they draw in that
 			// UI layer.

@@ -65,36 +65,36 @@ public class UISpawnBullet : MonoBehaviour
 			{
 				for (int i = 0; i < _Spawns[CurSpawnI].SpawnNum; i++)
 				{
-					Vector3 form = ThisTF.position;
+					Vector3 spawnPos = ThisTF.position;
 					// 单独变换
 					if (_Spawns[CurSpawnI].addPositionV3 != Vector3.zero)
 					{
-						form += _Spawns[CurSpawnI].addPositionV3;
+						spawnPos += _Spawns[CurSpawnI].addPositionV3;
 					}
 					// 发射范围
 					if (SpawnRadiusX > 0)
 					{
 						// Each axis jitters uniformly within plus or minus its radius; a radius of
 						// zero or less disables that axis.
-						form.x += UnityEngine.Random.Range(-SpawnRadiusX, SpawnRadiusX);
+						spawnPos.x += UnityEngine.Random.Range(-SpawnRadiusX, SpawnRadiusX);
 					}
 					if (SpawnRadiusY > 0)
 					{
-						form.y += UnityEngine.Random.Range(-SpawnRadiusY, SpawnRadiusY);
+						spawnPos.y += UnityEngine.Random.Range(-SpawnRadiusY, SpawnRadiusY);
 					}
 					if (SpawnRadiusZ > 0)
 					{
-						form.z += UnityEngine.Random.Range(-SpawnRadiusZ, SpawnRadiusZ);
+						spawnPos.z += UnityEngine.Random.Range(-SpawnRadiusZ, SpawnRadiusZ);
 					}
 					// 发射点向前偏移
 					if (_Spawns[CurSpawnI].AddPointForward != 0)
 					{
-						form += ThisTF.forward * _Spawns[CurSpawnI].AddPointForward;
+						spawnPos += ThisTF.forward * _Spawns[CurSpawnI].AddPointForward;
 					}
 
 					// The prefab is picked at random per object; the rotation is this transform's
 					// rotation with the entry's extra Euler angles applied after it.
-					GameObject newObj = Data.self.uiPool.SetSpawn(SpawnObjs[UnityEngine.Random.Range(0, SpawnObjs.Length)], form, ThisTF.rotation * Quaternion.Euler(_Spawns[CurSpawnI].AddRotateV3)).gameObject;
+					GameObject newObj = Data.self.uiPool.SetSpawn(SpawnObjs[UnityEngine.Random.Range(0, SpawnObjs.Length)], spawnPos, ThisTF.rotation * Quaternion.Euler(_Spawns[CurSpawnI].AddRotateV3));
 					UiDepth.self.SetChangeRendersDepth(UiMgr.Self.weaponSelectPanel.GetComponent<RectTransform>(),newObj.GetComponentsInChildren<Renderer>(true));
 					if (newObj.GetComponent<AutoDestorySkillEffects>() == null)
 					{
