@@ -44,12 +44,12 @@ public class DeadPanel : MonoBehaviour {
         int pI = Data.self.curPlayerI;
         UiMgr.Self.roleSelectPanel.gameObject.SetActive(true);
         UiMgr.Self.roleSelectPanel.playerMove.ShowRole(pI);
-        Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[0]);
+        Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[(int)uiBtnSound.yellow]);
         Data.self.SetPlayBgAC(UiMgr.Self.uiBgAudioClip);
     }
     public void Relive()
     {
-        Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[0]);
+        Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[(int)uiBtnSound.yellow]);
         UiMgr.Self.teachPanel.SetCheckAndNextTeach(TeachPanel.TeachEnum.Dead);
         // The first revive is free and sets the flag, so every later death goes to the gem path.
         if (!Data.self.saveIsFirstDead)
@@ -131,8 +131,7 @@ public class DeadPanel : MonoBehaviour {
         Data.self.uiPool.SetHideAll();
         Data.self.SetDeathLog();
         UiMgr.Self.loadPanel.gameObject.SetActive(true);
-        Coroutine LoadCoroutine = StartCoroutine(UiMgr.Self.loadPanel.StartLoadScene("Clear"));
-        yield return LoadCoroutine;
+        yield return StartCoroutine(UiMgr.Self.loadPanel.StartLoadScene("Clear"));
         Data.self.SetPlayBgAC(UiMgr.Self.uiBgAudioClip);
         // This panel is disabled only after loading finishes, so the pause lifted in OnDisable
         // doesn't resume gameplay early.

@@ -210,14 +210,14 @@ public class GamePanel : MonoBehaviour {
     public void SetChangeGamePanel(GameMode gameMode) {
         switch (gameMode) {
             case GameMode.Run :
-                ComboObj.gameObject.SetActive(false);
+                ComboObj.SetActive(false);
                 AttackTF.GetComponent<PanelMove>().hideThisTF();
                 FlyTF.GetComponent<PanelMove>().hideThisTF();
                 RunTF.gameObject.SetActive(true);
                 StrongTF.gameObject.SetActive(false);
                 break;
             case GameMode.Attack:
-                ComboObj.gameObject.SetActive(false);
+                ComboObj.SetActive(false);
                 RunTF.GetComponent<PanelMove>().hideThisTF();
                 FlyTF.GetComponent<PanelMove>().hideThisTF();
                 AttackTF.gameObject.SetActive(true);
@@ -230,7 +230,7 @@ public class GamePanel : MonoBehaviour {
                 }
                 break;
             case GameMode.Fly :
-                ComboObj.gameObject.SetActive(false);
+                ComboObj.SetActive(false);
                 AttackTF.GetComponent<PanelMove>().hideThisTF();
                 RunTF.GetComponent<PanelMove>().hideThisTF();
                 FlyTF.gameObject.SetActive(true);
@@ -425,7 +425,7 @@ public class GamePanel : MonoBehaviour {
             JewelText.text = DiamondShow.ToString();
         }
         if (ShieldNumShow != Data.self.saveBeStrongNum.GetDecrypted()) {
-            ShieldNumShow = (int) Data.self.saveBeStrongNum.GetDecrypted();
+            ShieldNumShow = Data.self.saveBeStrongNum.GetDecrypted();
             defenCntTxt.text = ShieldNumShow.ToString();
         }
     }
@@ -523,27 +523,27 @@ public class GamePanel : MonoBehaviour {
     }
 
     private IEnumerator hideDialogue(UiMgr.DialogueEnum diaEnum) {
-        var dialogueStr = UiMgr.Self.PlayerDialogues[Data.self.curChapterI].start;
+        var lines = UiMgr.Self.PlayerDialogues[Data.self.curChapterI].start;
         switch (diaEnum) {
             case UiMgr.DialogueEnum.StartDia:
-                dialogueStr = UiMgr.Self.PlayerDialogues[Data.self.curChapterI].start;
+                lines = UiMgr.Self.PlayerDialogues[Data.self.curChapterI].start;
                 break;
             case UiMgr.DialogueEnum.EndDia:
-                dialogueStr = UiMgr.Self.PlayerDialogues[Data.self.curChapterI].end;
+                lines = UiMgr.Self.PlayerDialogues[Data.self.curChapterI].end;
                 break;
             case UiMgr.DialogueEnum.BossDia:
-                dialogueStr = UiMgr.Self.PlayerDialogues[Data.self.curChapterI].boss;
+                lines = UiMgr.Self.PlayerDialogues[Data.self.curChapterI].boss;
                 break;
         }
-        int tempDia = 0;
+        int lineI = 0;
         // The dialogue loop makes two passes per line. First, while the shown text is shorter than
         // the line, it types one character every 0.05 s. Once the lengths match, it holds for 0.5
         // s and advances.
-        while (tempDia < dialogueStr.Length) {
-            string diaStr = dialogueStr[tempDia].word;
-            dialogheHeadIma[(int)dialogueStr[tempDia].speaker].gameObject.SetActive(true);
+        while (lineI < lines.Length) {
+            string diaStr = lines[lineI].word;
+            dialogheHeadIma[(int)lines[lineI].speaker].gameObject.SetActive(true);
             if (dialogueString.Length != diaStr.Length) {
-                foreach (var s in dialogueStr[tempDia].word.ToCharArray()) {
+                foreach (var s in lines[lineI].word.ToCharArray()) {
                     dialogueString += s;
                     dialogueText.text = dialogueString;
                     // Unscaled time is used because the game is paused by TimeScale while dialogue
@@ -560,14 +560,14 @@ public class GamePanel : MonoBehaviour {
                 }
                 // The head image of the last speaker stays on through the final 0.5 s hold. All
                 // heads are cleared together afterwards.
-                if (tempDia != dialogueStr.Length - 1) {
-                    dialogheHeadIma[(int)dialogueStr[tempDia].speaker].gameObject.SetActive(false);
+                if (lineI != lines.Length - 1) {
+                    dialogheHeadIma[(int)lines[lineI].speaker].gameObject.SetActive(false);
                 }
-                tempDia++;
+                lineI++;
                 dialogueString = string.Empty;
             }
         }
-        if (tempDia >= dialogueStr.Length) {
+        if (lineI >= lines.Length) {
             float tempTime = Tool.unscaledTime + 0.5F;
             while (Tool.unscaledTime < tempTime) {
                 yield return null;
@@ -580,12 +580,12 @@ public class GamePanel : MonoBehaviour {
         }
     }
     public void SetBeginRun() {
-        hideRunIma();
+        playStartSpeak();
     }
 
     public AudioClip boxAwardAudioClip;
 
-    private void hideRunIma() {
+    private void playStartSpeak() {
         Data.self.SetPlaySpeakAC(startGameAudioClip[Data.self.curPlayerI]);
         speakRapTm = startGameAudioClip[Data.self.curPlayerI].length;
     }
@@ -835,7 +835,7 @@ public class GamePanel : MonoBehaviour {
 
 
     public void continueGame() {
-        Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[0]);
+        Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[(int)uiBtnSound.yellow]);
         stopPanel.gameObject.SetActive(false);
         TimeScale.SetPause(false);
         Data.self.bgAS.Play();
@@ -849,7 +849,7 @@ public class GamePanel : MonoBehaviour {
     public void reStartGame() {
         TimeScale.SetPause(false);
         stopPanel.gameObject.SetActive(false);
-        Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[0]);
+        Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[(int)uiBtnSound.yellow]);
         StartCoroutine(StartReStartGame());
     }
 
@@ -869,7 +869,7 @@ public class GamePanel : MonoBehaviour {
         TimeScale.SetPause(false);
         stopPanel.gameObject.SetActive(false);
         StartCoroutine(StartGoBackCapter());
-        Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[0]);
+        Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[(int)uiBtnSound.yellow]);
     }
 
     IEnumerator StartGoBackCapter() {
@@ -878,8 +878,7 @@ public class GamePanel : MonoBehaviour {
         Data.self.uiPool.SetHideAll();
         Data.self.SetDeathLog();
         UiMgr.Self.loadPanel.gameObject.SetActive(true);
-        Coroutine LoadCoroutine = StartCoroutine(UiMgr.Self.loadPanel.StartLoadScene("Clear"));
-        yield return LoadCoroutine;
+        yield return StartCoroutine(UiMgr.Self.loadPanel.StartLoadScene("Clear"));
         UiMgr.Self.roleSelectPanel.gameObject.SetActive(true);
         Data.self.SetPlayBgAC(UiMgr.Self.uiBgAudioClip);
         gameObject.SetActive(false);

@@ -81,7 +81,7 @@ public class TopComponent : MonoBehaviour
     public void GoMall()
     {
         UiMgr.Self.mallCenter.OpenMallPanel(ParentObj);
-        Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[0]);
+        Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[(int)uiBtnSound.yellow]);
     }
 
     private bool ConsumeDiamond(int DiamondNum)//钻石
