@@ -321,11 +321,10 @@ public class AchievePanel : MonoBehaviour {
 		case "27":
 			//获得全部宠物
 			for (int i = 0; i < Data.self.savePetLevels.Length; i++) {
-				int indexI = i;
-				if (Data.self.savePetLevels [indexI] < 1) {
-					Data.self.savePetLevels [indexI]++;
+				if (Data.self.savePetLevels [i] < 1) {
+					Data.self.savePetLevels [i]++;
 				}
-				showSendAchieve (achieveType.Pet, 1, indexI);
+				showSendAchieve (achieveType.Pet, 1, i);
 			}
 			Data.self.savePetBag = true;
 			break;
