@@ -76,13 +76,13 @@ namespace CapterPanel{
 		bool ConsumeCoinCost(int playCost){
 			if (Data.self.SetUseCoin (playCost)) {
 				//表示扣除成功
-				int s = 2;
-				int c1 = 2;
-				int c2 = playCost;
-				int c3 = 1;
-				int c4 = 31;
-				int c5 = 1;
-				ConsumeLog consumeLog = new ConsumeLog (s, c1, c2, c3, c4, c5);
+				int itemID = 2;
+				int consumeItemNum = 2;
+				int costNum = playCost;
+				int startType = 1;
+				int endId = 31;
+				int endNum = 1;
+				ConsumeLog consumeLog = new ConsumeLog (itemID, consumeItemNum, costNum, startType, endId, endNum);
 				Logment.self.setConsumeLog (consumeLog);
 				Data.self.SetSaveData ();
 				gameObject.SetActive (false);
@@ -123,13 +123,13 @@ namespace CapterPanel{
 			// false nothing is awarded.
 			if (Data.self.SetUseDiamond (sweepBossNeedCost)) {
 				//表示扣除成功
-				int s = 30;
-				int c1 = 1;
-				int c2 = sweepBossNeedCost;
-				int c3 = 1;
-				int c4 = 30;
-				int c5 = 1;
-				ConsumeLog consumeLog = new ConsumeLog (s, c1, c2, c3, c4, c5);
+				int itemID = 30;
+				int consumeItemNum = 1;
+				int costNum = sweepBossNeedCost;
+				int startType = 1;
+				int endId = 30;
+				int endNum = 1;
+				ConsumeLog consumeLog = new ConsumeLog (itemID, consumeItemNum, costNum, startType, endId, endNum);
 				Logment.self.setConsumeLog (consumeLog);
 				// Rewards are rolled after the deduction succeeds and before saving.
 				showGetAward ();
