@@ -34,8 +34,8 @@ namespace CapterPanel
         private bool showProgress;
         private bool showChapBtn;
 
-        private float initBgV3;
-        private float initCapV3;
+        private float initBgX;
+        private float initCapX;
         private int[] DiamondStrength = { 10, 20 };
         [System.NonSerialized]
         public int selectLevel;
@@ -72,8 +72,8 @@ namespace CapterPanel
 
         void Start()
         {
-            initBgV3 = BgRTF.anchoredPosition3D.x;
-            initCapV3 = capterRTF.anchoredPosition3D.x;
+            initBgX = BgRTF.anchoredPosition3D.x;
+            initCapX = capterRTF.anchoredPosition3D.x;
         }
 
         void Update()
@@ -251,10 +251,10 @@ namespace CapterPanel
             float showCapWidth = (Screen.width / ((float)Screen.height)) * 540;
             // Fraction of the chapter strip's scroll range already travelled, 0 at the start
             // position.
-            float capterMoveScale = (capterRTF.anchoredPosition.x - initCapV3) / (capterRTF.sizeDelta.x - showCapWidth);
+            float capterMoveScale = (capterRTF.anchoredPosition.x - initCapX) / (capterRTF.sizeDelta.x - showCapWidth);
             // The background moves over its own scroll range by the same fraction, giving the
             // parallax.
-            float bgMoveDis = initBgV3 + (BgRTF.sizeDelta.x - showCapWidth) * capterMoveScale;
+            float bgMoveDis = initBgX + (BgRTF.sizeDelta.x - showCapWidth) * capterMoveScale;
             //优化：当章节超过某个章节的时候，设置背景固定
             if (bgMoveDis < 0)
                 if (bgMoveDis > -(BgRTF.sizeDelta.x - showCapWidth))
@@ -342,7 +342,7 @@ namespace CapterPanel
                     }
                     else
                     {
-                        openOneVipPanel();
+                        enterNormalChapter();
                     }
                 }
                 Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[0]);
@@ -350,7 +350,7 @@ namespace CapterPanel
 
         }
 
-        private void openOneVipPanel()
+        private void enterNormalChapter()
         {
             // A normal chapter costs 0 coins and 1 stamina.
             CapterInWithStrength(0, 1);
