@@ -10,7 +10,7 @@ namespace CapterPanel
     {
         public Button Progress;
         public Text ProgressText;
-        private bool IsFirstShow = false;
+        private bool IsChecking = false;
 
         private IsDownload state;
         private void Awake()
@@ -25,7 +25,7 @@ namespace CapterPanel
         void OnEnable()
         {
             // Polls the download state every frame until it ends in fail or success.
-            IsFirstShow = true;
+            IsChecking = true;
             state = IsDownload.unDownload;
             Progress.GetComponentInChildren<DoRotate>().enabled = true;
 
@@ -48,7 +48,7 @@ namespace CapterPanel
             {
                 ProgressText.text = ((int)(Data.self.updateGame.downloadWWW.progress * 100)).ToString() + "%";
             }
-            if (IsFirstShow)
+            if (IsChecking)
             {
                 CheckState();
             }
@@ -128,12 +128,12 @@ namespace CapterPanel
                 case IsDownload.fail:
                     ProgressText.text = "下载\n失败";
                     Progress.enabled = true;
-                    IsFirstShow = false;
+                    IsChecking = false;
                     break;
                 case IsDownload.success:
                     ProgressText.text = "下载\n成功";
                     Progress.enabled = true;
-                    IsFirstShow = false;
+                    IsChecking = false;
                     break;
             }
         }
