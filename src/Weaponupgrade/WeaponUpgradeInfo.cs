@@ -91,21 +91,21 @@ namespace Weaponupgrade
             //穿甲率
             float arpbase = UiMgr.Self.PlayerProperty[curPlayerI].WeaponProperty[curWeaponI].arpBase;
             float arpadd = UiMgr.Self.PlayerProperty[curPlayerI].WeaponProperty[curWeaponI].arpAddWithLevel;
-            float nowArp = 0;
+            float nextArp = 0;
             // Both values are rounded down to whole numbers; Next is the next level's value, as Now
             // shows it after the upgrade.
-            int nowBase = (int)(arpbase + curWeaponLevel * arpadd);
+            int nowArp = (int)(arpbase + curWeaponLevel * arpadd);
             if (curWeaponLevel >= 5)
             {
-                nowArp = nowBase;
+                nextArp = nowArp;
             }
             else
             {
-                nowArp = (int)(arpbase + (curWeaponLevel + 1) * arpadd);
+                nextArp = (int)(arpbase + (curWeaponLevel + 1) * arpadd);
             }
           
-            proTexts[2].Now.text = nowBase.ToString();
-            proTexts[2].Next.text = nowArp.ToString();
+            proTexts[2].Now.text = nowArp.ToString();
+            proTexts[2].Next.text = nextArp.ToString();
 
             int fightPower = UiMgr.Self.uselessData[curPlayerI].FightingPower;
             PowerText.text = fightPower.ToString();
