@@ -163,14 +163,14 @@ namespace PetSelect
                 {
                     //成功则增加等级
                     Data.self.savePetLevels[tempSelectNum]++;
-                    int PurchaseMethod = ReadData.self.DicData[UiMgr.Self.petSelectPanel.PetSdkId[tempSelectNum]].ItemId;//无则0
+                    int ItemId = ReadData.self.DicData[UiMgr.Self.petSelectPanel.PetSdkId[tempSelectNum]].ItemId;//无则0
                     int Type = (int)PurchaseType.Food;//0：道具消费 1：钻石消费 2：金币消费
                     int CoinTotal = upCostCoin;//货币消费量
                     int Mode = (int)LogPetSource.Expvoltage;//0：商店 1：boss副本
                     int Item = ReadData.self.DicData[UiMgr.Self.petSelectPanel.PetSdkId[tempSelectNum]].ItemId;
                     // Logs the level reached after the upgrade.
                     int PetLv = (int)Data.self.savePetLevels[tempSelectNum];//生产宠物时为0；
-                    ConsumeLog temLog = new ConsumeLog(PurchaseMethod, (int)Type, CoinTotal, Mode, Item, PetLv);
+                    ConsumeLog temLog = new ConsumeLog(ItemId, Type, CoinTotal, Mode, Item, PetLv);
                     Logment.self.setConsumeLog(temLog);
                     Data.self.SetSaveData();
                     
@@ -218,13 +218,13 @@ namespace PetSelect
             {
                 Data.self.savePetLevels[tempSelectNum]++;
                 Data.self.SetSaveData();
-                int PurchaseMethod = ReadData.self.DicData[UiMgr.Self.petSelectPanel.PetSdkId[tempSelectNum]].ItemId;//无则0
+                int ItemId = ReadData.self.DicData[UiMgr.Self.petSelectPanel.PetSdkId[tempSelectNum]].ItemId;//无则0
                 int Type = (int)PurchaseType.Diamond;//0：道具消费 1：钻石消费 2：金币消费
                 int ConsumeQuantity = upGradeDiomandCost;//货币消费量
                 int Mode = (int)LogPetSource.Expvoltage;//0：商店 1：boss副本
                 int Item = ReadData.self.DicData[UiMgr.Self.petSelectPanel.PetSdkId[tempSelectNum]].ItemId;
                 int PetLv = (int)Data.self.savePetLevels[tempSelectNum];//生产宠物时为0；
-                ConsumeLog temLog = new ConsumeLog(PurchaseMethod, (int)Type, ConsumeQuantity, Mode, Item, PetLv);
+                ConsumeLog temLog = new ConsumeLog(ItemId, Type, ConsumeQuantity, Mode, Item, PetLv);
                 Logment.self.setConsumeLog(temLog);
                 showSuccess(false);
                 return true;
