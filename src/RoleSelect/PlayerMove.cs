@@ -352,8 +352,7 @@ namespace RoleSelect
 
         void SetInitPos()
         {
-            int PlayerTemp = MidNum;
-            switch (PlayerTemp)
+            switch (MidNum)
             {
                 // From MidNum 0, Move(true) gives MidNum 2. From 1, Move(false) gives 2. MidNum
                 // 2 needs no move.

@@ -137,8 +137,7 @@ namespace Strong
 			Data.self.objectPool.SetHideAll();
 			Data.self.uiPool.SetHideAll();
 			UiMgr.Self.loadPanel.gameObject.SetActive(true);
-			Coroutine LoadCoroutine = StartCoroutine(UiMgr.Self.loadPanel.StartLoadScene("Clear"));
-			yield return LoadCoroutine;
+			yield return StartCoroutine(UiMgr.Self.loadPanel.StartLoadScene("Clear"));
 			gameObject.SetActive(false);
 			UiMgr.Self.GameWinPanelTF.gameObject.SetActive(false);
 			switch (gt)
