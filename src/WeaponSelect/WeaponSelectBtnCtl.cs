@@ -142,13 +142,13 @@ namespace WeaponSelect
 				}
 				Data.self.SetSaveData ();
 
-                int mastSdkId = UiMgr.Self.weaponSelectPanel.weaponItemIds[curPlayerI].ItemId[curWeaponI];
-                int mastNum = 1;
-                int mastPrice = DiamondNum;
-                int mastPriceType = 1;
-                int secondSdkId = UiMgr.Self.weaponSelectPanel.weaponItemIds[curPlayerI].ItemId[curWeaponI];
-                int secondNum = 1;
-                ConsumeLog consum = new ConsumeLog(mastSdkId, mastNum, mastPrice, mastPriceType, secondSdkId, secondNum);
+                int itemID = UiMgr.Self.weaponSelectPanel.weaponItemIds[curPlayerI].ItemId[curWeaponI];
+                int payWay = 1;
+                int price = DiamondNum;
+                int costType = 1;
+                int itemIDEx = UiMgr.Self.weaponSelectPanel.weaponItemIds[curPlayerI].ItemId[curWeaponI];
+                int num = 1;
+                ConsumeLog consum = new ConsumeLog(itemID, payWay, price, costType, itemIDEx, num);
                 Logment.self.setConsumeLog(consum);
                 ShowSuccess();
 				return true;
