@@ -197,20 +197,20 @@ namespace RoleSelect
                 Data.self._savePlayers[curPlayerI].level++;
                 Data.self.SetSaveData();
                 //进行消费数据的上报。
-                int itemId1 = UiMgr.Self.roleSelectPanel.PlayerItemId[curPlayerI];//gid
-                int itemType2 = 2;//itemType
-                int consumeCount3 = upCostCoin;//消费金币
-                int triggerWays4 = 4;               //触发途径
-                int triggerObj5 = UiMgr.Self.roleSelectPanel.PlayerItemId[curPlayerI];//触发asset
+                int itemId = UiMgr.Self.roleSelectPanel.PlayerItemId[curPlayerI];//gid
+                int itemType = 2;//itemType
+                int consumeCount = upCostCoin;//消费金币
+                int triggerWays = 4;               //触发途径
+                int triggerObj = UiMgr.Self.roleSelectPanel.PlayerItemId[curPlayerI];//触发asset
                 // The level is read after the increment, so the log records the new level.
-                int lv6 = (int)Data.self._savePlayers[Data.self.curPlayerI].level;
+                int lv = (int)Data.self._savePlayers[Data.self.curPlayerI].level;
                 ConsumeLog log = new ConsumeLog(
-                    itemId1,
-                    itemType2,
-                    consumeCount3,
-                    triggerWays4,
-                    triggerObj5,
-                    lv6);
+                    itemId,
+                    itemType,
+                    consumeCount,
+                    triggerWays,
+                    triggerObj,
+                    lv);
                 Logment.self.setConsumeLog(log);
                 showAdvanceSuccess();
                 return true;
@@ -224,19 +224,19 @@ namespace RoleSelect
                 Data.self._savePlayers[curPlayerI].level++;
                 Data.self.SetSaveData();
                 //进行消费数据的上报。
-                int itemId1 = UiMgr.Self.roleSelectPanel.PlayerItemId[curPlayerI];//gid
-                int itemType2 = 1;//itemType
-                int consumeCount3 = upCostDiamond;//消费钻石
-                int triggerWays4 = 4;               //触发途径
-                int triggerObj5 = UiMgr.Self.roleSelectPanel.PlayerItemId[curPlayerI];//触发asset
-                int lv6 = (int)Data.self._savePlayers[curPlayerI].level;
+                int itemId = UiMgr.Self.roleSelectPanel.PlayerItemId[curPlayerI];//gid
+                int itemType = 1;//itemType
+                int consumeCount = upCostDiamond;//消费钻石
+                int triggerWays = 4;               //触发途径
+                int triggerObj = UiMgr.Self.roleSelectPanel.PlayerItemId[curPlayerI];//触发asset
+                int lv = (int)Data.self._savePlayers[curPlayerI].level;
                 ConsumeLog log = new ConsumeLog(
-                    itemId1,
-                    itemType2,
-                    consumeCount3,
-                    triggerWays4,
-                    triggerObj5,
-                    lv6);
+                    itemId,
+                    itemType,
+                    consumeCount,
+                    triggerWays,
+                    triggerObj,
+                    lv);
                 Logment.self.setConsumeLog(log);
                 showAdvanceSuccess();
                 return true;
