@@ -240,63 +240,63 @@ namespace RoleSelect
         /// <param name="intervalTime">持续时间</param>
         public void Move(bool IsLeft, float intervalTime, bool IsProcessEvent = true)
         {
-            // Carousel rule: def goes to slot 0, goal to slot 1, and color to slot 2, the enlarged
-            // centre slot. For MidNum 2 with IsLeft true: def 2, goal 0, color 1, and MidNum
+            // Carousel rule: newLeft goes to slot 0, newRight to slot 1, and newMid to slot 2, the enlarged
+            // centre slot. For MidNum 2 with IsLeft true: newLeft 2, newRight 0, newMid 1, and MidNum
             // becomes 1.
             int Left = (MidNum + 1) % 3;
             int Right = (Left + 1) % 3;
-            int def;
-            int goal;
-            int color;
+            int newLeft;
+            int newRight;
+            int newMid;
             if (IsLeft)
             {
                 //左
-                def = MidNum;
-                goal = Left;
-                color = Right;
+                newLeft = MidNum;
+                newRight = Left;
+                newMid = Right;
             }
             else
             {
                 //右
-                def = Right;
-                goal = MidNum;
-                color = Left;
+                newLeft = Right;
+                newRight = MidNum;
+                newMid = Left;
             }
             Sequence sequence1 = DOTween.Sequence();
             // The side roles show their fruit at full size (97) beside the model.
-            UIPlayer[def].GetChild(2).gameObject.SetActive(true);
-            UIPlayer[def].GetChild(2).GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, -17, -100);
-            UIPlayer[def].GetChild(2).GetComponent<RectTransform>().localScale = new Vector3(97, 97, 97);
-            FruitClones[def].GetComponent<UIFruit>().PlayIdle();
-            ParticalEffects[def].gameObject.SetActive(false);
-            sequence1.Append(RolesBtn[def].GetComponent<RectTransform>().DOAnchorPos3D(RoleAnchPos[0], intervalTime))
-                .Join(UIPlayer[def].DOScale(Vector3.one * 0.9f, intervalTime))
-                .Join(UIPlayer[def].DOAnchorPos3D(new Vector3(0, 0, 0), intervalTime))
+            UIPlayer[newLeft].GetChild(2).gameObject.SetActive(true);
+            UIPlayer[newLeft].GetChild(2).GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, -17, -100);
+            UIPlayer[newLeft].GetChild(2).GetComponent<RectTransform>().localScale = new Vector3(97, 97, 97);
+            FruitClones[newLeft].GetComponent<UIFruit>().PlayIdle();
+            ParticalEffects[newLeft].gameObject.SetActive(false);
+            sequence1.Append(RolesBtn[newLeft].GetComponent<RectTransform>().DOAnchorPos3D(RoleAnchPos[0], intervalTime))
+                .Join(UIPlayer[newLeft].DOScale(Vector3.one * 0.9f, intervalTime))
+                .Join(UIPlayer[newLeft].DOAnchorPos3D(new Vector3(0, 0, 0), intervalTime))
                 .SetEase(Ease.Linear)
                 .SetUpdate(true);
             Sequence sequence2 = DOTween.Sequence();
-            UIPlayer[goal].GetChild(2).gameObject.SetActive(true);
-            UIPlayer[goal].GetChild(2).GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, -17, -100);
-            UIPlayer[goal].GetChild(2).GetComponent<RectTransform>().localScale = new Vector3(97, 97, 97);
-            FruitClones[goal].GetComponent<UIFruit>().PlayIdle();
-            ParticalEffects[goal].gameObject.SetActive(false);
-            sequence2.Append(RolesBtn[goal].GetComponent<RectTransform>().DOAnchorPos3D(RoleAnchPos[1], intervalTime))
-                .Join(UIPlayer[goal].DOScale(Vector3.one * 0.9f, intervalTime))
-                .Join(UIPlayer[goal].DOAnchorPos3D(new Vector3(0, 0, 0), intervalTime))
+            UIPlayer[newRight].GetChild(2).gameObject.SetActive(true);
+            UIPlayer[newRight].GetChild(2).GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, -17, -100);
+            UIPlayer[newRight].GetChild(2).GetComponent<RectTransform>().localScale = new Vector3(97, 97, 97);
+            FruitClones[newRight].GetComponent<UIFruit>().PlayIdle();
+            ParticalEffects[newRight].gameObject.SetActive(false);
+            sequence2.Append(RolesBtn[newRight].GetComponent<RectTransform>().DOAnchorPos3D(RoleAnchPos[1], intervalTime))
+                .Join(UIPlayer[newRight].DOScale(Vector3.one * 0.9f, intervalTime))
+                .Join(UIPlayer[newRight].DOAnchorPos3D(new Vector3(0, 0, 0), intervalTime))
                 .SetEase(Ease.Linear)
                 .SetUpdate(true);
             Sequence sequence3 = DOTween.Sequence();
             // The incoming centre role hides its fruit and shows particles. The fruit is reset
             // small (30) and high so that AfterMecha can grow it back out.
-            UIPlayer[color].GetChild(2).GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 30, -100);
-            UIPlayer[color].GetChild(2).GetComponent<RectTransform>().localScale = new Vector3(30, 30, 30);
-            ParticalEffects[color].gameObject.SetActive(true);
-            UIPlayer[color].GetChild(2).gameObject.SetActive(false);
+            UIPlayer[newMid].GetChild(2).GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 30, -100);
+            UIPlayer[newMid].GetChild(2).GetComponent<RectTransform>().localScale = new Vector3(30, 30, 30);
+            ParticalEffects[newMid].gameObject.SetActive(true);
+            UIPlayer[newMid].GetChild(2).gameObject.SetActive(false);
             // Tweens use unscaled time (SetUpdate true), so the carousel still turns while the
             // game is paused. A duration of 0 snaps instantly.
-            sequence3.Append(RolesBtn[color].GetComponent<RectTransform>().DOAnchorPos3D(RoleAnchPos[2], intervalTime))
-                .Join(UIPlayer[color].DOScale(Vector3.one * 1.3f, intervalTime))
-                .Join(UIPlayer[color].DOAnchorPos3D(new Vector3(0, -65, 0), intervalTime))
+            sequence3.Append(RolesBtn[newMid].GetComponent<RectTransform>().DOAnchorPos3D(RoleAnchPos[2], intervalTime))
+                .Join(UIPlayer[newMid].DOScale(Vector3.one * 1.3f, intervalTime))
+                .Join(UIPlayer[newMid].DOAnchorPos3D(new Vector3(0, -65, 0), intervalTime))
                 .SetEase(Ease.Linear)
                 .SetUpdate(true);
             if (IsLeft)
