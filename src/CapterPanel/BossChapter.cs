@@ -57,7 +57,7 @@ namespace CapterPanel{
 		}
 
 		public void SureCapterIn(){
-			Data.self.SetPlayEffectAC (UiMgr.Self.uiBtnAudioClip[0]);
+			Data.self.SetPlayEffectAC (UiMgr.Self.uiBtnAudioClip[(int)uiBtnSound.yellow]);
 			// The cost passed here is the coin cost worked out in OpenBossPanel.
 			UiMgr.Self.CapterPanelTF.capterTF.CapterInWithStrength (playBossNeedCost, 2);
 		}

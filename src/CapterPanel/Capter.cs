@@ -345,7 +345,7 @@ namespace CapterPanel
                         enterNormalChapter();
                     }
                 }
-                Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[0]);
+                Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[(int)uiBtnSound.yellow]);
             }
 
         }

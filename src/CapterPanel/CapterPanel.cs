@@ -56,7 +56,7 @@ namespace CapterPanel
         public void beStrong()
         {
             UiMgr.Self.strongPanel.gameObject.SetActive(true);
-            Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[0]);
+            Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[(int)uiBtnSound.yellow]);
 
         }
         void OnDisable()

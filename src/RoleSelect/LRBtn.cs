@@ -12,7 +12,7 @@ namespace RoleSelect
         {
             // Play the click sound, rotate, then speak. The speech clip is read after Move so that
             // it is the newly centred role's line.
-            Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[0]);
+            Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[(int)uiBtnSound.yellow]);
             UiMgr.Self.roleSelectPanel.playerMove.Move(true, 0.2f);
             Data.self.SetPlaySpeakAC(UiMgr.Self.FruitAudioClip[Data.self.curPlayerI]);
         }
@@ -22,7 +22,7 @@ namespace RoleSelect
         /// </summary>
         public void RBtn()
         {
-            Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[0]);
+            Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[(int)uiBtnSound.yellow]);
             UiMgr.Self.roleSelectPanel.playerMove.Move(false, 0.2f);
             Data.self.SetPlaySpeakAC(UiMgr.Self.FruitAudioClip[Data.self.curPlayerI]);
         }

@@ -121,7 +121,7 @@ namespace RoleSelect
         /// </summary>
         public void GoNext()
         {
-            Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[0]);
+            Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[(int)uiBtnSound.yellow]);
             int lvlTemp = (int)Data.self._savePlayers[Data.self.curPlayerI].level;
             // Branch order matters. In game it simply closes, then the chapter checks run, and
             // only after those is the level checked.

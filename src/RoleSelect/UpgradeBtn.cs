@@ -124,7 +124,7 @@ namespace RoleSelect
         }
         void UpgradePlayer()
         {
-            Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[0]);
+            Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[(int)uiBtnSound.yellow]);
             GetValue();
             //升级时，若当前教学也为“濒死”，则跳过
             if (UiMgr.Self.teachPanel.isTeaching && UiMgr.Self.teachPanel.curTeachEnum == TeachPanel.TeachEnum.Dead)

@@ -99,7 +99,7 @@ namespace WeaponSelect
             {
                 CanClick = false;
                 GoCapter();
-                Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[0]);
+                Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[(int)uiBtnSound.yellow]);
             }
         }
 

@@ -51,7 +51,7 @@ namespace WinPanel
 		//我要变强
 		public void BecomeStrong()
 		{
-			Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[0]);
+			Data.self.SetPlayEffectAC(UiMgr.Self.uiBtnAudioClip[(int)uiBtnSound.yellow]);
 			UiMgr.Self.strongPanel.gameObject.SetActive(true);
 		}
 
