@@ -17,7 +17,7 @@ public class GeneralEnemyAttack : MonoBehaviour
             case GeneralEnemy.StateEnum.Move:
 				if (myEnemy.NormalAttacks.Length > 0 && this.myEnemy.curNormalAttackCd <= 0f)
 				{
-					// Same half-reach, front-facing start test that Enemy.cs uses before changing
+					// Same half-reach, front-facing start test that GeneralEnemy.cs uses before changing
 					// to Attack.
 					var colliders = Physics.OverlapSphere(this.myEnemy.bodyCenterV3, this.myEnemy.bodyRadius + this.myEnemy.AttackDistance * 0.5f, Data.self.playerLayerMask);
 					for (var i = 0; i < colliders.Length; i++)
